@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component with no members or behaviour.
+/// </summary>
+public class fromjs : MonoBehaviour
+{
+}
