@@ -1,5 +1,3 @@
-using PathCreation;
-using PathCreation.Examples;
 using UnityEngine;
 using UnityEngine.UI;
 

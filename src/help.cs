@@ -1,10 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
-using AltSpace;
 using UnityEngine.SceneManagement;
-using TriLibCore;
 using System;
-using SFB;
 
 /// <summary>
 /// Help button, help panel and guided tour. tutomode and tutophase are static, so every instance

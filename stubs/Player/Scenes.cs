@@ -1,0 +1,112 @@
+// Stand-in for the engine's scenes, which are not in the repository: scene N is its controller on a new
+// GameObject plus the few objects the code looks up by tag, with every null serialized reference of an
+// engine object type filled as the scene's objects would be (one shared component per type, a new
+// GameObject per GameObject field, an empty array for arrays).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public static class Scenes
+{
+    /// <summary>Scene names by build index: 1 sign-in and 5 setup are not in the code.</summary>
+    public static readonly string[] names = { "", "signin", "talsaromainmenu", "talsaromain", "talsarodeviceeditor", "setup" };
+
+    /// <summary>The objects the code finds by tag in each scene: tag, then the component it reads there.</summary>
+    static readonly Dictionary<int, (string tag, string component)[]> tagged = new Dictionary<int, (string, string)[]>
+    {
+        [3] = new[] { ("tutoforge", "tuto"), ("render2ddiag", "UnityEngine.UI.RawImage"), ("transitionma", null) },
+        [4] = new[] { ("render2ddiag", "UnityEngine.UI.RawImage") },
+    };
+
+    public static void install()
+    {
+        UnityEngine.SceneManagement.SceneManager.names = names;
+        EngineLoop.sceneloader = i => build(i);
+    }
+
+    static Type find(string name) => AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null)
+        ?? (name.Contains('.') ? null : Type.GetType(name + ", Simulator"));
+
+    /// <summary>Builds scene N; returns its controller, or null when the scene's controller is not in the build.</summary>
+    public static MonoBehaviour build(int index)
+    {
+        string controller = index >= 0 && index < names.Length ? names[index] : null;
+        Type type = controller == null ? null : find(controller);
+        if (type == null)
+        {
+            Debug.Log("Player: scene " + index + " (" + (controller ?? "not in the code") + ") has no controller in the build");
+            return null;
+        }
+        var filler = new Filler();
+        GameObject root = filler.create(controller);
+        MonoBehaviour main = (MonoBehaviour)root.AddComponent(type);
+        if (index == 4) root.tag = "maindeviceeditor";
+        if (tagged.TryGetValue(index, out var list))
+            foreach (var (tag, component) in list)
+            {
+                GameObject go = filler.create(tag);
+                go.tag = tag;
+                Type ct = component == null ? null : find(component);
+                if (ct != null) go.AddComponent(ct);
+                else if (component != null) Debug.Log("Player: " + component + " is not in the build");
+            }
+        filler.fill();
+        return main;
+    }
+
+    // Creates the scene's objects inactive, fills their references, then activates them as a scene load does.
+    class Filler
+    {
+        readonly List<GameObject> created = new List<GameObject>();
+        readonly Dictionary<Type, Component> shared = new Dictionary<Type, Component>();
+
+        public GameObject create(string name)
+        {
+            GameObject go = new GameObject(name);
+            go.SetActive(false);
+            created.Add(go);
+            return go;
+        }
+
+        public void fill()
+        {
+            for (int i = 0; i < created.Count; i++)
+                foreach (Component c in created[i].GetComponents<Component>())
+                    fillfields(c);
+            foreach (GameObject go in created.ToArray()) go.SetActive(true);
+        }
+
+        void fillfields(Component c)
+        {
+            for (Type t = c.GetType(); t != null && t.Assembly != typeof(UnityEngine.Object).Assembly; t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
+                    object v = f.GetValue(c);
+                    if (f.FieldType.IsArray && typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType.GetElementType()))
+                    {
+                        if (v == null) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                    }
+                    else if (typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && (UnityEngine.Object)v == null)
+                        f.SetValue(c, make(f.FieldType, f.Name));
+                }
+        }
+
+        object make(Type type, string name)
+        {
+            if (type == typeof(GameObject)) return create(name);
+            if (typeof(Component).IsAssignableFrom(type))
+            {
+                if (type.IsAbstract || type == typeof(Component) || type == typeof(Transform)) return type == typeof(Transform) ? create(name).transform : null;
+                if (!shared.TryGetValue(type, out Component c))
+                    shared[type] = c = create(type.Name).AddComponent(type);
+                return c;
+            }
+            if (type.IsAbstract) return null;
+            ConstructorInfo ctor = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+            return ctor?.Invoke(null);
+        }
+    }
+}
