@@ -1,26 +1,15 @@
-using AltSDK;
 using UnityEngine;
 using System;
-using TriLibCore.General;
-using TriLibCore.Mappers;
-using TriLibCore.SFB;
 using UnityEngine.Networking;
-using TriLibCore;
-using TriLibCore.Extensions;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using RLD;
 using CompressString;
 using SimpleFileBrowser;
-using XenStudio.UI;
 using TMPro;
-using RosSharp.RosBridgeClient;
-using RosMessageTypes.Geometry;
-using RosMessageTypes.Std;
-using sakano2020;
 using UnityEngine.SceneManagement;
-using Unity.WebRTC;
 using System.Linq;
+using XenStudio.UI;
 
 public partial class talsaromain : MonoBehaviour
 {
@@ -1194,15 +1183,15 @@ public partial class talsaromain : MonoBehaviour
                             }
                         }
                         FileBrowser.reset();// pour etre sur !
-                        FileBrowserHelpers.Mode = 1; // smell
-                        FileBrowser.Mode = 1; // smell
+                        FileBrowserHelpers.Mode = (FileBrowser.PickMode)1; // smell
+                        FileBrowser.Mode = (FileBrowser.PickMode)1; // smell
                         FileBrowser.SetFilters(true, f);
                         insavedlg = true;
                         FileBrowser.lang = language.newlang;
                         FileBrowser.ShowSaveDialog(
-                          (paths) =>
+                          (paths, exist, delete, ro, id) =>
                           {
-                              _dosave(paths);
+                              _dosave(paths, exist, delete, ro, id);
                           },
                           () =>
                           {
@@ -1266,8 +1255,8 @@ public partial class talsaromain : MonoBehaviour
                         }
 
                         FileBrowser.reset(); // pour etre sur !
-                        FileBrowserHelpers.Mode = 1; // smell
-                        FileBrowser.Mode = 1; // smell
+                        FileBrowserHelpers.Mode = (FileBrowser.PickMode)1; // smell
+                        FileBrowser.Mode = (FileBrowser.PickMode)1; // smell
                         FileBrowser.SetFilters(true, f);
                         inloaddlg = true;
                         FileBrowser.lang = language.newlang;
@@ -1277,9 +1266,9 @@ public partial class talsaromain : MonoBehaviour
                         disablesceneinteract();
 
                         FileBrowser.ShowLoadDialog(
-                                        (paths) =>
+                                        (paths, exist, delete, ro, id) =>
                                         {
-                                            _doload(paths);
+                                            _doload(paths, exist, delete, ro, id);
                                         },
                                         () =>
                                         {
@@ -1350,15 +1339,15 @@ public partial class talsaromain : MonoBehaviour
                         }
 
                         FileBrowser.reset();// pour etre sur !
-                        FileBrowserHelpers.Mode = 1; // smell
-                        FileBrowser.Mode = 1; // smell
+                        FileBrowserHelpers.Mode = (FileBrowser.PickMode)1; // smell
+                        FileBrowser.Mode = (FileBrowser.PickMode)1; // smell
                         FileBrowser.SetFilters(true, f);
                         insavedlg = true;
                         FileBrowser.lang = language.newlang;
                         FileBrowser.ShowSaveDialog(
-                          (paths) =>
+                          (paths, exist, delete, ro, id) =>
                           {
-                              _doprogsave(paths);
+                              _doprogsave(paths, exist, delete, ro, id);
                           },
                           () =>
                           {
@@ -1401,15 +1390,15 @@ public partial class talsaromain : MonoBehaviour
                         }
 
                         FileBrowser.reset(); // pour etre sur !
-                        FileBrowserHelpers.Mode = 1; // smell
-                        FileBrowser.Mode = 1; // smell
+                        FileBrowserHelpers.Mode = (FileBrowser.PickMode)1; // smell
+                        FileBrowser.Mode = (FileBrowser.PickMode)1; // smell
                         FileBrowser.SetFilters(true, f);
                         inloaddlg = true;
                         FileBrowser.lang = language.newlang;
                         FileBrowser.ShowLoadDialog(
-                                        (paths) =>
+                                        (paths, exist, delete, ro, id) =>
                                         {
-                                            _doprogload(paths);
+                                            _doprogload(paths, exist, delete, ro, id);
                                         },
                                         () =>
                                         {

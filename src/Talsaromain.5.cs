@@ -8,7 +8,6 @@ using UnityEngine.UI;
 using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.Core;
 #if USEWEBRTC
-using Unity.WebRTC;
 #endif
 using TMPro;
 using System.Runtime.CompilerServices;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using BoardGadgetStudio.Common;
 public class Vibration : MonoBehaviour
 {
 	public static bool isVibration;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using AltSDK2.Runtime.Drawing;
+using Color = AltSDK2.Runtime.Drawing.Color;
 using s_int = System.Int32;
 using s_uint = System.UInt32;
 using UnityEngine;

@@ -1,7 +1,5 @@
 using UnityEngine;
-using TriLibCore.General;
 using System.IO.Compression;
-using TriLibCore;
 using System.Collections.Generic;
 
 using PythonSharp;

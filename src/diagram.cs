@@ -9,7 +9,6 @@ using PythonSharp;
 using AltSDK2.Runtime.Core;
 using System;
 using asics;
-using PythonSharp.Machinery;
 using PythonSharp.Compiler;
 using System.Linq;
 

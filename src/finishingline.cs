@@ -2,7 +2,6 @@ using UnityEngine;
 
 using System;
 using PythonSharp.Language;
-using PythonSharp.Execution;
 
 
 

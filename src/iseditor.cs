@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using AltSDK2.Runtime.Drawing;
+using Color = UnityEngine.Color;
 using TMPro;
 using SimpleFileBrowser;
 

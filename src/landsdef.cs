@@ -14,20 +14,16 @@ using System.Linq.Expressions;
 
 using UnityEngine.SceneManagement;
 
-using MIConvexHull;
 
 using System.Security.Cryptography;
 
 using System.Runtime;
 
-using AltSpaceSDK;
 using UnityEngine.EventSystems;
 
 
 
 
-using TriLibCore;
-using TriLibCore.Extensions;
 
 
 
@@ -40,7 +36,6 @@ using PathCreation;
 
 using System.Net.WebSockets;
 
-using static altercast;
 
 public class landsdef : MonoBehaviour
 {

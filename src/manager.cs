@@ -5,7 +5,6 @@ using System.Linq;
 using UnityEngine;
 using TMPro;
 using PythonSharp.Language;
-using UnityStandardAssets.CrossPlatformInput;
 
 
 
@@ -17,7 +16,7 @@ public class manager : MonoBehaviour, PythonSharp.Language.IFunction
     public GameObject manualimage;
     public GameObject autoimage;
 
-    INTERnew INTER;
+    interpretor INTER;
     int G;
 
     static int lasttestblocstat;

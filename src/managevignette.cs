@@ -13,20 +13,16 @@ using System.Linq.Expressions;
 
 using UnityEngine.SceneManagement;
 
-using MIConvexHull;
 
 using System.Security.Cryptography;
 
 using System.Runtime;
 
-using AltSpaceSDK;
 using UnityEngine.EventSystems;
 
 
 
 
-using TriLibCore;
-using TriLibCore.Extensions;
 
 
 
@@ -39,7 +35,6 @@ using PathCreation;
 
 using System.Net.WebSockets;
 
-using static altercast;
 
 public class managevignette : MonoBehaviour
 {

@@ -15,29 +15,23 @@ using System.Linq.Expressions;
 
 using UnityEngine.SceneManagement;
 
-using MIConvexHull;
 
 using System.Security.Cryptography;
 
 using System.Runtime;
 
-using AltSpaceSDK;
 using UnityEngine.EventSystems;
 
 
 
 
-using TriLibCore;
-using TriLibCore.Extensions;
 
 
 
 using System.Xml.Serialization;
 using PathCreation;
 
-using static altercast;
 
-using MeshVerticeOptimisation;
 
 public class meshutils : MonoBehaviour
 {

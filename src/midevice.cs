@@ -4,14 +4,10 @@ using UnityEngine.UI;
 
 using System.Xml.Serialization;
 
-using static MIDIDefines;
-using static MIDIMapping;
 
 
-using static animutils;
 
 
-using static shaderutils;
 
 public class midevice : MonoBehaviour
 {

@@ -1,4 +1,3 @@
-using Altvr.Sdk;
 using RLD;
 using System;
 using System.Collections.Generic;
@@ -14,7 +13,7 @@ using Quaternion = UnityEngine.Quaternion;
 /// values from components to rows in refresh(), and pushes edits back by reflection. Each row index
 /// in currentUIs matches the same index in currentprops.
 /// </summary>
-public class props : MonoBehaviour
+public partial class props : MonoBehaviour
 {
 	public GameObject[] editprefabs;
 	public GameObject content;

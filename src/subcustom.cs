@@ -1,12 +1,10 @@
 using PathCreation.Examples;
 using RLD;
-using Siccity.GLTFUtility;
 using SimpleFileBrowser;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using TemplatesExpert;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;

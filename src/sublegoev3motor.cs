@@ -42,11 +42,11 @@ public class sublegoev3motor : MonoBehaviour
 	{
 		new props.prop{type=typeof(Transform),propertyname="localPosition",name_fr="Position (m)",name_en="Position (m)",prefabindex=0,linkedpropindex=-1},
 		new props.prop{type=typeof(Transform),propertyname="localRotation",name_fr="Rotation (degrés)",name_en="Rotation (degrees)",prefabindex=0,linkedpropindex=-1},
-		new props.prop{type=typeof(Transform),propertyname="localScale",name_fr="Echelle",name_en="Scale",prefabindex=0,special=(uint)props.special.localscalefactor,linkedpropindex=3},
-        new props.prop{type=typeof(Transform),propertyname="localScale",name_fr="Dimension (m)",name_en="Size (m)",prefabindex=0,special=(uint)props.special.localscaleabsolute,linkedpropindex=2},
-        new props.prop{type=typeof(Rigidbody),propertyname="mass",name_fr="Masse (Kg)",name_en="Mass (Kg)",prefabindex=1,special=(uint)props.special.notspecial,linkedpropindex=-1},
-        new props.prop{type=typeof(msubsystem),propertyname="visibility",name_fr="Visible",name_en="Visible",prefabindex=2,special=(uint)props.special.notspecial,linkedpropindex=0},
-		new props.prop{type=typeof(sublegoev3motor),propertyname="port",name_fr="Port de la brique",name_en="Brick port",prefabindex=9,special=(uint)props.special.notspecial,linkedpropindex=0,options="Aucun;A;B;C;D"}
+		new props.prop{type=typeof(Transform),propertyname="localScale",name_fr="Echelle",name_en="Scale",prefabindex=0,special=(uint)global::props.special.localscalefactor,linkedpropindex=3},
+        new props.prop{type=typeof(Transform),propertyname="localScale",name_fr="Dimension (m)",name_en="Size (m)",prefabindex=0,special=(uint)global::props.special.localscaleabsolute,linkedpropindex=2},
+        new props.prop{type=typeof(Rigidbody),propertyname="mass",name_fr="Masse (Kg)",name_en="Mass (Kg)",prefabindex=1,special=(uint)global::props.special.notspecial,linkedpropindex=-1},
+        new props.prop{type=typeof(msubsystem),propertyname="visibility",name_fr="Visible",name_en="Visible",prefabindex=2,special=(uint)global::props.special.notspecial,linkedpropindex=0},
+		new props.prop{type=typeof(sublegoev3motor),propertyname="port",name_fr="Port de la brique",name_en="Brick port",prefabindex=9,special=(uint)global::props.special.notspecial,linkedpropindex=0,options="Aucun;A;B;C;D"}
 	};
 	private props.prop[] getprops()
 	{

@@ -1,7 +1,6 @@
 using PythonSharp;
 using System;
 using System.Collections.Generic;
-using Unity;
 using System.IO;
 using UnityEngine;
 using UnityEngine.EventSystems;

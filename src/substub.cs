@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems  ;
 
 using PythonSharp.Language;
-using PythonSharp.Execution;
 
 
 /// <summary>

@@ -7,19 +7,13 @@ using System.Globalization;
 using System.Threading;
 using PythonSharp.Functions;
 using TMPro;
-using GLTFast;
-using GLTFast.Export;
 using ICSharpCode.SharpZipLib;
-using Dummiesman;
 using SimpleFileBrowser;
-using XenStudio.UI;
-using Teacher;
 using UnityEngine.Android;
 using System.Linq;
 using System.Text;
+using XenStudio.UI;
 using UnityEngine.UI;
-using AOT;
-using ACCESS;
 
 public class talsarodeviceeditor : MonoBehaviour
 {
@@ -1185,8 +1179,8 @@ public class talsarodeviceeditor : MonoBehaviour
 									{ }
 								}
 								FileBrowser.reset();
-								FileBrowserHelpers.Mode = 1;
-								FileBrowser.Mode = 1;
+								FileBrowserHelpers.Mode = (FileBrowser.PickMode)1;
+								FileBrowser.Mode = (FileBrowser.PickMode)1;
 								FileBrowser.SetFilters(true, filters);
 								insavedlg = true;
 								FileBrowser.lang = language.newlang;
@@ -1236,8 +1230,8 @@ public class talsarodeviceeditor : MonoBehaviour
                                 { }
                             }
                             FileBrowser.reset();
-                            FileBrowserHelpers.Mode = 1;
-                            FileBrowser.Mode = 1;
+                            FileBrowserHelpers.Mode = (FileBrowser.PickMode)1;
+                            FileBrowser.Mode = (FileBrowser.PickMode)1;
                             FileBrowser.SetFilters(true, filters);
                             inloaddlg = true;
                             FileBrowser.lang = language.newlang;

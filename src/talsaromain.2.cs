@@ -1,4 +1,3 @@
-using SFB;
 using AltSDK2;
 using System;
 using System.Collections.Generic;

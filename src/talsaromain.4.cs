@@ -13,7 +13,6 @@ using UnityEngine.SceneManagement;
 
 using TMPro;
 
-using static rundroid;
 
 
 
@@ -24,20 +23,16 @@ using System.Runtime.CompilerServices;
 
 
 using System.Linq;
-using System.Security.Policy;
 
-using TriLib;
 
 using System.Security.Cryptography;
 
 
-using Siccity.GLTFUtility;
 
 using RLD;
 
 using static RLD.RModRuntimeAPI;
 
-using Unity.WebRTC;
 
 using RLD.RTFW;
 

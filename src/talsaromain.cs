@@ -8,9 +8,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 using TMPro;
-using Unity.WebRTC;
 using PathCreation;
-using MIConvexHull;
 using Unity.Mathematics;
 
 public partial class talsaromain : MonoBehaviour

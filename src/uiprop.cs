@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 
 using Transform = UnityEngine.Transform;
-using SixThreeZero.UI;
 
 
 /// <summary>

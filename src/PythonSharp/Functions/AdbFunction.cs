@@ -1,4 +1,3 @@
-using ADB;
 using PythonSharp.Exceptions;
 using PythonSharp.Language;
 using System.Collections.Generic;
@@ -7,7 +6,6 @@ using PythonSharp.Compiler;
 using PythonSharp.Commands;
 using PythonSharp.Expressions;
 using System.Collections;
-using ADB.PState;
 using UnityEngine.Animations;
 using UnityEngine.Audio;
 using System.Runtime.ExceptionServices;

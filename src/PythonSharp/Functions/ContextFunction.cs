@@ -1,5 +1,4 @@
 using PythonSharp.Exceptions;
-using PythonSharp.IO;
 using PythonSharp.Language;
 using System.Collections.Generic;
 using UnityEngine;

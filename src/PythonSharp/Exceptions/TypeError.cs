@@ -1,0 +1,9 @@
+using System;
+
+namespace PythonSharp.Exceptions
+{
+    public class TypeError : Exception
+    {
+        public TypeError(string message) : base(message) { }
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Colour sensor part of a device (red, green and blue components).
+/// </summary>
+public class subsensorcolor : MonoBehaviour
+{
+    /// <summary>
+    /// No Python function is registered for this part, so it adds no line to the setup code.
+    /// </summary>
+    public void getstartprog(ref string startprog, string devicename)
+    {
+    }
+}
