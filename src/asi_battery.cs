@@ -2,7 +2,6 @@ using asics;
 using System;
 using System.Runtime.InteropServices;
 
-using AltSDK2.Runtime;
 using AltSDK2.Runtime.Drawing;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using XenStudio.UI;
 
 /// <summary>
 /// State of the challenge a player-mode scene sets through the manager: the number of steps,

@@ -6,7 +6,6 @@ using AltSDK2.Runtime.IGUI;
 using UnityEngine.UI;
 using PythonSharp.Language;
 using PythonSharp;
-using AltSDK2.Runtime.Core;
 using System;
 using asics;
 using PythonSharp.Compiler;

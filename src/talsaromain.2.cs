@@ -1,4 +1,3 @@
-using AltSDK2;
 using System;
 using System.Collections.Generic;
 using System.Text;

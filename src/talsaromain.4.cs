@@ -31,10 +31,8 @@ using System.Security.Cryptography;
 
 using RLD;
 
-using static RLD.RModRuntimeAPI;
 
 
-using RLD.RTFW;
 
 
 using ICSharpCode.SharpZipLib.Zip;

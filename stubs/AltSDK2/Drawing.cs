@@ -1,10 +1,6 @@
 // Stand-in for the third-party AltSDK2 2-D drawing library: the value types (points, sizes, rectangles, colours, fonts, brushes).
 using System;
 
-// diagram.cs imports AltSDK2.Runtime.Core and uses nothing from it: the namespace only has to exist,
-// and a namespace exists in a compiled library only through a type in it.
-namespace AltSDK2.Runtime.Core { internal static class CoreNamespace { } }
-
 namespace AltSDK2.Runtime.Drawing
 {
     /// <summary>An integer point.</summary>

@@ -190,8 +190,6 @@ namespace RLD
     }
 
     /// <summary>The runtime API's static helpers (imported with `using static`).</summary>
-    public static class RModRuntimeAPI { }
-
     /// <summary>The asset's hotkeys; the project added the switch that turns them all off.</summary>
     public static class Hotkeys
     {
@@ -199,8 +197,3 @@ namespace RLD
     }
 }
 
-namespace RLD.RTFW
-{
-    /// <summary>Keeps the namespace that the code imports.</summary>
-    public class RTFWMarker { }
-}
