@@ -69,9 +69,10 @@ namespace UnityEngine
             message(b, "OnEnable");
         }
 
-        internal static void disable(Behaviour b)
+        // Deactivating the object stops its coroutines; disabling the behaviour alone does not.
+        internal static void disable(Behaviour b, bool deactivating = false)
         {
-            if (b is MonoBehaviour mb) foreach (Coroutine c in mb.coroutines.ToArray()) c.stop();
+            if (deactivating && b is MonoBehaviour mb) foreach (Coroutine c in mb.coroutines.ToArray()) c.stop();
             message(b, "OnDisable");
         }
 
@@ -112,13 +113,16 @@ namespace UnityEngine
             c.ondestroyed();
         }
 
-        static IEnumerable<MonoBehaviour> live()
+        static IEnumerable<MonoBehaviour> live() => live(false);
+
+        // The behaviours of active objects; coroutines also run on disabled ones.
+        static IEnumerable<MonoBehaviour> live(bool withdisabled)
         {
             foreach (GameObject go in gameobjects.ToArray())
             {
                 if (Object.IsNull(go) || !go.activeInHierarchy) continue;
                 foreach (Component c in go.components.ToArray())
-                    if (c is MonoBehaviour mb && !Object.IsNull(mb) && mb.enabledflag && go.activeInHierarchy) yield return mb;
+                    if (c is MonoBehaviour mb && !Object.IsNull(mb) && (withdisabled || mb.enabledflag) && go.activeInHierarchy) yield return mb;
             }
         }
 
@@ -141,7 +145,7 @@ namespace UnityEngine
 
         static void resume(Func<Coroutine, bool> wanted)
         {
-            foreach (MonoBehaviour mb in live())
+            foreach (MonoBehaviour mb in live(true))
                 foreach (Coroutine c in mb.coroutines.ToArray())
                     if (!c.done && wanted(c)) c.step();
         }

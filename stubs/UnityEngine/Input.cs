@@ -43,7 +43,6 @@ namespace UnityEngine
         public static bool multiTouchEnabled { get; set; }
         public static int touchCount => touches.Count;
         public static Touch GetTouch(int index) => touches[index];
-        public static Touch[] touches_ => touches.ToArray();
         public static string compositionString => "";
         public static bool anyKey => held.Count > 0;
         public static bool anyKeyDown { get { foreach (KeyCode k in held) if (!previous.Contains(k)) return true; return false; } }

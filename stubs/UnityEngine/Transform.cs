@@ -105,7 +105,7 @@ namespace UnityEngine
             {
                 if (IsNull(c)) continue;
                 if (now) EngineLoop.awake(c);
-                else if (c is Behaviour b && b.enabledflag) EngineLoop.disable(b);
+                else if (c is Behaviour b && b.enabledflag) EngineLoop.disable(b, true);
             }
             foreach (Transform child in children.ToArray())
                 if (child.gameObject.activeSelf) child.hierarchychanged(wasactive);
