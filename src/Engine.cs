@@ -20,10 +20,7 @@ public class Engine : MonoBehaviour
     public float Altitude;  // Resultat
 
 
-    /// <summary>
-    /// Lowercase start is not a Unity message, so this body is never called automatically.
-    /// </summary>
-    void start()
+    void Start()
     {
         // Reset flamme
         for (int i = 0; i < 8; i++)

@@ -502,7 +502,7 @@ public partial class talsaromain : MonoBehaviour {
 
 		msg = themsg;
 		Text text;
-		text = msg.GetComponentInChildren<Text>();
+		text = msg.GetComponentInChildren<Text>(true);
 		if(text)
 			text.text = infos;
 		msgtime = Environment.TickCount + (int)(duration * 1000);

@@ -65,7 +65,7 @@ public class highlightui : MonoBehaviour
     	// An empty list leaves all four bounds at 0.
     	for(i = 0; i < scratchblocknums.Count; i++)
     	{
-    		iscratch._iSi blnum = iscratch.INTER.myiS._iSis[i];
+    		iscratch._iSi blnum = iscratch.INTER.myiS._iSis[scratchblocknums[i]];
     		if(first == 1)
     		{
     			first = 0;

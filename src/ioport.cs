@@ -50,7 +50,7 @@ public class ioport : MonoBehaviour, PythonSharp.Language.IFunction
 
     void play()
     {
-        mode = 0;
+        mode = _di || _ai ? 0 : 1; // a port that can only output has no mode block and stays in output mode
         stat = 0;
     }
 
@@ -507,9 +507,7 @@ public class ioport : MonoBehaviour, PythonSharp.Language.IFunction
         }
         else
         {
-            // Tests that the slider reference exists, not the _ai flag. So input mode reads the
-            // slider whenever one is assigned.
-            if (_ai_)
+            if (_ai)
             {
                 stat = (int)_ai_.value;
                 _aitxt_.text = stat.ToString();
@@ -525,13 +523,14 @@ public class ioport : MonoBehaviour, PythonSharp.Language.IFunction
         _ai_.gameObject.SetActive(mode == 0 && _ai);
         _do_.gameObject.SetActive(mode == 1 && _do);
         _ao_.gameObject.SetActive(mode == 1 && _ao);
-        _do_.isOn = stat != 0;
-        // The scrollbar is enabled for a moment so the value can be set, then its previous enabled
-        // state is restored.
+        // The output widgets are written only in automatic mode: in manual mode setmanu enables
+        // them and fromuis reads them. The scrollbar is enabled for a moment so the value can be
+        // set, then its previous enabled state is restored.
+        if (!_do_.enabled) _do_.isOn = stat != 0;
         bool aoenabled = _ao_.enabled;
         _ao_.enabled = true;
         // This is the inverse of the 255 scaling in fromuis.
-        _ao_.value = stat / 255f;
+        if (!aoenabled) _ao_.value = stat / 255f;
         _ao_.enabled = aoenabled;
         _aotxt_.text = stat.ToString();
         _aitxt_.text = stat.ToString();

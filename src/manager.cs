@@ -231,6 +231,8 @@ public class manager : MonoBehaviour, PythonSharp.Language.IFunction
              new ipython.keyword() {o = "manager.numberofobjectsincontact", n = "manager_numberofobjectsincontact"},
              new ipython.keyword() {o = "manager.systemproperty", n = "manager_systemproperty"},
              new ipython.keyword() {o = "manager.resetsystems", n = "manager_resetsystems"},
+             new ipython.keyword() {o = "manager.hidechronometers", n = "manager_hidechronometers"},
+             new ipython.keyword() {o = "manager.showchronometers", n = "manager_showchronometers"},
              new ipython.keyword() {o = "tuto.message", n = "tuto_message"},
              new ipython.keyword() {o = "tuto.result", n = "tuto_result"},
              new ipython.keyword() {o = "tuto.opensimulation", n = "tuto_opensimulation"},
@@ -1063,6 +1065,8 @@ public class manager : MonoBehaviour, PythonSharp.Language.IFunction
         machine.environment.SetValue("manager_numberofobjectsincontact", this);
         machine.environment.SetValue("manager_systemproperty", this);
         machine.environment.SetValue("manager_resetsystems", this);
+        machine.environment.SetValue("manager_hidechronometers", this);
+        machine.environment.SetValue("manager_showchronometers", this);
         machine.environment.SetValue("tuto_message", this);
         machine.environment.SetValue("tuto_result", this);
         machine.environment.SetValue("tuto_opensimulation", this);

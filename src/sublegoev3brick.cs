@@ -688,7 +688,7 @@ public class sublegoev3brick : MonoBehaviour, PythonSharp.Language.IFunction
                             {
                                 ledl.SetActive(true);
                                 mledl.color=new Color(1.0f,0.0f,0.0f);
-                                vlbr.color=new Color(1.0f,0.0f,0.0f);
+                                vlbl.color=new Color(1.0f,0.0f,0.0f);
                             }
                             break;
                         case "GREEN":
@@ -702,7 +702,7 @@ public class sublegoev3brick : MonoBehaviour, PythonSharp.Language.IFunction
                             {
                                 ledl.SetActive(true);
                                 mledl.color=new Color(0.0f,1.0f,0.0f);
-                                vlbr.color=new Color(0.0f,1.0f,0.0f);
+                                vlbl.color=new Color(0.0f,1.0f,0.0f);
                             }
                             break;
                         case "YELLOW":
@@ -716,7 +716,7 @@ public class sublegoev3brick : MonoBehaviour, PythonSharp.Language.IFunction
                             {
                                 ledl.SetActive(true);
                                 mledl.color=new Color(1.0f,1.0f,0.0f);
-                                vlbr.color=new Color(1.0f,1.0f,0.0f);
+                                vlbl.color=new Color(1.0f,1.0f,0.0f);
                             }
                             break;
                         case "ORANGE":
@@ -730,7 +730,7 @@ public class sublegoev3brick : MonoBehaviour, PythonSharp.Language.IFunction
                             {
                                 ledl.SetActive(true);
                                 mledl.color=new Color(1.0f,0.75f,0.0f);
-                                vlbr.color=new Color(1.0f,0.75f,0.0f);
+                                vlbl.color=new Color(1.0f,0.75f,0.0f);
                             }
                             break;
                         case "AMBER":
@@ -744,7 +744,7 @@ public class sublegoev3brick : MonoBehaviour, PythonSharp.Language.IFunction
                             {
                                 ledl.SetActive(true);
                                 mledl.color=new Color(1.0f,0.5f,0.0f);
-                                vlbr.color=new Color(1.0f,0.5f,0.0f);
+                                vlbl.color=new Color(1.0f,0.5f,0.0f);
                             }
                             break;
                         // BLACK only hides the LED object and leaves its colour as it was. The
@@ -1201,7 +1201,7 @@ public class sublegoev3brick : MonoBehaviour, PythonSharp.Language.IFunction
                         {
                             ledl.SetActive(true);
                             mledl.color=new Color(1.0f,0.0f,0.0f);
-                            vlbr.color=new Color(1.0f,0.0f,0.0f);
+                            vlbl.color=new Color(1.0f,0.0f,0.0f);
                         }
                         break;
                     case 1:
@@ -1215,7 +1215,7 @@ public class sublegoev3brick : MonoBehaviour, PythonSharp.Language.IFunction
                         {
                             ledl.SetActive(true);
                             mledl.color=new Color(0.0f,1.0f,0.0f);
-                            vlbr.color=new Color(0.0f,1.0f,0.0f);
+                            vlbl.color=new Color(0.0f,1.0f,0.0f);
                         }
                         break;
                     case 2:
@@ -1229,7 +1229,7 @@ public class sublegoev3brick : MonoBehaviour, PythonSharp.Language.IFunction
                         {
                             ledl.SetActive(true);
                             mledl.color=new Color(1.0f,1.0f,0.0f);
-                            vlbr.color=new Color(1.0f,1.0f,0.0f);
+                            vlbl.color=new Color(1.0f,1.0f,0.0f);
                         }
                         break;
                     case 3:
@@ -1243,7 +1243,7 @@ public class sublegoev3brick : MonoBehaviour, PythonSharp.Language.IFunction
                         {
                             ledl.SetActive(true);
                             mledl.color=new Color(1.0f,0.75f,0.0f);
-                            vlbr.color=new Color(1.0f,0.75f,0.0f);
+                            vlbl.color=new Color(1.0f,0.75f,0.0f);
                         }
                         break;
                     case 4:
@@ -1257,7 +1257,7 @@ public class sublegoev3brick : MonoBehaviour, PythonSharp.Language.IFunction
                         {
                             ledl.SetActive(true);
                             mledl.color=new Color(1.0f,0.5f,0.0f);
-                            vlbr.color=new Color(1.0f,0.5f,0.0f);
+                            vlbl.color=new Color(1.0f,0.5f,0.0f);
                         }
                         break;
                     case 5:

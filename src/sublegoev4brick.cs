@@ -671,7 +671,7 @@ public class sublegoev4brick : MonoBehaviour, PythonSharp.Language.IFunction {
     Array.Resize(ref rkeywords,rkeywords.Length+49);
     int i;
 
-    for(i=0;i<6+6+6+6+6+6+6+1;i++) {
+    for(i=0;i<6+6+6+6+6+6+6+6+1;i++) {
         rkeywords[rkeywords.Length-(49-i)].o=fname2[i];
         rkeywords[rkeywords.Length-(49-i)].n=fname[i];
     }
@@ -679,7 +679,7 @@ public class sublegoev4brick : MonoBehaviour, PythonSharp.Language.IFunction {
 
   public object Apply(string name, MonoBehaviour MB, PythonSharp.Language.IContext context, IList<object> arguments, IDictionary<string, object> namedArguments) {
 
-    for(int i=0;i<6+6+6+6+6+6+6+1;i++) {
+    for(int i=0;i<6+6+6+6+6+6+6+6+1;i++) {
         if (name==fname[i]) {
 
           // Calls made before the device module is imported raise a Python TypeError instead of
@@ -687,7 +687,7 @@ public class sublegoev4brick : MonoBehaviour, PythonSharp.Language.IFunction {
           if (_importloaded[0]==0) {
             throw new PythonSharp.Exceptions.TypeError("no module imported for "+fname[i]);
           }
-          if (i==6+6+6+6+6+6+6) {
+          if (i==6+6+6+6+6+6+6+6) {
             if (arguments==null || arguments.Count!=1 || (namedArguments!=null && namedArguments.Count!=0)) throw new PythonSharp.Exceptions.TypeError(""+fname[i]+" expect 1 argument");
             tobedisplayed=arguments[0].ToString();
             scroll=true;

@@ -456,7 +456,7 @@ public class talsarodeviceeditor : MonoBehaviour
 			return;
 		}
 		msg = themsg;
-		Text txt = msg.GetComponentInChildren<Text>();
+		Text txt = msg.GetComponentInChildren<Text>(true);
 		if (txt)
 			txt.text = infos;
 		// Duration is in seconds, so 2 gives an expiry 2000 ms after now.

@@ -1,11 +1,14 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Networking;
 
 /// <summary>
 /// Client of the web back-end that stores scenes, programs, devices, solutions, sessions and
 /// rights. Each call starts one request and returns at once; the caller's Update polls the
-/// request's phaseNN: 0 idle, 3 when the text answer is in answerNN, 4 when the binary answer is
-/// in dataNN. The caller sets the phase back to 0 once it has read the answer.
+/// request's phaseNN: 0 idle, 1 while the request runs, 3 when the text answer is in answerNN,
+/// 4 when the binary answer is in dataNN. The caller sets the phase back to 0 once it has read the answer.
 /// An answer starts with "*OKI*" (or "*OKI" and one character) when the request succeeded, and
 /// with "*NO..." when it was refused: "*NO1002" quota, "*NO4*" session full, "*NO5*" rights.
 /// </summary>
@@ -76,152 +79,240 @@ public class xyz : MonoBehaviour
     public byte[] data24 = null;
     public byte[] data32 = null;
 
+    // ---------------------------------------------------------------- requests
+    // Each request is a form posted to endpoint: "op" names it, "user" is the signed-in user, and
+    // the other fields are the call's arguments (a null one is left out), byte arrays as hex.
+
+    // Posts a text request; done gets the answer, "err" when the back-end could not be reached.
+    void text(Action<string> done, string op, params string[] fields)
+    {
+        StartCoroutine(post(op, fields, r => done(r.result == UnityWebRequest.Result.Success ? r.downloadHandler.text : "err")));
+    }
+
+    // Posts a binary request; done gets the bytes, or null and the refusal text.
+    void binary(Action<byte[], string> done, string op, params string[] fields)
+    {
+        StartCoroutine(post(op, fields, r =>
+        {
+            if (r.result == UnityWebRequest.Result.Success)
+                done(r.downloadHandler.data, null);
+            else
+                done(null, r.result == UnityWebRequest.Result.ProtocolError ? r.downloadHandler.text : "err");
+        }));
+    }
+
+    IEnumerator post(string op, string[] fields, Action<UnityWebRequest> done)
+    {
+        var form = new Dictionary<string, string>();
+        form["op"] = op;
+        form["user"] = login.talsarouserid ?? "";
+        for (int i = 0; i < fields.Length; i += 2)
+            if (fields[i + 1] != null)
+                form[fields[i]] = fields[i + 1];
+        using (UnityWebRequest r = UnityWebRequest.Post(endpoint, form))
+        {
+            yield return r.SendWebRequest();
+            done(r);
+        }
+    }
+
+    static string hex(byte[] b)
+    {
+        return b == null ? "" : BitConverter.ToString(b).Replace("-", "");
+    }
+
     // ---------------------------------------------------------------- sign-in and sessions
 
+    // Keeps the signed-in session alive; nothing reads the answer.
     public void sessionvalidatexyz()
     {
-        throw new System.NotImplementedException("[server]");
+        text(a => { }, "sessionvalidatexyz");
     }
 
     public void sessiondisconnect()
     {
-        throw new System.NotImplementedException("[server]");
+        text(a => { }, "sessiondisconnect");
     }
 
     public void checksubuser(string userid, string name, string password)
     {
-        throw new System.NotImplementedException("[server]");
+        phase21 = 1;
+        text(a => { answer21 = a; phase21 = 3; }, "checksubuser", "user", userid, "name", name, "password", password);
     }
 
     public void clousesubuser(string subuserid)
     {
-        throw new System.NotImplementedException("[server]");
+        phase41 = 1;
+        text(a => phase41 = 3, "clousesubuser", "subuser", subuserid);
     }
 
     public void getgrpprops(string userid, string group)
     {
-        throw new System.NotImplementedException("[server]");
+        phase27 = 1;
+        text(a => { answer27 = a; phase27 = 3; }, "getgrpprops", "user", userid, "group", group);
     }
 
     // ---------------------------------------------------------------- scenes
+    // Lists are "*OKI*" and ';'-ended records "name%date%owner%id"; names only without details.
 
     public void getscenelist(string userid, bool details)
     {
-        throw new System.NotImplementedException("[server]");
+        scenelist("getscenelist", userid, details);
     }
 
     public void getscenelistwithsharingread(string userid, bool details)
     {
-        throw new System.NotImplementedException("[server]");
+        scenelist("getscenelistwithsharingread", userid, details);
     }
 
     public void getscenelistwithsharingwrite(string userid, bool details)
     {
-        throw new System.NotImplementedException("[server]");
+        scenelist("getscenelistwithsharingwrite", userid, details);
     }
 
+    void scenelist(string op, string userid, bool details)
+    {
+        phase9 = 1;
+        text(a => { answer9 = a; phase9 = 3; }, op, "user", userid, "details", details ? "1" : "0");
+    }
+
+    // answer33 is "*OKI*" and the scene's id.
     public void getsceneidwithsharingread(string name)
     {
-        throw new System.NotImplementedException("[server]");
+        phase33 = 1;
+        text(a => { answer33 = a; phase33 = 3; }, "getsceneidwithsharingread", "name", name);
     }
 
+    // answer8 is "*OKI*" and the scene's bytes in hex.
     public void loadscenewithsharingread(string name)
     {
-        throw new System.NotImplementedException("[server]");
+        phase8 = 1;
+        text(a => { answer8 = a; phase8 = 3; }, "loadscenewithsharingread", "name", name);
     }
 
     public void loadscenewithsharingwrite(string name)
     {
-        throw new System.NotImplementedException("[server]");
+        phase8 = 1;
+        text(a => { answer8 = a; phase8 = 3; }, "loadscenewithsharingwrite", "name", name);
     }
 
     public void savescene(string name, byte[] scene)
     {
-        throw new System.NotImplementedException("[server]");
+        phase7 = 1;
+        text(a => { answer7 = a; phase7 = 3; }, "savescene", "name", name, "data", hex(scene));
     }
 
     public void deletescene(string name)
     {
-        throw new System.NotImplementedException("[server]");
+        phase16 = 1;
+        text(a => { answer16 = a; phase16 = 3; }, "deletescene", "name", name);
     }
 
     // ---------------------------------------------------------------- programs
+    // Programs are kept by system; their list records have no id.
 
     public void getproglist(string userid, bool details, string systemname)
     {
-        throw new System.NotImplementedException("[server]");
+        phase12 = 1;
+        text(a => { answer12 = a; phase12 = 3; }, "getproglist", "user", userid, "details", details ? "1" : "0", "system", systemname);
     }
 
+    // answer10 is "*OKI*" and the program's bytes in hex.
     public void loadprog(string name, string systemname)
     {
-        throw new System.NotImplementedException("[server]");
+        phase10 = 1;
+        text(a => { answer10 = a; phase10 = 3; }, "loadprog", "name", name, "system", systemname);
     }
 
+    // Answered on the save phase that the scene save uses.
     public void saveprog(string name, string systemname, byte[] prog)
     {
-        throw new System.NotImplementedException("[server]");
+        phase7 = 1;
+        text(a => { answer7 = a; phase7 = 3; }, "saveprog", "name", name, "system", systemname, "data", hex(prog));
+    }
+
+    public void deleteprog(string name, string systemname)
+    {
+        phase17 = 1;
+        text(a => { answer17 = a; phase17 = 3; }, "deleteprog", "name", name, "system", systemname);
     }
 
     // ---------------------------------------------------------------- devices
+    // Lists are records "name%date%owner%id%category%icon".
 
     public void getdeviceslist(string userid, bool details)
     {
-        throw new System.NotImplementedException("[server]");
+        phase20 = 1;
+        text(a => { answer20 = a; phase20 = 3; }, "getdeviceslist", "user", userid, "details", details ? "1" : "0");
     }
 
     public void getdeviceslistwithsharingwrite(string userid, bool details)
     {
-        throw new System.NotImplementedException("[server]");
+        phase20 = 1;
+        text(a => { answer20 = a; phase20 = 3; }, "getdeviceslistwithsharingwrite", "user", userid, "details", details ? "1" : "0");
     }
 
     // By name, or by id when the name is empty.
     public void loaddevice(string name, int id)
     {
-        throw new System.NotImplementedException("[server]");
+        phase19 = 1;
+        binary((d, a) => { data19 = d; answer19 = a; phase19 = 4; }, "loaddevice", "name", name, "id", id.ToString());
     }
 
     // Returns 0 when the request was started.
     public int savedevice(string name, string catname, string icon, byte[] device)
     {
-        throw new System.NotImplementedException("[server]");
+        phase18 = 1;
+        text(a => { answer18 = a; phase18 = 3; }, "savedevice", "name", name, "category", catname, "icon", icon, "data", hex(device));
+        return 0;
     }
 
     public void savedevicebin(string id, byte[] device)
     {
-        throw new System.NotImplementedException("[server]");
+        phase18 = 1;
+        text(a => { answer18 = a; phase18 = 3; }, "savedevicebin", "id", id, "data", hex(device));
     }
 
     public void deletedevice(string id)
     {
-        throw new System.NotImplementedException("[server]");
+        phase25 = 1;
+        text(a => { answer25 = a; phase25 = 3; }, "deletedevice", "id", id);
     }
 
     // ---------------------------------------------------------------- solutions
 
     public void loadsolution(string subuserid, string sceneid)
     {
-        throw new System.NotImplementedException("[server]");
+        phase24 = 1;
+        binary((d, a) => { data24 = d; phase24 = 4; }, "loadsolution", "subuser", subuserid, "scene", sceneid);
     }
 
     public void savesolutionpngsnapshot(string subuserid, string sceneid, byte[] png)
     {
-        throw new System.NotImplementedException("[server]");
+        phase11 = 1;
+        text(a => { answer11 = a; phase11 = 3; }, "savesolutionpngsnapshot", "subuser", subuserid, "scene", sceneid, "data", hex(png));
     }
 
     // ---------------------------------------------------------------- multi-user sessions
 
+    // answer30 is "*OKI*" and one "status*program version*name$" entry per guest slot.
     public void updatemasterremotesession(string sessionid, string status, string wssessionid)
     {
-        throw new System.NotImplementedException("[server]");
+        phase30 = 1;
+        text(a => { answer30 = a; phase30 = 3; }, "updatemasterremotesession", "session", sessionid, "status", status, "wssession", wssessionid);
     }
 
+    // answer31 is "*OKI*" and one "status*name$" entry per guest slot; prog, when given, is the
+    // guest's new program.
     public void updateclientremotesession(string sessionid, string slot, string status, byte[] prog)
     {
-        throw new System.NotImplementedException("[server]");
+        phase31 = 1;
+        text(a => { answer31 = a; phase31 = 3; }, "updateclientremotesession", "session", sessionid, "slot", slot, "status", status, "data", prog == null ? null : hex(prog));
     }
 
     public void talsaromastergetclientprog(string sessionid, string slot)
     {
-        throw new System.NotImplementedException("[server]");
+        phase32 = 1;
+        binary((d, a) => { data32 = d; phase32 = 4; }, "talsaromastergetclientprog", "session", sessionid, "slot", slot);
     }
 }

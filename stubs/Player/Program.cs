@@ -1,5 +1,6 @@
 // Stand-in for the engine's player: `Player [scene index] [frames]` builds the scene, runs the frames at
 // about the engine's pace, prints what the program logs and, at the end, the texts the scene's active UI shows.
+// The back-end stand-in runs meanwhile on the port of xyz.endpoint (the SIMULATOR_ENDPOINT setting).
 using System;
 using System.Diagnostics;
 using System.Threading;
@@ -12,6 +13,7 @@ static class Program
         int scene = args.Length > 0 ? int.Parse(args[0]) : 2;
         int frames = args.Length > 1 ? int.Parse(args[1]) : 120;
         Scenes.install();
+        var server = new backend(System.IO.Path.Combine(Application.persistentDataPath, "server"), new Uri(xyz.endpoint).Port);
         EngineLoop.loadscene(scene);
         Stopwatch clock = Stopwatch.StartNew();
         for (int i = 0; i < frames && !Application.quitasked; i++)
@@ -22,6 +24,7 @@ static class Program
         }
         Console.WriteLine("--- texts shown in scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex + " ---");
         foreach (string t in EngineLoop.visibletexts()) Console.WriteLine(t);
+        server.Dispose();
         return 0;
     }
 }

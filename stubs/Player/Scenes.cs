@@ -42,6 +42,7 @@ public static class Scenes
         var filler = new Filler();
         GameObject root = filler.create(controller);
         MonoBehaviour main = (MonoBehaviour)root.AddComponent(type);
+        filler.shared[type] = main;
         if (index == 4) root.tag = "maindeviceeditor";
         if (tagged.TryGetValue(index, out var list))
             foreach (var (tag, component) in list)
@@ -60,7 +61,7 @@ public static class Scenes
     class Filler
     {
         readonly List<GameObject> created = new List<GameObject>();
-        readonly Dictionary<Type, Component> shared = new Dictionary<Type, Component>();
+        public readonly Dictionary<Type, Component> shared = new Dictionary<Type, Component>();
 
         public GameObject create(string name)
         {
