@@ -5,7 +5,7 @@ namespace PythonSharp
 {
     /// <summary>
     /// One Python program's machine: its global context, filled with the built-in functions and
-    /// the library functions (math_*, random_random, keyboard_is_pressed, adb_*). Devices add their
+    /// the library functions (math_*, random_*, time_*, keyboard_is_pressed, adb_*). Devices add their
     /// own functions to the same context through ipython.addpfunctions.
     /// </summary>
     public class Machine
@@ -28,6 +28,7 @@ namespace PythonSharp
             environment.SetValue("input", new InputFunction(this));
             environment.SetValue("globals", new ContextFunction("globals", true));
             environment.SetValue("locals", new ContextFunction("locals", false));
+            environment.SetValue("range", new RangeFunction());
 
             // Library calls arrive under the flat names that ipython.keywords gives them.
             MathFunction math = new MathFunction(this);
@@ -36,6 +37,10 @@ namespace PythonSharp
                 environment.SetValue(name, math);
             }
             environment.SetValue("random_random", new RandomFunction(this));
+            environment.SetValue("random_randint", new RandintFunction(this));
+            TimeFunction time = new TimeFunction(this);
+            environment.SetValue("time_sleep", time);
+            environment.SetValue("time_clock", time);
             environment.SetValue("keyboard_is_pressed", new KeyboardFunction(this));
             AdbFunction adb = new AdbFunction(this);
             foreach (string name in new string[] { "adb_addcat", "adb_addregularblk", "adb_readvar", "adb_writevar", "adb_isvarexist",

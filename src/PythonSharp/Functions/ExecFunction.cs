@@ -25,7 +25,8 @@ namespace PythonSharp.Functions
       {
         return null;
       }
-      command.Execute(null, context);
+      System.Collections.IEnumerator steps = command.Execute(null, context);
+      while (steps.MoveNext()) { }
       return null;
     }
   }

@@ -16,6 +16,16 @@ namespace PythonSharp.Language
         // The line being executed, counted from 0.
         public int currentexecutedline = 0;
 
+        // Set by break, continue and return until the loop or the call they leave takes it.
+        public const int breaking = 1, continuing = 2, returning = 3;
+        public int signal = 0;
+        public object returnvalue;
+        // A function's scope when the function is run through from within an expression: nothing
+        // in it waits.
+        public bool runthrough = false;
+        // The names that the global statement sends to the global scope.
+        public HashSet<string> globalnames = new HashSet<string>();
+
         public Context()
             : this(null)
         {

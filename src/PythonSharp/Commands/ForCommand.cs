@@ -1,0 +1,72 @@
+using System.Collections;
+using System.Collections.Generic;
+using PythonSharp.Exceptions;
+using PythonSharp.Expressions;
+using PythonSharp.Language;
+using UnityEngine;
+
+namespace PythonSharp.Commands
+{
+    /// <summary>
+    /// for name in a list (range gives one), a string or another sequence; like while, each turn
+    /// ends with a frame's wait when the run may wait.
+    /// </summary>
+    public class ForCommand : Command
+    {
+        string name;
+        IExpression expression;
+        ICommand body;
+
+        public ForCommand(string name, IExpression expression, ICommand body)
+        {
+            this.name = name;
+            this.expression = expression;
+            this.body = body;
+        }
+
+        public override IEnumerator Execute(MonoBehaviour MB, IContext context)
+        {
+            setline(context);
+            Context scope = (Context)context;
+            object value = expression.Evaluate(MB, context);
+            IList items = value as IList;
+            if (items == null && value is IEnumerable)
+            {
+                List<object> list = new List<object>();
+                foreach (object item in (IEnumerable)value)
+                {
+                    list.Add(value is string ? item.ToString() : item);
+                }
+                items = list;
+            }
+            if (items == null)
+            {
+                throw new TypeError(string.Format("'{0}' object is not iterable", Types.GetTypeName(value)));
+            }
+            for (int i = 0; i < items.Count; i++)
+            {
+                setline(context);
+                assign(context, name, items[i]);
+                IEnumerator steps = body.Execute(MB, context);
+                while (steps.MoveNext())
+                {
+                    yield return steps.Current;
+                }
+                if (scope.signal == Context.breaking)
+                {
+                    scope.signal = 0;
+                    yield break;
+                }
+                if (scope.signal == Context.returning)
+                {
+                    yield break;
+                }
+                scope.signal = 0;
+                if (waits(context))
+                {
+                    yield return null;
+                }
+            }
+        }
+    }
+}
