@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using RLD;
 
 /// <summary>
 /// The part of the scene editor that the other five files use and do not declare: its state
@@ -128,86 +130,308 @@ public partial class talsaromain : MonoBehaviour
     /// </summary>
     string remoteserver = null;
 
+    /// <summary>
+    /// The system whose I/O panel the player's manual mode shows (its own parent is saveiosparent2).
+    /// </summary>
+    msystem saveiosm2;
+    /// <summary>
+    /// Time of the newest undo snapshot: the edits of the next 200 ms (the steps of a gizmo drag)
+    /// share it. At most maxundos snapshots are kept.
+    /// </summary>
+    int lastundotime;
+    const int maxundos = 16;
+
     void Start()
     {
-        throw new NotImplementedException("[main]");
+        gtalsaromain = this;
+        gxyz = xyz;
+        gcolorpicker = colorpicker;
+        gpipecolorimage = pipecolorimage;
+        // The scene starts in edit mode, empty and stopped.
+        selectedObjects = new List<GameObject>();
+        lastselectedObjects = new List<GameObject>();
+        playermode = false;
+        globalrun = false;
+        playmodeisrun = false;
+        interactdisabled = false;
+        remotekeystats = new byte[maxremoteclient, 41];
+        wire.thewires = new List<wire.awire>();
+        wire.initialwires = new List<wire.awire>();
+        Physics.autoSimulation = false;
+        RTObjectSelection.Get.Changed += OnSelectionChanged;
+        moveGizmo = gizmo(ObjectSelectionGizmoId.MoveGizmo);
+        rotationGizmo = gizmo(ObjectSelectionGizmoId.RotationGizmo);
+        scaleGizmo = gizmo(ObjectSelectionGizmoId.ScaleGizmo);
+        boxScaleGizmo = gizmo(ObjectSelectionGizmoId.BoxScaleGizmo);
+        universalGizmo = gizmo(ObjectSelectionGizmoId.UniversalGizmo);
+        extrudeGizmo = gizmo(ObjectSelectionGizmoId.ExtrudeGizmo);
+        hidegizmos();
+        // The scene's texts are written in French; they are translated once every object has
+        // started.
+        language.oldlang = "fr";
+        pleaseinitlanguage = 2;
+        versioninfo.text = Application.version;
+        for (int i = 0; i < msgs.Length; i++)
+            msgs[i].SetActive(false);
+        panelobject.SetActive(false);
+        objecttoolbox.SetActive(false);
+        pipeui.SetActive(false);
+        warningquit.SetActive(false);
+        confirmerasecurrent.SetActive(false);
+        undobutton.SetActive(false);
+        webicon.SetActive(false);
+        webiconclient.SetActive(false);
+        edittoolbox.SetActive(true);
+        playtoolbox.SetActive(false);
+        onlyplaytoolbox.SetActive(false);
+        // The player-only mode never shows the editor.
+        if (talsaromainmenu.mode == 1)
+            pleaselaunchplayer = true;
+    }
+
+    /// <summary>
+    /// The selection's gizmo of that id, with the drag handlers: a drag step first saves the
+    /// change, then refreshes the toolbox.
+    /// </summary>
+    RLD.Gizmo gizmo(ObjectSelectionGizmoId id)
+    {
+        RLD.Gizmo g = RTObjectSelectionGizmos.Get.GetGizmoById(id);
+        g.PreDragUpdate += endchange;
+        g.PostDragUpdate += change;
+        return g;
+    }
+
+    /// <summary>
+    /// Keys of the frame, for the block programs and the multi-user guest.
+    /// </summary>
+    void LateUpdate()
+    {
+        keystats.read();
     }
 
     // ---------------------------------------------------------------- run, stop, modes
+    /// <summary>
+    /// Runs the whole scene: each system's pose becomes its initial state, its scripts warm up and
+    /// its program starts.
+    /// </summary>
     public void runsim()
     {
-        throw new NotImplementedException("[main]");
+        if (globalrun)
+            return;
+        msystem[] ms = FindObjectsOfType<msystem>();
+        for (int i = 0; i < ms.Length; i++)
+        {
+            ms[i].saveinitial();
+            ms[i].warmup();
+        }
+        startphysim();
+        globalrun = true;
+        for (int i = 0; i < ms.Length; i++)
+            runanyprogram(ms[i].gameObject);
     }
 
+    /// <summary>
+    /// Stops the programs and the physics, and puts every system back in its initial state.
+    /// </summary>
     public void stopsim()
     {
-        throw new NotImplementedException("[main]");
+        if (!globalrun)
+            return;
+        stopphysim();
+        globalrun = false;
+        msystem[] ms = FindObjectsOfType<msystem>();
+        for (int i = 0; i < ms.Length; i++)
+        {
+            stopanyprogram(ms[i].gameObject);
+            ms[i].terminate();
+        }
+        restoreobjstransform();
     }
 
+    /// <summary>
+    /// Back to the editor; the simulation keeps its state.
+    /// </summary>
     public void seteditmode()
     {
-        throw new NotImplementedException("[main]");
+        if (inscratchedit)
+            exitscratch();
+        if (inpythonedit)
+            exitpython();
+        exitios();
+        inpythonplayermode = false;
+        RTObjectSelection.Get.ClearSelection();
+        playermode = false;
+        autosplit = false;
+        Camera.main.transform.SetParent(null);
+        hidegizmos();
+        pmanualmode.transform.parent.gameObject.SetActive(false);
+        pscratchmode.transform.parent.gameObject.SetActive(false);
+        ppythonmode.transform.parent.gameObject.SetActive(false);
+        pmanualmode2.transform.parent.gameObject.SetActive(false);
+        pscratchmode2.transform.parent.gameObject.SetActive(false);
+        ppythonmode2.transform.parent.gameObject.SetActive(false);
+        playtoolbox.SetActive(false);
+        onlyplaytoolbox.SetActive(false);
+        edittoolbox.SetActive(true);
+        library.SetActive(true);
+        if (pleasereactiveaddlibrarybutton == false)
+            newlibrarybutton.SetActive(true);
     }
 
+    /// <summary>
+    /// Player mode: the editor's tools go away and, a few frames later, the simulation starts.
+    /// </summary>
     public void setplayermode()
     {
-        throw new NotImplementedException("[main]");
+        if (inscratchedit)
+            exitscratch();
+        if (inpythonedit)
+            exitpython();
+        RTObjectSelection.Get.ClearSelection();
+        playermode = true;
+        hidegizmos();
+        panelobject.SetActive(false);
+        objecttoolbox.SetActive(false);
+        edittoolbox.SetActive(false);
+        library.SetActive(false);
+        newlibrarybutton.SetActive(false);
+        if (talsaromainmenu.mode == 1)
+            onlyplaytoolbox.SetActive(true);
+        else
+            playtoolbox.SetActive(true);
+        pleasestartplayer = 10;
     }
 
+    /// <summary>
+    /// Starts the player's simulation, with the programming area nearly closed until a system is
+    /// selected.
+    /// </summary>
     void startplayer()
     {
-        throw new NotImplementedException("[main]");
+        runsim();
+        if (!splithasbeenchangedmanually)
+        {
+            autosplit = true;
+            setsplitgoal = 0.01f;
+        }
     }
 
+    /// <summary>
+    /// Player's manual mode: the selected system's I/O panel is shown in the player's panel.
+    /// </summary>
     public void playermanualmode()
     {
-        throw new NotImplementedException("[main]");
+        playermodemanualtime = Environment.TickCount;
+        playerpanelmode = 0;
+        inpythonplayermode = false;
+        if (inscratchedit)
+            exitscratch();
+        if (inpythonedit)
+            exitpython();
+        if (inios || selectedObjects.Count != 1)
+            return;
+        msystem m = selectedObjects[0].GetComponent<msystem>();
+        if (m.ios == null)
+            return;
+        saveiosm2 = m;
+        saveiosparent2 = m.ios.transform.parent.gameObject;
+        m.ios.transform.SetParent(playerprogpanel.transform);
+        m.ios.SetActive(true);
+        m.monitoredios = true;
+        inios = true;
     }
 
+    /// <summary>
+    /// Player's Python mode; the caller opens the editor.
+    /// </summary>
     public void playerpythonmode()
     {
-        throw new NotImplementedException("[main]");
+        exitios();
+        if (inscratchedit)
+            exitscratch();
+        playerpanelmode = 2;
+        inpythonplayermode = true;
     }
 
+    /// <summary>
+    /// Player's block mode: opens the block editor on the selected system.
+    /// </summary>
     public void playerscratchmode()
     {
-        throw new NotImplementedException("[main]");
+        exitios();
+        if (inpythonedit)
+            exitpython();
+        playerpanelmode = 1;
+        inpythonplayermode = false;
+        if (selectedObjects.Count == 1)
+            scratch();
     }
 
+    /// <summary>
+    /// Gives the I/O panel shown by the manual mode back to its system.
+    /// </summary>
     void exitios()
     {
-        throw new NotImplementedException("[main]");
+        if (!inios)
+            return;
+        inios = false;
+        if (saveiosm2)
+        {
+            saveiosm2.ios.transform.SetParent(saveiosparent2.transform);
+            saveiosm2.ios.SetActive(false);
+            saveiosm2.monitoredios = false;
+        }
+        saveiosm2 = null;
     }
 
+    /// <summary>
+    /// The environment knobs are hidden while a program editor covers the scene.
+    /// </summary>
     void hideextra()
     {
-        throw new NotImplementedException("[main]");
+        temperatureknob.SetActive(false);
+        wetknob.SetActive(false);
+        lightknob.SetActive(false);
     }
 
     void showextra()
     {
-        throw new NotImplementedException("[main]");
+        temperatureknob.SetActive(true);
+        wetknob.SetActive(true);
+        lightknob.SetActive(true);
     }
 
     // ---------------------------------------------------------------- selection and toolbox
     void hidegizmos()
     {
-        throw new NotImplementedException("[main]");
+        activeGizmo = null;
+        moveGizmo.SetEnabled(false);
+        scaleGizmo.SetEnabled(false);
+        universalGizmo.SetEnabled(false);
+        rotationGizmo.SetEnabled(false);
     }
 
     void translate()
     {
-        throw new NotImplementedException("[main]");
+        activeGizmo = moveGizmo;
+        moveGizmo.SetEnabled(true);
+        scaleGizmo.SetEnabled(false);
+        universalGizmo.SetEnabled(false);
+        rotationGizmo.SetEnabled(false);
     }
 
     void universal()
     {
-        throw new NotImplementedException("[main]");
+        activeGizmo = universalGizmo;
+        moveGizmo.SetEnabled(false);
+        scaleGizmo.SetEnabled(false);
+        universalGizmo.SetEnabled(true);
+        rotationGizmo.SetEnabled(false);
     }
 
     public void fittoview()
     {
-        throw new NotImplementedException("[main]");
+        RTFocusCamera.Get.Focus(RTObjectSelection.Get.GetWorldAABB());
     }
 
     /// <summary>
@@ -215,28 +439,139 @@ public partial class talsaromain : MonoBehaviour
     /// </summary>
     void highlight(GameObject o)
     {
-        throw new NotImplementedException("[main]");
+        if (hlo == o)
+            return;
+        unhighlight();
+        hlo = o;
+        hlo.SendMessage("Highlight", SendMessageOptions.DontRequireReceiver);
     }
 
     void unhighlight()
     {
-        throw new NotImplementedException("[main]");
+        if (hlo)
+            hlo.SendMessage("DeleteHighlight", SendMessageOptions.DontRequireReceiver);
+        hlo = null;
     }
 
+    /// <summary>
+    /// Shows o's values in the toolbox, lengths in the chosen unit; the fields' own handlers do
+    /// nothing meanwhile.
+    /// </summary>
     void refreshobjecttoolbox(GameObject o)
     {
-        throw new NotImplementedException("[main]");
+        dontgetfromotb = true;
+        Transform t = o.transform;
+        Vector3 size = Vector3.zero;
+        Renderer r = o.GetComponent<Renderer>();
+        if (r)
+        {
+            // measured unrotated, as refreshobjectfromtoolbox2 does
+            Quaternion backuprot = t.rotation;
+            t.rotation = new Quaternion();
+            size = r.bounds.size;
+            t.rotation = backuprot;
+        }
+        Vector3[] v = { t.position, t.eulerAngles, t.localScale, size };
+        for (int i = 0; i < 12; i++)
+        {
+            float f = v[i / 3][i % 3];
+            if (i < 3 || i >= 9)
+                f = todist(f);
+            tooloboxtransformsif[i].text = f.ToString("0.0000", customCulture);
+        }
+        Rigidbody rb = o.GetComponent<Rigidbody>();
+        if (rb)
+            tooloboxphysicsif[0].text = tomass(rb.mass).ToString("0.0000", customCulture);
+        Collider c = o.GetComponent<Collider>();
+        if ((c) && (c.material))
+        {
+            tooloboxphysicsif[1].text = c.material.staticFriction.ToString("0.0000", customCulture);
+            tooloboxphysicsif[2].text = c.material.dynamicFriction.ToString("0.0000", customCulture);
+            tooloboxphysicsif[3].text = c.material.bounciness.ToString("0.0000", customCulture);
+        }
+        msystem m = o.GetComponent<msystem>();
+        if (m)
+            tooloboxlabelsif[0].text = m.displayname;
+        dontgetfromotb = false;
     }
 
+    /// <summary>
+    /// Marks the scene changed; outside a run, the scene as it is before the edit goes in the undo
+    /// history.
+    /// </summary>
     public void setchanged()
     {
-        throw new NotImplementedException("[main]");
+        scenechanged = true;
+        if (Physics.autoSimulation || (undos.Count > 0 && Environment.TickCount - lastundotime < 200))
+            return;
+        lastundotime = Environment.TickCount;
+        undos.Add(projecttobytes());
+        if (undos.Count > maxundos)
+            undos.RemoveAt(0);
+        undobutton.SetActive(true);
+    }
+
+    /// <summary>
+    /// Undo button: the newest snapshot replaces the scene, loaded as a scene file is.
+    /// </summary>
+    public void undo()
+    {
+        if (undos.Count == 0)
+            return;
+        byte[] b = undos[undos.Count - 1];
+        undos.RemoveAt(undos.Count - 1);
+        undobutton.SetActive(undos.Count > 0);
+        donewscene();
+        scenechanged = true;
+        if (bytestoproject(b, ref customdevicesids, ref mediasids, true) != 0)
+        {
+            showmsg(msgs[MSG_LOADERR], 2f);
+            return;
+        }
+        loadbuffer = b;
+        pleaseloaddefered = 1;
     }
 
     // ---------------------------------------------------------------- object commands
+    /// <summary>
+    /// Delete button: the selected systems go in the next Update, with their cables.
+    /// </summary>
+    public void deleteselectedobject()
+    {
+        pleasedeleteselectedobject = true;
+    }
+
+    /// <summary>
+    /// Clone button: the selected systems are copied in the next Update.
+    /// </summary>
+    public void duplicate()
+    {
+        pleaseduplicate = true;
+    }
+
+    /// <summary>
+    /// Copies the selected systems in place and selects the copies; each copy is numbered as a
+    /// loaded system is, and its scripts are told what it was copied from.
+    /// </summary>
     void docloneobject()
     {
-        throw new NotImplementedException("[main]");
+        if (selectedObjects.Count == 0)
+            return;
+        setchanged();
+        lastinstanciatedgo = new List<GameObject>();
+        for (int i = 0; i < selectedObjects.Count; i++)
+        {
+            GameObject o = Instantiate(selectedObjects[i]);
+            msystem m = o.GetComponent<msystem>();
+            int xx = 0;
+            foreach (msystem mm in FindObjectsOfType<msystem>())
+                if (mm.internalname == m.internalname)
+                    xx++;
+            m.displayname = m.internalname + "#" + xx.ToString();
+            m.clone(selectedObjects[i].GetComponent<msystem>());
+            lastinstanciatedgo.Add(o);
+        }
+        RTObjectSelection.Get.SetSelectedObjects(lastinstanciatedgo);
     }
 
     /// <summary>
@@ -244,12 +579,14 @@ public partial class talsaromain : MonoBehaviour
     /// </summary>
     void restoreobjstransform()
     {
-        throw new NotImplementedException("[main]");
+        msystem[] ms = FindObjectsOfType<msystem>();
+        for (int i = 0; i < ms.Length; i++)
+            restoreoneobject(ms[i].gameObject);
     }
 
     public static void restoreoneobject(GameObject o)
     {
-        throw new NotImplementedException("[main]");
+        o.GetComponent<msystem>().restore();
     }
 
     /// <summary>
@@ -260,61 +597,116 @@ public partial class talsaromain : MonoBehaviour
         m.color = col;
     }
 
+    /// <summary>
+    /// New button, and the clearing before a load: a changed scene is only cleared once the user
+    /// confirms.
+    /// </summary>
     public void newscene()
     {
-        throw new NotImplementedException("[main]");
+        if (scenechanged)
+            confirmerasecurrent.SetActive(true);
+        else
+            pleasedonewscene = true;
     }
 
+    /// <summary>
+    /// Answers of the confirmation: yes clears the scene (and goes on with the load that asked),
+    /// no leaves it.
+    /// </summary>
+    public void erasecurrentok()
+    {
+        confirmerasecurrent.SetActive(false);
+        pleasedonewscene = true;
+    }
+
+    public void erasecurrentcancel()
+    {
+        confirmerasecurrent.SetActive(false);
+        loadprocessing = false;
+    }
+
+    /// <summary>
+    /// Empties the scene: the run stops, the systems and the cables go. The undo history stays.
+    /// </summary>
     void donewscene()
     {
-        throw new NotImplementedException("[main]");
+        stopsim();
+        RTObjectSelection.Get.ClearSelection();
+        for (int i = wire.thewires.Count - 1; i >= 0; i--)
+            wire.removewire(wire.thewires[i].o);
+        wire.initialwires = new List<wire.awire>();
+        foreach (msystem m in FindObjectsOfType<msystem>())
+            Destroy(m.gameObject);
+        scenechanged = false;
     }
 
+    /// <summary>
+    /// Leaves for the main menu without saving.
+    /// </summary>
     public void quitok()
     {
-        throw new NotImplementedException("[main]");
+        warningquit.SetActive(false);
+        donewscene();
+        SceneManager.LoadScene(2);
     }
 
     // ---------------------------------------------------------------- network frames
-    // push appends a value to b; pop reads one at pos and moves pos past it.
+    // push appends a value to b; pop reads one at pos and moves pos past it. Little-endian as
+    // BitConverter writes: int 4 bytes, double 8, Vector3 three floats, Quaternion x, y, z, w.
     public static void push(ref byte[] b, int v)
     {
-        throw new NotImplementedException("[main]");
+        append(ref b, BitConverter.GetBytes(v));
     }
 
     public static void push(ref byte[] b, double v)
     {
-        throw new NotImplementedException("[main]");
+        append(ref b, BitConverter.GetBytes(v));
     }
 
     public static void push(ref byte[] b, Vector3 v)
     {
-        throw new NotImplementedException("[main]");
+        append(ref b, BitConverter.GetBytes(v.x));
+        append(ref b, BitConverter.GetBytes(v.y));
+        append(ref b, BitConverter.GetBytes(v.z));
     }
 
     public static void push(ref byte[] b, Quaternion v)
     {
-        throw new NotImplementedException("[main]");
+        append(ref b, BitConverter.GetBytes(v.x));
+        append(ref b, BitConverter.GetBytes(v.y));
+        append(ref b, BitConverter.GetBytes(v.z));
+        append(ref b, BitConverter.GetBytes(v.w));
+    }
+
+    static void append(ref byte[] b, byte[] a)
+    {
+        int n = b.Length;
+        Array.Resize(ref b, n + a.Length);
+        Array.Copy(a, 0, b, n, a.Length);
     }
 
     public static void pop(ref byte[] b, ref int pos, ref int v)
     {
-        throw new NotImplementedException("[main]");
+        v = BitConverter.ToInt32(b, pos);
+        pos += 4;
     }
 
     public static void pop(ref byte[] b, ref int pos, ref double v)
     {
-        throw new NotImplementedException("[main]");
+        v = BitConverter.ToDouble(b, pos);
+        pos += 8;
     }
 
     public static void pop(ref byte[] b, ref int pos, ref Vector3 v)
     {
-        throw new NotImplementedException("[main]");
+        v = new Vector3(BitConverter.ToSingle(b, pos), BitConverter.ToSingle(b, pos + 4), BitConverter.ToSingle(b, pos + 8));
+        pos += 12;
     }
 
     public static void pop(ref byte[] b, ref int pos, ref Quaternion v)
     {
-        throw new NotImplementedException("[main]");
+        v = new Quaternion(BitConverter.ToSingle(b, pos), BitConverter.ToSingle(b, pos + 4), BitConverter.ToSingle(b, pos + 8), BitConverter.ToSingle(b, pos + 12));
+        pos += 16;
     }
 
     public static Vector3 clone(Vector3 v)

@@ -1,7 +1,7 @@
 // Stand-in for the engine's scenes, which are not in the repository: scene N is its controller on a new
 // GameObject plus the few objects the code looks up by tag, with every null serialized reference of an
 // engine object type filled as the scene's objects would be (one shared component per type, a new
-// GameObject per GameObject field, an empty array for arrays).
+// GameObject per GameObject field, an empty array for arrays), shaped where the code relies on it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,6 +18,25 @@ public static class Scenes
     {
         [3] = new[] { ("tutoforge", "tuto"), ("render2ddiag", "UnityEngine.UI.RawImage"), ("transitionma", null) },
         [4] = new[] { ("render2ddiag", "UnityEngine.UI.RawImage") },
+    };
+
+    /// <summary>Where a scene's code relies on the shape of its objects, by field name: the size of the arrays it
+    /// indexes (each element its own object), the objects it reads a RectTransform from, and the objects whose
+    /// parent (their button) it shows or hides.</summary>
+    class shape
+    {
+        public Dictionary<string, int> arrays = new Dictionary<string, int>();
+        public HashSet<string> rects = new HashSet<string>(), parented = new HashSet<string>();
+    }
+
+    static readonly Dictionary<int, shape> shapes = new Dictionary<int, shape>
+    {
+        [3] = new shape
+        {
+            arrays = { ["msgs"] = 10, ["tooloboxtransformsif"] = 12, ["tooloboxphysicsif"] = 4, ["tooloboxlabelsif"] = 1, ["objecttabs"] = 4, ["objecttabsbuttons"] = 4 },
+            rects = { "msgs", "panelobject", "library", "duplicatescratchblock", "deletescratchblock" },
+            parented = { "progrunning", "prognotrunning", "pmanualmode", "pscratchmode", "ppythonmode", "pmanualmode2", "pscratchmode2", "ppythonmode2" },
+        },
     };
 
     public static void install()
@@ -39,7 +58,7 @@ public static class Scenes
             Debug.Log("Player: scene " + index + " (" + (controller ?? "not in the code") + ") has no controller in the build");
             return null;
         }
-        var filler = new Filler();
+        var filler = new Filler(shapes.TryGetValue(index, out shape sh) ? sh : new shape());
         GameObject root = filler.create(controller);
         MonoBehaviour main = (MonoBehaviour)root.AddComponent(type);
         filler.shared[type] = main;
@@ -62,10 +81,13 @@ public static class Scenes
     {
         readonly List<GameObject> created = new List<GameObject>();
         public readonly Dictionary<Type, Component> shared = new Dictionary<Type, Component>();
+        readonly shape sh;
 
-        public GameObject create(string name)
+        public Filler(shape sh) { this.sh = sh; }
+
+        public GameObject create(string name, bool rect = false)
         {
-            GameObject go = new GameObject(name);
+            GameObject go = rect ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
             go.SetActive(false);
             created.Add(go);
             return go;
@@ -88,7 +110,12 @@ public static class Scenes
                     object v = f.GetValue(c);
                     if (f.FieldType.IsArray && typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType.GetElementType()))
                     {
-                        if (v == null) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                        if (v != null) continue;
+                        Type et = f.FieldType.GetElementType();
+                        Array a = Array.CreateInstance(et, sh.arrays.TryGetValue(f.Name, out int n) ? n : 0);
+                        for (int i = 0; i < n; i++)
+                            a.SetValue(et == typeof(GameObject) ? (object)create(f.Name + i, sh.rects.Contains(f.Name)) : create(f.Name + i).AddComponent(et), i);
+                        f.SetValue(c, a);
                     }
                     else if (typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && (UnityEngine.Object)v == null)
                         f.SetValue(c, make(f.FieldType, f.Name));
@@ -97,7 +124,12 @@ public static class Scenes
 
         object make(Type type, string name)
         {
-            if (type == typeof(GameObject)) return create(name);
+            if (type == typeof(GameObject))
+            {
+                GameObject go = create(name, sh.rects.Contains(name));
+                if (sh.parented.Contains(name)) go.transform.SetParent(create(name + " button").transform);
+                return go;
+            }
             if (typeof(Component).IsAssignableFrom(type))
             {
                 if (type.IsAbstract || type == typeof(Component) || type == typeof(Transform)) return type == typeof(Transform) ? create(name).transform : null;
