@@ -27,6 +27,8 @@ public static class Scenes
     {
         public Dictionary<string, int> arrays = new Dictionary<string, int>();
         public HashSet<string> rects = new HashSet<string>(), parented = new HashSet<string>();
+        // components that sit beside another one on the same object in the scene
+        public Dictionary<string, string[]> companions = new Dictionary<string, string[]>();
     }
 
     static readonly Dictionary<int, shape> shapes = new Dictionary<int, shape>
@@ -35,6 +37,7 @@ public static class Scenes
         {
             arrays = { ["msgs"] = 10, ["tooloboxtransformsif"] = 12, ["tooloboxphysicsif"] = 4, ["tooloboxlabelsif"] = 1, ["objecttabs"] = 4, ["objecttabsbuttons"] = 4 },
             rects = { "msgs", "panelobject", "library", "duplicatescratchblock", "deletescratchblock" },
+            companions = { ["iseditor"] = new[] { "display", "UnityEngine.UI.AltSDK2DrawingPaint" } },
             parented = { "progrunning", "prognotrunning", "pmanualmode", "pscratchmode", "ppythonmode", "pmanualmode2", "pscratchmode2", "ppythonmode2" },
         },
     };
@@ -134,7 +137,11 @@ public static class Scenes
             {
                 if (type.IsAbstract || type == typeof(Component) || type == typeof(Transform)) return type == typeof(Transform) ? create(name).transform : null;
                 if (!shared.TryGetValue(type, out Component c))
+                {
                     shared[type] = c = create(type.Name).AddComponent(type);
+                    if (sh.companions.TryGetValue(type.Name, out string[] extra))
+                        foreach (string e in extra) shared[find(e)] = c.gameObject.AddComponent(find(e));
+                }
                 return c;
             }
             if (type.IsAbstract) return null;
