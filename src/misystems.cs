@@ -11,10 +11,12 @@ public class misystems : MonoBehaviour
 	public static RTPrefab[] prefabs;
 
 	/// <summary>
-	/// Loads the scene data of a statement answered by the server.
+	/// Loads the scene of a statement answered by the server: its data is a scene, so it is handed
+	/// to the scene editor's scene-load answer, which reads it on the next frame.
 	/// </summary>
 	public void doload(string data)
 	{
-		throw new System.NotImplementedException("[main]");
+		talsaromain.gxyz.answer8 = "*OKI*" + data;
+		talsaromain.gxyz.phase8 = 3;
 	}
 }
