@@ -780,7 +780,7 @@ public partial class interpretor : MonoBehaviour
 							int sg = result.IndexOf("#insertposition");
 							if (sg >= 0)
 							{
-								result = result.Substring(0, sg)+ "cl" + myiS._iSis[bv].values[3] + ".mode=.mode='RGB-RAW'\n"+result.Substring(sg);
+								result = result.Substring(0, sg)+ "cl" + myiS._iSis[bv].values[3] + ".mode='RGB-RAW'\n"+result.Substring(sg);
 							}
 						}
 						switch (myiS._iSis[bv].pccvalues[1])

@@ -791,14 +791,81 @@ public partial class talsaromain : MonoBehaviour
     }
 
     // ---------------------------------------------------------------- real robots, multi-user
-    void _dosendreal()
+    /// <summary>
+    /// Send buttons (player and editors): the selected system's block or Python program goes to
+    /// the real robot once Update has loaded its templates; the system's name names the file.
+    /// </summary>
+    public void sendtoreal()
     {
-        throw new NotImplementedException("[robot]");
+        pleasedosendreal = selectedObjects[0].GetComponent<msystem>().displayname;
+        _pleasedosendreal = 3;
     }
 
+    public void sendtorealpython()
+    {
+        pleasedosendrealpython = selectedObjects[0].GetComponent<msystem>().displayname;
+        _pleasedosendrealpython = 3;
+    }
+
+    /// <summary>
+    /// Exports the block program for the robot the selected system stands for, as the send buttons
+    /// are chosen: program text goes to the clipboard (the micro:bit Python of an Ednex robot is
+    /// put there by its exporter), the micro:bit HEX and the mBot's mBlock 5 project are files on
+    /// the robot's drive.
+    /// </summary>
+    void _dosendreal()
+    {
+        interpretor inter = selectedObjects[0].GetComponent<interpretor>();
+        midevice md = selectedObjects[0].GetComponent<midevice>();
+        msystem ms = selectedObjects[0].GetComponent<msystem>();
+        if (md && md.devicename == "ev3")
+            GUIUtility.systemCopyBuffer = inter.exportev3(2);
+        if (md && md.catname == "Arduino")
+            GUIUtility.systemCopyBuffer = inter.exportarduino(this, 2);
+        if (md && (md.devicename == "Codok" || md.devicename == "Maqueen"))
+            robotdrive.write(pleasedosendreal + ".hex", inter.exportmicrobit(0));
+        if (md && md.catname == "Ednex")
+            inter.exportmicropython(0);
+        if (ms && (ms.internalname == "mbot.mbot" || ms.internalname == "Mbot"))
+        {
+            GUIUtility.systemCopyBuffer = inter.exportarduino(this, 0);
+            robotdrive.write(pleasedosendreal + ".json", inter.exportmblock5());
+        }
+    }
+
+    /// <summary>
+    /// The same for the Python program, the one in the editor. A program that can't be
+    /// translated to C is reported in the Python console and nothing is sent.
+    /// </summary>
     void _dosendrealpython()
     {
-        throw new NotImplementedException("[robot]");
+        interpretor inter = selectedObjects[0].GetComponent<interpretor>();
+        ipython ipy = selectedObjects[0].GetComponent<ipython>();
+        midevice md = selectedObjects[0].GetComponent<midevice>();
+        msystem ms = selectedObjects[0].GetComponent<msystem>();
+        if (inpythonedit)
+            ipy.prog = pythoneditor.codeeditor.InputField.text;
+        string c = null;
+        try
+        {
+            if (md && md.devicename == "ev3")
+                GUIUtility.systemCopyBuffer = inter.exportev3(1);
+            if (md && md.catname == "Arduino")
+                c = inter.exportarduino(this, 3);
+            if (md && (md.devicename == "Codok" || md.devicename == "Maqueen"))
+                robotdrive.write(pleasedosendrealpython + ".hex", inter.exportmicrobit(2));
+            if (md && md.catname == "Ednex")
+                inter.exportmicropython(1);
+            if (ms && (ms.internalname == "mbot.mbot" || ms.internalname == "Mbot"))
+                c = inter.exportarduino(this, 1);
+        }
+        catch (PythonSharp.Exceptions.SyntaxError e)
+        {
+            ipy.cout(e.Message);
+        }
+        // null when the program does not compile (the error is in the console)
+        if (c != null)
+            GUIUtility.systemCopyBuffer = c;
     }
 
     void sendemailcode(string code)

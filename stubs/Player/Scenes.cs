@@ -29,10 +29,13 @@ public static class Scenes
         public HashSet<string> rects = new HashSet<string>(), parented = new HashSet<string>();
         // components that sit beside another one on the same object in the scene
         public Dictionary<string, string[]> companions = new Dictionary<string, string[]>();
+        // objects that sit in a closed panel until the code opens it
+        public HashSet<string> inclosedpanel = new HashSet<string>();
     }
 
     static readonly Dictionary<int, shape> shapes = new Dictionary<int, shape>
     {
+        [4] = new shape { inclosedpanel = { "colorpicker" } },
         [3] = new shape
         {
             arrays = { ["msgs"] = 10, ["tooloboxtransformsif"] = 12, ["tooloboxphysicsif"] = 4, ["tooloboxlabelsif"] = 1, ["objecttabs"] = 4, ["objecttabsbuttons"] = 4 },
@@ -96,8 +99,12 @@ public static class Scenes
             return go;
         }
 
+        // a panel that stays closed: the filler does not activate it
+        readonly GameObject closed = new GameObject("closed panel");
+
         public void fill()
         {
+            closed.SetActive(false);
             for (int i = 0; i < created.Count; i++)
                 foreach (Component c in created[i].GetComponents<Component>())
                     fillfields(c);
@@ -131,6 +138,7 @@ public static class Scenes
             {
                 GameObject go = create(name, sh.rects.Contains(name));
                 if (sh.parented.Contains(name)) go.transform.SetParent(create(name + " button").transform);
+                if (sh.inclosedpanel.Contains(name)) go.transform.SetParent(closed.transform);
                 return go;
             }
             if (typeof(Component).IsAssignableFrom(type))

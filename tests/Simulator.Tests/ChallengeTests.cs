@@ -104,16 +104,25 @@ public class ChallengeTests
         for (int i = 0; i < 30; i++) EngineLoop.step();
     }
 
-    // A function as the Python interpreter reaches it: by its flat name in the machine's context.
-    internal static object call(GameObject o, string name, params object[] args)
+    // A Python program run by the system's ipython for some frames.
+    internal static ipython python(GameObject o, string prog, int frames = 5)
     {
-        var m = new PythonSharp.Machine();
         ipython ipy = o.GetComponent<ipython>();
-        ipy.addpfunctions(ref m);
-        return ((PythonSharp.Language.IFunction)m.environment.GetValue(name)).Apply(name, ipy, m.environment, args, null);
+        ipy.prog = prog;
+        ipy.run();
+        for (int i = 0; i < frames; i++) EngineLoop.step();
+        return ipy;
     }
 
-    object call(string name, params object[] args) => call(mgr, name, args);
+    internal static object value(ipython ipy, string name) => ipy.machine.environment.GetValue(name);
+
+    // The message of the error box, which is then closed as the user does.
+    static string error()
+    {
+        string s = EasyMessageBox.boxes[EasyMessageBox.boxes.Count - 1].message;
+        EasyMessageBox.press(0);
+        return s;
+    }
 
     [Fact]
     public void a_manager_program_starts_systems_by_prefix_and_ends_the_challenge()
@@ -165,23 +174,45 @@ public class ChallengeTests
     }
 
     [Fact]
+    public void a_manager_program_puts_systems_back_by_prefix_during_the_run()
+    {
+        // the player's scene, with its own tutorial overlay, run by its run button
+        Scenes.install();
+        EngineLoop.loadscene(3);
+        talsaromain main = Object.FindObjectOfType<talsaromain>();
+        GameObject m = managersystem(), r = system("rover 1"), t = system("tank");
+        Rigidbody body = r.AddComponent<Rigidbody>();
+        r.transform.position = t.transform.position = new Vector3(1, 0, 0);
+        m.GetComponent<ipython>().prog = "import manager\nimport time\ntime.sleep(0.2)\nmanager.resetsystems(\"rover\")\n";
+        EngineLoop.step();
+        main.runsim();
+        r.transform.position = t.transform.position = new Vector3(4, 0, 0);
+        body.velocity = Vector3.one;
+        for (int i = 0; i < 30; i++) EngineLoop.step();
+
+        Assert.Equal(new Vector3(1, 0, 0), r.transform.position);
+        Assert.Equal(Vector3.zero, body.velocity);
+        Assert.Equal(new Vector3(4, 0, 0), t.transform.position);
+        Assert.Empty(EasyMessageBox.boxes);
+    }
+
+    [Fact]
     public void python_calls_need_the_manager_module_and_their_argument_count()
     {
         GameObject py = system("pyrobot");
         ipython p = py.AddComponent<ipython>();
         EngineLoop.step();
-        p.prog = "import manager\n";
+        p.prog = "x = 1\n";
         py.GetComponent<msystem>().warmup();
 
-        var e = Assert.Throws<PythonSharp.Exceptions.TypeError>(() => call("manager_startsystems", "py"));
-        Assert.Equal("no manager module imported", e.Message);
-        mgr.GetComponent<ipython>().importloaded(0);
-        e = Assert.Throws<PythonSharp.Exceptions.TypeError>(() => call("manager_abort"));
-        Assert.Equal("manager.abort expect 1 argument", e.Message);
+        python(mgr, "manager.startsystems(\"py\")\n");
+        Assert.Contains("no manager module imported", error());
+        python(mgr, "import manager\nmanager.abort()\n");
+        Assert.Contains("manager.abort expect 1 argument", error());
 
         // a system with a Python program and no blocks is started through its Python runtime
-        call("manager_startsystems", "py");
-        Assert.Equal(1, p.pleaserunpython);
+        python(mgr, "import manager\nmanager.startsystems(\"py\")\n");
+        Assert.Equal(1, p.runpythoncount);
     }
 
     [Fact]
@@ -202,10 +233,10 @@ public class ChallengeTests
         Assert.Equal(42.5f, marsgateway.act_Power);
         Assert.Equal("42.5000", mgr.GetComponent<msystem>().miniconsoletext.Trim());
 
-        mgr.GetComponent<ipython>().importloaded(0);
-        call("manager_writecustomobject", "rocket1gateway", "launch", 1);
+        ipython py = python(mgr, "import manager\nmanager.writecustomobject(\"rocket1gateway\", \"launch\", 1)\n" +
+            "p = manager.readcustomobject(\"marsgateway\", \"act_Power\")\n");
         Assert.True(rocket1gateway.launch);
-        Assert.Equal(42.5f, call("manager_readcustomobject", "marsgateway", "act_Power"));
+        Assert.Equal(42.5f, value(py, "p"));
     }
 
     [Fact]
@@ -224,29 +255,22 @@ public class ChallengeTests
 
         // positions are given in tenths of the scene's unit
         Assert.Equal("1.5000", mgr.GetComponent<msystem>().miniconsoletext.Trim());
-        mgr.GetComponent<ipython>().importloaded(0);
-        Assert.Equal(-0.5, call("manager_systemproperty", 2, "rover"));
         // 1000 tells whether the system's custom part is loading its asset bundle
-        Assert.Equal(0.0, call("manager_systemproperty", 1000, "rover"));
+        const string prog = "import manager\nz = manager.systemproperty(2, \"rover\")\nab = manager.systemproperty(1000, \"rover\")\n";
+        ipython py = python(mgr, prog);
+        Assert.Equal(-0.5, value(py, "z"));
+        Assert.Equal(0.0, value(py, "ab"));
         part.abloaded = true;
-        Assert.Equal(1.0, call("manager_systemproperty", 1000, "rover"));
+        Assert.Equal(1.0, value(python(mgr, prog), "ab"));
     }
 
     [Fact]
     public void the_challenge_counts_its_steps_and_is_lost_once()
     {
         EngineLoop.step();
-        mgr.GetComponent<ipython>().importloaded(0);
-        call("manager_setstepnumbers", 3);
-        call("manager_endstep", 2);
-        call("manager_endstep", 2);
-        call("manager_endstep", 4);
-        Assert.Equal(1, challengehandle.level());
+        python(mgr, "import manager\nmanager.setstepnumbers(3)\nmanager.endstep(2)\nmanager.endstep(2)\nmanager.endstep(4)\n" +
+            "manager.abort(\"Perdu\")\nmanager.abort(\"Encore\")\nmanager.endstep(1)\n");
         Assert.True(challengehandle.stepsdone[1]);
-
-        call("manager_abort", "Perdu");
-        call("manager_abort", "Encore");
-        call("manager_endstep", 1);
         Assert.True(challengehandle.aborted);
         Assert.Equal(1, challengehandle.level());
         Assert.Equal(new[] { "Perdu" }, EasyMessageBox.boxes.ConvertAll(b => b.message));
@@ -262,9 +286,8 @@ public class ChallengeTests
         runprogram();
         Assert.True(manager.hidechronometers);
 
-        call("manager_showchronometers");
+        python(mgr, "manager.showchronometers()\n");
         Assert.False(manager.hidechronometers);
-        Assert.Contains(manager.keywords, k => k.o == "manager.hidechronometers" && k.n == "manager_hidechronometers");
     }
 
     [Fact]
@@ -289,10 +312,9 @@ public class ChallengeTests
         Assert.Equal(new[] { r1, r2 }, cm.entered);
         Assert.Equal(new[] { r1 }, cm.incontact);
 
-        mgr.GetComponent<ipython>().importloaded(0);
-        Assert.Equal(2, call("manager_numberofobjectscomeintocontact", "rover", "goal"));
-        Assert.Equal(1, call("manager_numberofobjectsincontact", "rover", "goal"));
-        Assert.Equal(0, call("manager_numberofobjectsincontact", "rover 2", ""));
+        ipython py = python(mgr, "import manager\na = manager.numberofobjectscomeintocontact(\"rover\", \"goal\")\n" +
+            "b = manager.numberofobjectsincontact(\"rover\", \"goal\")\nc = manager.numberofobjectsincontact(\"rover 2\", \"\")\n");
+        Assert.Equal((2, 1, 0), (value(py, "a"), value(py, "b"), value(py, "c")));
 
         add(0x6000001);
         add(0xe00000d, null, "rover 1", null, "goal");
@@ -399,23 +421,17 @@ public class ChallengeTests
         angelanddemon a = angel();
         EngineLoop.step();
         a.GetComponent<msystem>().warmup();
-        a.GetComponent<msystem>().progmondechange(true);
-        object py(string name, params object[] args) => call(a.gameObject, name, args);
-
-        Assert.Throws<PythonSharp.Exceptions.TypeError>(() => py("aandd_mot", 50, 50));
-        a.GetComponent<ipython>().importloaded(0);
-        py("aandd_mot", 60, -30);
-        EngineLoop.step();
+        python(a.gameObject, "aandd.mot(50, 50)\n");
+        Assert.Contains("no aandd module imported", error());
+        ipython py = python(a.gameObject, "import aandd\naandd.mot(60, -30)\ne = aandd.disttoenemy()\nn = aandd.disttonotanenemy()\naandd.shoot()\n");
         Assert.Equal(-60f, a.driving.hjl.motor.targetVelocity);
         Assert.Equal(120f, a.driving.hjr.motor.targetVelocity);
         // nothing in the sensors' way: the longest distance
-        Assert.Equal(400, py("aandd_disttoenemy"));
-        Assert.Equal(400, py("aandd_disttonotanenemy"));
-        py("aandd_shoot");
-        Assert.True(a.launch.launch);
+        Assert.Equal((400, 400), (value(py, "e"), value(py, "n")));
+        Assert.True(a.launch.launching);
 
-        // without a running program the motors are held still
-        a.GetComponent<msystem>().progmondechange(false);
+        // without a running program (the stop button) the motors are held still
+        py.stop();
         EngineLoop.step();
         Assert.Equal(0f, a.driving.hjr.motor.targetVelocity);
     }

@@ -6,7 +6,7 @@ using Xunit;
 // Devices as a scene holds them once loaded: a system root (msystem, interpretor, ipython, substub)
 // whose parts carry msubsystem and their behaviour, programmed in blocks from the palette that
 // initblockandcats gathers (the device's own blocks start at 0xE000000), and run as the run button
-// runs them. The Python halves need the [python] parser and are not run here.
+// runs them; a Python program is run by the system's ipython when it has no blocks.
 public class DeviceTests
 {
     public DeviceTests()
@@ -85,7 +85,7 @@ public class DeviceTests
     {
         foreach (msubsystem m in o.GetComponentsInChildren<msubsystem>()) { m.saveinitial(); m.play(); }
         o.GetComponent<msystem>().warmup();
-        o.GetComponent<interpretor>().run();
+        talsaromain.runanyprogram(o);
         talsaromain.startphysim();
         steps(frames);
     }
@@ -283,6 +283,31 @@ public class DeviceTests
         Assert.Equal(1, read(inter, "pushed"));
     }
 
+    // run_timed and stop exist only in Python
+    [Fact]
+    public void an_ev3_python_program_runs_a_motor_for_a_time_and_stops_another()
+    {
+        GameObject o = ev3();
+        system(o);
+        o.GetComponent<ipython>().prog = "import ev3\nimport time\nev3.motorA.run_timed(speed_sp=500, time_sp=500)\n" +
+            "ev3.motorB.run_forever(speed_sp=-500)\ntime.sleep(0.1)\nev3.motorB.stop(stop_action=\"hold\")\n";
+        run(o, 3);
+        Assert.Equal(3, motorA.mode);
+        Assert.Equal(1, motorB.mode);
+        steps(10);
+        Assert.Equal(0, motorB.mode);
+        Assert.Equal(2, motorB.stopmode);
+        Assert.True(motorB.currentangle < 0);
+        Assert.Equal(3, motorA.mode);
+        System.Threading.Thread.Sleep(500);
+        steps(2);
+        float angle = motorA.currentangle;
+        steps(2);
+        Assert.Equal(0, motorA.mode);
+        Assert.Equal(angle, motorA.currentangle);
+        Assert.True(angle > 30);
+    }
+
     [Fact]
     public void the_port_panel_shows_the_ports_while_the_system_is_selected_and_stop_resets_the_brick()
     {
@@ -371,27 +396,16 @@ public class DeviceTests
         Assert.Equal("#..../#..../#..../#..../#####/", display());
     }
 
-    // The Python names as the interpreter finds them; the calls are made as it would make them.
     [Fact]
-    public void the_ev4_python_show_and_colour_names_reach_their_own_commands()
+    public void an_ev4_python_program_shows_a_letter_and_reads_the_colour()
     {
         GameObject o = ev4();
         system(o);
-        run(o, 1);
+        colour.sensor.SendMessage("OnTriggerEnter", obstacle(new Color(0f, 0.5f, 1f)));
         ipython py = o.GetComponent<ipython>();
-        var machine = new PythonSharp.Machine();
-        py.addpfunctions(ref machine);
-        py.importloaded(0);
-        var words = new ipython.keyword[0];
-        py.getrkeywords(ref words);
-        Assert.Contains(words, k => k.o == "ev4.show" && k.n == "ev4_show");
-        Assert.Contains(words, k => k.o == "ev4.clB.value" && k.n == "ev4_clB_value");
-
-        var none = new Dictionary<string, object>();
-        colour.gv = 42;
-        Assert.Equal(42, ((PythonSharp.Language.IFunction)machine.environment.GetValue("ev4_clB_value")).Apply("ev4_clB_value", py, null, new List<object> { 1 }, none));
-        ((PythonSharp.Language.IFunction)machine.environment.GetValue("ev4_show")).Apply("ev4_show", py, null, new List<object> { "L" }, none);
-        steps(2);
+        py.prog = "import ev4\nimport time\nev4.show(\"L\")\ntime.sleep(0.1)\ng = ev4.clB.value(1)\n";
+        run(o, 10);
+        Assert.Equal(175, py.machine.environment.GetValue("g"));
         Assert.Equal("#..../#..../#..../#..../#####/", display());
     }
 

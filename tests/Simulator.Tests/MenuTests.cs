@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -59,6 +60,20 @@ public class MenuTests : System.IDisposable
         Assert.Equal(2, talsaromainmenu.mode);
         Assert.Equal(5, opened(menu().setup));
         Assert.Empty(EasyMessageBox.boxes);
+    }
+
+    // the session is closed on the back-end stand-in, as ServerTests runs it
+    [Fact]
+    public void log_out_closes_the_session_and_goes_back_to_the_sign_in()
+    {
+        string folder = Path.Combine(Path.GetTempPath(), "menutests-" + System.Guid.NewGuid().ToString("N"));
+        int port = backend.freeport();
+        using (new backend(folder, port))
+        {
+            xyz.endpoint = "http://127.0.0.1:" + port + "/";
+            Assert.Equal(1, opened(menu().onquit));
+        }
+        Directory.Delete(folder, true);
     }
 
     [Fact]

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -117,19 +116,16 @@ public class TutorialTests
         GameObject play = button("play", parent);
         play.tag = "playbutton";
         EngineLoop.step();
-        mgr.GetComponent<ipython>().importloaded(1);
-        var args = new Dictionary<string, object> { ["text"] = "Lance la simulation", ["mode"] = "menu", ["menu"] = "play" };
-        var m = new PythonSharp.Machine();
-        mgr.GetComponent<ipython>().addpfunctions(ref m);
-        ((PythonSharp.Language.IFunction)m.environment.GetValue("tuto_message")).Apply("tuto_message", null, m.environment, null, args);
-        EngineLoop.step();
+        ipython py = ChallengeTests.python(mgr, "import tuto\ntuto.message(text=\"Lance la simulation\", mode=\"menu\", menu=\"play\")\n" +
+            "while tuto.result() == 0:\n    pass\nclicked = 1\n");
 
         Assert.True(t.arrow.activeSelf);
         Assert.Same(t.thehighlight.GetComponent<highlightui>().hider.transform, play.transform.parent);
         Assert.Equal("Lance la simulation", t.speakertext.GetComponent<Text>().text);
-        Assert.Equal(0, ChallengeTests.call(mgr, "tuto_result"));
+        Assert.Null(ChallengeTests.value(py, "clicked"));
         play.GetComponent<Button>().onClick.Invoke();
-        Assert.Equal(1, ChallengeTests.call(mgr, "tuto_result"));
+        EngineLoop.step();
+        Assert.Equal(1, ChallengeTests.value(py, "clicked"));
 
         // the next step puts the button back where it was
         t.uninittuto();
@@ -156,12 +152,8 @@ public class TutorialTests
             b.screenpos = new Rect(100 * i + 100, 200, 80, 30);
             inter.myiS._iSis[i] = b;
         }
-        mgr.GetComponent<ipython>().importloaded(1);
-        var args = new Dictionary<string, object> { ["text"] = "Accroche les blocs", ["mode"] = "hook2blocks", ["firstblock"] = 3, ["lastblock"] = 2 };
-        var m = new PythonSharp.Machine();
-        mgr.GetComponent<ipython>().addpfunctions(ref m);
-        ((PythonSharp.Language.IFunction)m.environment.GetValue("tuto_message")).Apply("tuto_message", null, m.environment, null, args);
-        EngineLoop.step();
+        ipython py = ChallengeTests.python(mgr, "import tuto\ntuto.message(text=\"Accroche les blocs\", mode=\"hook2blocks\", firstblock=3, lastblock=2)\n" +
+            "while tuto.result() == 0:\n    pass\nagain = tuto.result()\n");
 
         Assert.True(t.arrow.activeSelf);
         Assert.True(iseditor.disableeditzones);
@@ -170,10 +162,10 @@ public class TutorialTests
         Assert.Equal(new Vector2(250, 130), h.hiders[2].GetComponent<RectTransform>().sizeDelta);
         Assert.Equal(new Vector2(530, -380), h.hiders[3].GetComponent<RectTransform>().anchoredPosition);
 
-        Assert.Equal(0, ChallengeTests.call(mgr, "tuto_result"));
+        Assert.True(py.pythonruning);
         var linked = inter.myiS._iSis[3]; linked.before = 2; inter.myiS._iSis[3] = linked;
-        Assert.Equal(1, ChallengeTests.call(mgr, "tuto_result"));
-        Assert.Equal(0, ChallengeTests.call(mgr, "tuto_result"));
+        EngineLoop.step();
+        Assert.Equal(0, ChallengeTests.value(py, "again"));
     }
 
     [Fact]

@@ -12,5 +12,10 @@ namespace PythonSharp.Commands
             ((Context)context).signal = Context.breaking;
             yield break;
         }
+
+        public override void toc(ref string ccode, MonoBehaviour MB, IContext context)
+        {
+            ccode += "break;\n";
+        }
     }
 }

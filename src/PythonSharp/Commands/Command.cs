@@ -1,4 +1,5 @@
 using System.Collections;
+using PythonSharp.Exceptions;
 using PythonSharp.Expressions;
 using PythonSharp.Language;
 using UnityEngine;
@@ -17,9 +18,30 @@ namespace PythonSharp.Commands
 
         public abstract IEnumerator Execute(MonoBehaviour MB, IContext context);
 
+        // A statement with no C form stops the translation; the sender shows the message.
         public virtual void toc(ref string ccode, MonoBehaviour MB, IContext context)
         {
-            throw new System.NotImplementedException("[robot]");
+            throw new SyntaxError(string.Format("line {0}: this statement can't be translated to C", line + 1));
+        }
+
+        // A variable is declared once, before setup(), by its first assignment: a Python name
+        // lives in the whole program, whatever block sets it first.
+        protected static void declare(ref string ccode, string name)
+        {
+            if (interpretor.declaredvars.Contains(name))
+            {
+                return;
+            }
+            interpretor.declaredvars.Add(name);
+            ccode = ccode.Insert(ccode.LastIndexOf("void setup()"), "pv " + name + ";\n");
+        }
+
+        // The C of an expression, on its own.
+        protected static string tostring(IExpression expression, MonoBehaviour MB, IContext context)
+        {
+            string c = "";
+            expression.toc(ref c, MB, context);
+            return c;
         }
 
         protected void setline(IContext context)

@@ -26,6 +26,14 @@ namespace PythonSharp.Commands
             return program ? guard(steps(MB, context), MB) : steps(MB, context);
         }
 
+        public override void toc(ref string ccode, MonoBehaviour MB, IContext context)
+        {
+            foreach (ICommand command in commands)
+            {
+                command.toc(ref ccode, MB, context);
+            }
+        }
+
         // Stops after a statement that breaks, continues or returns.
         IEnumerator steps(MonoBehaviour MB, IContext context)
         {

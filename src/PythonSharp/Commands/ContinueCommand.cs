@@ -12,5 +12,10 @@ namespace PythonSharp.Commands
             ((Context)context).signal = Context.continuing;
             yield break;
         }
+
+        public override void toc(ref string ccode, MonoBehaviour MB, IContext context)
+        {
+            ccode += "continue;\n";
+        }
     }
 }

@@ -26,5 +26,11 @@ namespace PythonSharp.Commands
                 yield return steps.Current;
             }
         }
+
+        public override void toc(ref string ccode, MonoBehaviour MB, IContext context)
+        {
+            expression.toc(ref ccode, MB, context);
+            ccode += ";\n";
+        }
     }
 }

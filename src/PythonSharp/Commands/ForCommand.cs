@@ -68,5 +68,21 @@ namespace PythonSharp.Commands
                 }
             }
         }
+
+        // Only a count goes to C: for name in range(stop) or range(start, stop).
+        public override void toc(ref string ccode, MonoBehaviour MB, IContext context)
+        {
+            CallExpression range = expression as CallExpression;
+            if (range == null || range.Name != "range" || range.arguments.Count < 1 || range.arguments.Count > 2)
+            {
+                throw new SyntaxError(string.Format("line {0}: only 'for' over range() can be translated to C", line + 1));
+            }
+            string start = range.arguments.Count == 2 ? tostring(range.arguments[0], MB, context) : "0";
+            string stop = tostring(range.arguments[range.arguments.Count - 1], MB, context);
+            declare(ref ccode, name);
+            ccode += "for (" + name + ".d=" + start + ";" + name + ".d<" + stop + ";" + name + ".d++)\n{\n";
+            body.toc(ref ccode, MB, context);
+            ccode += "}\n";
+        }
     }
 }

@@ -26,5 +26,10 @@ namespace PythonSharp.Commands
             }
             yield break;
         }
+
+        // The C program's variables are all global.
+        public override void toc(ref string ccode, MonoBehaviour MB, IContext context)
+        {
+        }
     }
 }

@@ -43,5 +43,21 @@ namespace PythonSharp.Commands
                 }
             }
         }
+
+        public override void toc(ref string ccode, MonoBehaviour MB, IContext context)
+        {
+            for (int i = 0; i < conditions.Count; i++)
+            {
+                ccode += (i == 0 ? "if (" : "else if (") + tostring(conditions[i], MB, context) + ")\n{\n";
+                bodies[i].toc(ref ccode, MB, context);
+                ccode += "}\n";
+            }
+            if (otherwise != null)
+            {
+                ccode += "else\n{\n";
+                otherwise.toc(ref ccode, MB, context);
+                ccode += "}\n";
+            }
+        }
     }
 }

@@ -53,5 +53,10 @@ namespace PythonSharp.Commands
             }
             yield break;
         }
+
+        // The modules' functions are in the C program's template.
+        public override void toc(ref string ccode, MonoBehaviour MB, IContext context)
+        {
+        }
     }
 }

@@ -11,5 +11,9 @@ namespace PythonSharp.Commands
             setline(context);
             yield break;
         }
+
+        public override void toc(ref string ccode, MonoBehaviour MB, IContext context)
+        {
+        }
     }
 }

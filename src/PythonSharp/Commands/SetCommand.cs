@@ -30,5 +30,11 @@ namespace PythonSharp.Commands
             }
             assign(context, name, result[0]);
         }
+
+        public override void toc(ref string ccode, MonoBehaviour MB, IContext context)
+        {
+            declare(ref ccode, name);
+            ccode += name + ".d=" + tostring(expression, MB, context) + ";\n";
+        }
     }
 }

@@ -51,5 +51,12 @@ namespace PythonSharp.Commands
                 }
             }
         }
+
+        public override void toc(ref string ccode, MonoBehaviour MB, IContext context)
+        {
+            ccode += "while (" + tostring(condition, MB, context) + ")\n{\n";
+            body.toc(ref ccode, MB, context);
+            ccode += "}\n";
+        }
     }
 }

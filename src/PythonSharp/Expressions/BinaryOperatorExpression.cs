@@ -24,5 +24,28 @@ namespace PythonSharp.Expressions
             object value = left.Evaluate(MB, context);
             return Operators.Binary(op, value, right.Evaluate(MB, context));
         }
+
+        public void toc(ref string ccode, MonoBehaviour MB, IContext context)
+        {
+            string a = "";
+            string b = "";
+            left.toc(ref a, MB, context);
+            right.toc(ref b, MB, context);
+            switch (op)
+            {
+                case "//":
+                    ccode += "floor(" + a + "/" + b + ")";
+                    break;
+                case "%":
+                    ccode += "fmod(" + a + "," + b + ")";
+                    break;
+                case "**":
+                    ccode += "pow(" + a + "," + b + ")";
+                    break;
+                default:
+                    ccode += "(" + a + op + b + ")";
+                    break;
+            }
+        }
     }
 }

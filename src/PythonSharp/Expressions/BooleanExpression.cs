@@ -29,5 +29,14 @@ namespace PythonSharp.Expressions
             }
             return right.Evaluate(MB, context);
         }
+
+        public void toc(ref string ccode, MonoBehaviour MB, IContext context)
+        {
+            ccode += "(";
+            left.toc(ref ccode, MB, context);
+            ccode += isor ? "||" : "&&";
+            right.toc(ref ccode, MB, context);
+            ccode += ")";
+        }
     }
 }

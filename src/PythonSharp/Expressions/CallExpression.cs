@@ -60,5 +60,28 @@ namespace PythonSharp.Expressions
             }
             return values;
         }
+
+        // The function's C name, without the d of a value. A device's call comes from its name
+        // already opened with its first argument (an Arduino pin); range gives only its arguments
+        // in parentheses. Keyword arguments have no C form and are left out.
+        public void toc(ref string ccode, MonoBehaviour MB, IContext context)
+        {
+            string name = "";
+            function.toc(ref name, MB, context);
+            if (name.EndsWith(".d"))
+            {
+                name = name.Substring(0, name.Length - 2);
+            }
+            ccode += name.IndexOf('(') < 0 ? name + "(" : name;
+            for (int i = 0; i < arguments.Count; i++)
+            {
+                if (i > 0)
+                {
+                    ccode += ",";
+                }
+                arguments[i].toc(ref ccode, MB, context);
+            }
+            ccode += ")";
+        }
     }
 }

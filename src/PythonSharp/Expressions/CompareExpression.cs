@@ -33,5 +33,22 @@ namespace PythonSharp.Expressions
             }
             return true;
         }
+
+        // a < b <= c gives (a<b&&b<=c).
+        public void toc(ref string ccode, MonoBehaviour MB, IContext context)
+        {
+            ccode += "(";
+            for (int i = 0; i < operators.Count; i++)
+            {
+                if (i > 0)
+                {
+                    ccode += "&&";
+                }
+                operands[i].toc(ref ccode, MB, context);
+                ccode += operators[i];
+                operands[i + 1].toc(ref ccode, MB, context);
+            }
+            ccode += ")";
+        }
     }
 }

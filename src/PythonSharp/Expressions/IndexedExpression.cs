@@ -1,3 +1,4 @@
+using PythonSharp.Exceptions;
 using PythonSharp.Language;
 using UnityEngine;
 
@@ -21,6 +22,11 @@ namespace PythonSharp.Expressions
         {
             object value = target.Evaluate(MB, context);
             return Operators.GetIndex(value, index.Evaluate(MB, context));
+        }
+
+        public void toc(ref string ccode, MonoBehaviour MB, IContext context)
+        {
+            throw new SyntaxError("lists can't be translated to C");
         }
     }
 }

@@ -1,3 +1,4 @@
+using PythonSharp.Exceptions;
 using System.Collections.Generic;
 using PythonSharp.Language;
 using UnityEngine;
@@ -24,6 +25,11 @@ namespace PythonSharp.Expressions
                 list.Add(item.Evaluate(MB, context));
             }
             return list;
+        }
+
+        public void toc(ref string ccode, MonoBehaviour MB, IContext context)
+        {
+            throw new SyntaxError("lists can't be translated to C");
         }
     }
 }

@@ -19,5 +19,12 @@ namespace PythonSharp.Expressions
         {
             return Operators.Negate(expression.Evaluate(MB, context));
         }
+
+        public void toc(ref string ccode, MonoBehaviour MB, IContext context)
+        {
+            ccode += "(-";
+            expression.toc(ref ccode, MB, context);
+            ccode += ")";
+        }
     }
 }

@@ -16,5 +16,12 @@ namespace PythonSharp.Expressions
         {
             return !Operators.IsTrue(expression.Evaluate(MB, context));
         }
+
+        public void toc(ref string ccode, MonoBehaviour MB, IContext context)
+        {
+            ccode += "!(";
+            expression.toc(ref ccode, MB, context);
+            ccode += ")";
+        }
     }
 }
