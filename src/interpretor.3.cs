@@ -720,7 +720,7 @@ public partial class interpretor : MonoBehaviour
 		}
 		if (id == 0x800000C) //operatorrandom
 		{
-			result = result + "random.randomint(";
+			result = result + "random.randint(";
 			generatevalue(bv, 1, ref result);
 			result = result + ",";
 			generatevalue(bv, 3, ref result);
@@ -822,7 +822,7 @@ public partial class interpretor : MonoBehaviour
 		}
 		if (id == 0x800000C) //operatorrandom
 		{
-			result = result + "random.randomint(";
+			result = result + "random(";
 			generatevalue(bv, 1, ref result);
 			result = result + ",";
 			generatevalue(bv, 3, ref result);
