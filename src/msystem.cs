@@ -278,7 +278,7 @@ public class msystem : MonoBehaviour
 
 	/// <summary>
 	/// Fills the "$syslist$" option lists of the message blocks with the display names of the
-	/// systems in the scene, separated by ';'.
+	/// systems in the scene, separated by ';' (a '#', which ends a block field, as "$SHARP$").
 	/// </summary>
 	public static string replacesyslist(string blocks)
 	{
@@ -290,7 +290,7 @@ public class msystem : MonoBehaviour
 				names.Add(m.displayname);
 		}
 		names.Sort(StringComparer.Ordinal);
-		return blocks.Replace("$syslist$", string.Join(";", names));
+		return blocks.Replace("$syslist$", string.Join(";", names).Replace("#", "$SHARP$"));
 	}
 
 	/* network */

@@ -733,9 +733,65 @@ public partial class talsaromain : MonoBehaviour
     }
 
     // ---------------------------------------------------------------- scenes, programs, solutions
+    // First int of a scene and of a program buffer.
+    const int scenetag = 0x4e454353;
+    const int progtag = 0x474f5250;
+
+    /// <summary>
+    /// The scene: each system loaded from a device (its device id, names, pose, physics, player
+    /// rights, program and its scripts' own state), then the cables between them, each end given
+    /// by its system, the child path to its object and its point. A colour is written as the four
+    /// floats of a Quaternion.
+    /// </summary>
     byte[] projecttobytes()
     {
-        throw new NotImplementedException("[files]");
+        List<msystem> ms = savedsystems();
+        byte[] b = new byte[0];
+        push(ref b, scenetag);
+        push(ref b, ms.Count);
+        foreach (msystem m in ms)
+        {
+            Transform t = m.transform;
+            push(ref b, m.GetComponent<midevice>().deviceid);
+            lands.push(ref b, m.displayname);
+            push(ref b, t.position);
+            push(ref b, t.rotation);
+            push(ref b, t.localScale);
+            bool[] rights = { m.playercanselect, m.playercanmove, m.playercanattachcamera, m.playercanusescratch, m.playercanusepython, m.cansetscale, m.isglobal };
+            int bits = 0;
+            for (int i = 0; i < rights.Length; i++)
+                bits |= rights[i] ? 1 << i : 0;
+            push(ref b, bits);
+            Rigidbody rb = m.GetComponent<Rigidbody>();
+            push(ref b, rb ? 1 : 0);
+            if (rb)
+            {
+                push(ref b, (double)rb.mass);
+                push(ref b, rb.isKinematic ? 1 : 0);
+            }
+            Collider c = m.GetComponent<Collider>();
+            push(ref b, c ? 1 : 0);
+            if (c)
+                push(ref b, new Vector3(c.material.staticFriction, c.material.dynamicFriction, c.material.bounciness));
+            append(ref b, programtobytes(m.gameObject));
+            byte[] st = new byte[0];
+            m.save(ref st);
+            push(ref b, st.Length);
+            append(ref b, st);
+        }
+        List<wire.awire> ws = wire.thewires.FindAll(w => systemof(w.start, ms) >= 0 && systemof(w.end, ms) >= 0);
+        push(ref b, ws.Count);
+        foreach (wire.awire w in ws)
+        {
+            LineRenderer lr = w.o.GetComponent<LineRenderer>();
+            pushend(ref b, w.start, ms);
+            push(ref b, lr.GetPosition(0));
+            pushend(ref b, w.end, ms);
+            push(ref b, lr.GetPosition(1));
+            push(ref b, new Quaternion(w.col.r, w.col.g, w.col.b, w.col.a));
+            push(ref b, (double)w.radius);
+        }
+        return b;
     }
 
     /// <summary>
@@ -745,33 +801,294 @@ public partial class talsaromain : MonoBehaviour
     /// </summary>
     int bytestoproject(byte[] buff, ref List<int> customdevicesids, ref List<int> mediasids, bool firstpass)
     {
-        throw new NotImplementedException("[files]");
-    }
-
-    byte[] programtobytes(GameObject o)
-    {
-        throw new NotImplementedException("[files]");
+        try
+        {
+            int pos = 0, tag = 0, n = 0;
+            pop(ref buff, ref pos, ref tag);
+            if (tag != scenetag)
+                return -1;
+            // a scene keeps no media: nothing is fetched for them
+            if (firstpass)
+            {
+                customdevicesids = new List<int>();
+                mediasids = new List<int>();
+            }
+            else if (loadedcustomdevices.Count != customdevicesids.Count)
+                return -1;
+            List<msystem> ms = new List<msystem>();
+            pop(ref buff, ref pos, ref n);
+            for (int i = 0; i < n; i++)
+            {
+                int id = 0, bits = 0, hasrb = 0, kinematic = 0, hasc = 0, mode = 0, len = 0;
+                string name = null, internalname = null, text = null;
+                Vector3 p = Vector3.zero, s = Vector3.zero, friction = Vector3.zero;
+                Quaternion r = Quaternion.identity;
+                double mass = 0;
+                pop(ref buff, ref pos, ref id);
+                lands.pop(ref buff, ref pos, ref name);
+                pop(ref buff, ref pos, ref p);
+                pop(ref buff, ref pos, ref r);
+                pop(ref buff, ref pos, ref s);
+                pop(ref buff, ref pos, ref bits);
+                pop(ref buff, ref pos, ref hasrb);
+                if (hasrb != 0)
+                {
+                    pop(ref buff, ref pos, ref mass);
+                    pop(ref buff, ref pos, ref kinematic);
+                }
+                pop(ref buff, ref pos, ref hasc);
+                if (hasc != 0)
+                    pop(ref buff, ref pos, ref friction);
+                popprogram(ref buff, ref pos, ref internalname, ref mode, ref text);
+                pop(ref buff, ref pos, ref len);
+                byte[] st = new byte[len];
+                Array.Copy(buff, pos, st, 0, len);
+                pos += len;
+                if (firstpass)
+                {
+                    if (!customdevicesids.Contains(id))
+                        customdevicesids.Add(id);
+                    continue;
+                }
+                // a copy of the device fetched for that id becomes the system, as a loaded device does
+                GameObject d = loadedcustomdevices[customdevicesids.IndexOf(id)];
+                GameObject o = Instantiate(d);
+                o.name = d.name;
+                msystem m = o.AddComponent<msystem>();
+                m.internalname = o.GetComponent<midevice>().devicename;
+                m.displayname = name;
+                if (o.transform.childCount >= 2 && o.transform.GetChild(1).name == "miniconsolepanel" && o.transform.GetChild(1).childCount >= 1)
+                {
+                    m.miniconsole = o.transform.GetChild(1).gameObject;
+                    m.console = m.miniconsole.transform.GetChild(0).GetComponentInChildren<TMPro.TMP_InputField>();
+                }
+                o.transform.position = p;
+                o.transform.rotation = r;
+                o.transform.localScale = s;
+                m.playercanselect = (bits & 1) != 0;
+                m.playercanmove = (bits & 2) != 0;
+                m.playercanattachcamera = (bits & 4) != 0;
+                m.playercanusescratch = (bits & 8) != 0;
+                m.playercanusepython = (bits & 16) != 0;
+                m.cansetscale = (bits & 32) != 0;
+                m.isglobal = (bits & 64) != 0;
+                Rigidbody rb = o.GetComponent<Rigidbody>();
+                if (rb && hasrb != 0)
+                {
+                    rb.mass = (float)mass;
+                    rb.isKinematic = kinematic != 0;
+                }
+                Collider c = o.GetComponent<Collider>();
+                if (c && hasc != 0)
+                {
+                    c.material.staticFriction = friction.x;
+                    c.material.dynamicFriction = friction.y;
+                    c.material.bounciness = friction.z;
+                }
+                setprogram(o, mode, text);
+                int sp = 0;
+                m.load(ref st, ref sp);
+                // a custom part reads its own state once it runs (only the resistor's value)
+                subcustom sc = o.GetComponent<subcustom>();
+                int kind = 0;
+                if (sc && st.Length - sp >= 12)
+                {
+                    pop(ref st, ref sp, ref kind);
+                    if (kind == 8)
+                        sc.deferedloadbuff = new ArraySegment<byte>(st, sp, 8).ToArray();
+                }
+                ms.Add(m);
+            }
+            pop(ref buff, ref pos, ref n);
+            for (int i = 0; i < n; i++)
+            {
+                Vector3 a = Vector3.zero, e = Vector3.zero;
+                Quaternion col = Quaternion.identity;
+                double radius = 0;
+                GameObject start = popend(ref buff, ref pos, ms);
+                pop(ref buff, ref pos, ref a);
+                GameObject end = popend(ref buff, ref pos, ms);
+                pop(ref buff, ref pos, ref e);
+                pop(ref buff, ref pos, ref col);
+                pop(ref buff, ref pos, ref radius);
+                if (firstpass)
+                    continue;
+                wire.createwire(start, a, end, e, new Color(col.x, col.y, col.z, col.w), (float)radius);
+                wire.initialwires.Add(wire.thewires[wire.thewires.Count - 1]);
+            }
+            if (firstpass)
+                return 0;
+            justloaded = true;
+            return ms.Count;
+        }
+        catch (Exception)
+        {
+            return -1;
+        }
     }
 
     /// <summary>
-    /// Gives the program in buff to each of objs; negative on error.
+    /// The systems a scene keeps: the roots loaded from a device.
+    /// </summary>
+    static List<msystem> savedsystems()
+    {
+        List<msystem> l = new List<msystem>();
+        foreach (msystem m in FindObjectsOfType<msystem>())
+            if (m.transform.parent == null && m.GetComponent<midevice>())
+                l.Add(m);
+        return l;
+    }
+
+    static int systemof(GameObject o, List<msystem> ms)
+    {
+        return o ? ms.FindIndex(m => m.transform == o.transform.root) : -1;
+    }
+
+    // A cable's end: its system's index and the child indices from the system down to it.
+    static void pushend(ref byte[] b, GameObject o, List<msystem> ms)
+    {
+        List<int> path = new List<int>();
+        for (Transform t = o.transform; t.parent != null; t = t.parent)
+            path.Insert(0, t.GetSiblingIndex());
+        push(ref b, systemof(o, ms));
+        push(ref b, path.Count);
+        foreach (int i in path)
+            push(ref b, i);
+    }
+
+    // The end's object in the systems built, or null while they are not built.
+    static GameObject popend(ref byte[] b, ref int pos, List<msystem> ms)
+    {
+        int s = 0, n = 0, k = 0;
+        pop(ref b, ref pos, ref s);
+        pop(ref b, ref pos, ref n);
+        Transform t = s < ms.Count ? ms[s].transform : null;
+        for (int i = 0; i < n; i++)
+        {
+            pop(ref b, ref pos, ref k);
+            if (t)
+                t = t.GetChild(k);
+        }
+        return t ? t.gameObject : null;
+    }
+
+    /// <summary>
+    /// The program of a system: its kind (msystem.internalname), the kind of program as
+    /// hasprogram tells it, and the program's text (the block program as iseditor saves it, or
+    /// the Python source); null without a system or when the blocks can't be saved.
+    /// </summary>
+    byte[] programtobytes(GameObject o)
+    {
+        msystem m = o.GetComponent<msystem>();
+        if (!m)
+            return null;
+        int mode = hasprogram(o);
+        string text = mode == 2 ? o.GetComponent<ipython>().prog : "";
+        if (mode == 1 && iseditor.iS_save(ref o.GetComponent<interpretor>().myiS, ref text) < 0)
+            return null;
+        byte[] b = new byte[0];
+        push(ref b, progtag);
+        lands.push(ref b, m.internalname);
+        push(ref b, mode);
+        lands.push(ref b, text);
+        return b;
+    }
+
+    static void popprogram(ref byte[] b, ref int pos, ref string internalname, ref int mode, ref string text)
+    {
+        int tag = 0;
+        pop(ref b, ref pos, ref tag);
+        if (tag != progtag)
+            throw new FormatException("not a program");
+        lands.pop(ref b, ref pos, ref internalname);
+        pop(ref b, ref pos, ref mode);
+        lands.pop(ref b, ref pos, ref text);
+    }
+
+    /// <summary>
+    /// Replaces the program of o; negative when o has no runtimes or the blocks can't be read.
+    /// </summary>
+    static int setprogram(GameObject o, int mode, string text)
+    {
+        interpretor i = o.GetComponent<interpretor>();
+        ipython p = o.GetComponent<ipython>();
+        if (!i || !p)
+            return -1;
+        i.is_clearprog();
+        p.prog = mode == 2 ? text : "";
+        return mode == 1 ? iseditor.iS_load(o, ref i.myiS, text) : 0;
+    }
+
+    /// <summary>
+    /// Gives the program in buff to each of objs; negative on error. Every system must be of the
+    /// kind the program was saved from.
     /// </summary>
     int bytestoprogram(byte[] buff, List<GameObject> objs)
     {
-        throw new NotImplementedException("[files]");
-    }
-
-    void bytestosolution(byte[] buff)
-    {
-        throw new NotImplementedException("[files]");
+        try
+        {
+            string internalname = null, text = null;
+            int pos = 0, mode = 0;
+            popprogram(ref buff, ref pos, ref internalname, ref mode, ref text);
+            foreach (GameObject o in objs)
+            {
+                msystem m = o.GetComponent<msystem>();
+                if (!m || m.internalname != internalname)
+                    return -1;
+            }
+            foreach (GameObject o in objs)
+                if (setprogram(o, mode, text) < 0)
+                    return -1;
+            return 0;
+        }
+        catch (Exception)
+        {
+            return -1;
+        }
     }
 
     /// <summary>
-    /// Gives the programs a guest sent to the systems of its slot.
+    /// A student's solution: the count of programs, then each program after the display name of
+    /// the system it belongs to. It goes to the systems of the loaded scene.
+    /// </summary>
+    void bytestosolution(byte[] buff)
+    {
+        bytestosolutionmultiuser(buff, null);
+    }
+
+    /// <summary>
+    /// Gives the programs a guest sent to the systems of its slot (all systems when slot is null),
+    /// each to the system of its display name; a buffer that can't be read changes nothing.
     /// </summary>
     void bytestosolutionmultiuser(byte[] buff, string slot)
     {
-        throw new NotImplementedException("[files]");
+        List<string> names = new List<string>();
+        List<byte[]> progs = new List<byte[]>();
+        try
+        {
+            int pos = 0, n = 0, mode = 0;
+            string internalname = null, text = null;
+            pop(ref buff, ref pos, ref n);
+            for (int i = 0; i < n; i++)
+            {
+                string name = null;
+                lands.pop(ref buff, ref pos, ref name);
+                int start = pos;
+                popprogram(ref buff, ref pos, ref internalname, ref mode, ref text);
+                names.Add(name);
+                progs.Add(new ArraySegment<byte>(buff, start, pos - start).ToArray());
+            }
+        }
+        catch (Exception)
+        {
+            return;
+        }
+        foreach (msystem m in FindObjectsOfType<msystem>())
+        {
+            int k = names.IndexOf(m.displayname);
+            if (k >= 0 && (slot == null || m.displayname.Contains("(REMOTE:" + slot)))
+                bytestoprogram(progs[k], new List<GameObject> { m.gameObject });
+        }
     }
 
     /// <summary>
@@ -779,7 +1096,22 @@ public partial class talsaromain : MonoBehaviour
     /// </summary>
     byte[] getpreview()
     {
-        throw new NotImplementedException("[files]");
+        if (!maincamera)
+            return null;
+        const int w = 320, h = 180;
+        RenderTexture rt = new RenderTexture(w, h, 24);
+        RenderTexture previous = RenderTexture.active;
+        maincamera.targetTexture = rt;
+        maincamera.Render();
+        RenderTexture.active = rt;
+        Texture2D t = new Texture2D(w, h);
+        t.ReadPixels(new Rect(0, 0, w, h), 0, 0);
+        maincamera.targetTexture = null;
+        RenderTexture.active = previous;
+        byte[] png = t.EncodeToPNG();
+        Destroy(t);
+        Destroy(rt);
+        return png;
     }
 
     /// <summary>
@@ -787,7 +1119,32 @@ public partial class talsaromain : MonoBehaviour
     /// </summary>
     void _doprogload(string path, bool exist, bool delete, bool ro, int id)
     {
-        throw new NotImplementedException("[files]");
+        GameObject lselect = selectedObjects.Count == 0 && lastselectedObjects.Count > 0 ? lastselectedObjects[0] : selectedObjects[0];
+        msystem sys = lselect ? lselect.GetComponent<msystem>() : null;
+        inloaddlg = false;
+        if (delete)
+        {
+            if (ro || login.talsarouserstatus.Substring(0, 1) == "5" || login.talsarouserstatus.Substring(0, 1) == "6")
+            {
+                EasyMessageBox.Show(language.gettranslation("Le fichier est en lecture seule"), null, null, null, false, null, "OK", null, null, null, null, null, null, null);
+                enablesceneinteract();
+                return;
+            }
+            EasyMessageBox.Show(language.gettranslation("Supprimer") + " " + tolanguagespecific2(path) + "?", null, null, null, false, null, language.gettranslation("Oui"), () =>
+                {
+                    enablesceneinteract();
+                    showmsg(msgs[MSG_DELETING], 120.0f);
+                    xyz.deleteprog(path, sys.internalname);
+                },
+                null, language.gettranslation("Non"), () =>
+                {
+                    enablesceneinteract();
+                }, null, null, null);
+            return;
+        }
+        showmsg(msgs[MSG_LOADING], 120.0f, language.gettranslation("Chargement du programme"));
+        if (sys)
+            xyz.loadprog(path, sys.internalname);
     }
 
     // ---------------------------------------------------------------- real robots, multi-user

@@ -83,8 +83,7 @@ public class backend : IDisposable
             byte[] data;
             try { data = answer(form, ref status); }
             catch (Exception e) { status = 500; data = Encoding.UTF8.GetBytes(e.Message); }
-            c.Response.StatusCode = status;
-            try { c.Response.OutputStream.Write(data, 0, data.Length); c.Response.Close(); }
+            try { c.Response.StatusCode = status; c.Response.OutputStream.Write(data, 0, data.Length); c.Response.Close(); }
             catch (Exception) { }
         }
     }
