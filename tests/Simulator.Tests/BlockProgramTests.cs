@@ -21,29 +21,9 @@ public class BlockProgramTests
         return o;
     }
 
-    // Copies the palette block with this id into the program, with its value slots as the renderer fills them.
-    static int add(interpretor inter, uint id, params string[] values)
-    {
-        iscratch._iSi t = iscratch.iSis.Find(b => b.id == id);
-        return append(inter, t, values);
-    }
+    static int add(interpretor inter, uint id, params string[] values) => Blocks.add(inter, id, values);
 
-    static int append(interpretor inter, iscratch._iSi t, string[] values)
-    {
-        var units = new List<iscratch._iSu>();
-        iscratch.iS_parseblockname(t.name, ref units);
-        t.values = new List<string>();
-        t.valuesblock = new List<int>();
-        for (int i = 0; i < units.Count; i++)
-        {
-            t.values.Add(i < values.Length && values[i] != null ? values[i] : units[i].initvalue);
-            t.valuesblock.Add(-1);
-        }
-        t.pcvalues = new List<double>(); t.isnum = new List<int>(); t.pccvalues = new List<int>(); t.varindex = new List<int>();
-        t.before = t.after = t.after2 = t.after3 = t.valueof = t.posvalueof = -1;
-        inter.myiS._iSis.Add(t);
-        return inter.myiS._iSis.Count - 1;
-    }
+    static int append(interpretor inter, iscratch._iSi t, string[] values) => Blocks.append(inter, t, values);
 
     // The Variables blocks, as the palette makes them for the program's first variable.
     static int setvariable(interpretor inter, string var, string value) =>

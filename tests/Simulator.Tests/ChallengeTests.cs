@@ -52,24 +52,7 @@ public class ChallengeTests
 
     int add(uint id, params string[] values) => add(inter, id, values);
 
-    // Copies the palette block with this id into a program, with its value slots as the renderer fills them.
-    static int block(interpretor inter, uint id, string[] values)
-    {
-        iscratch._iSi t = iscratch.iSis.Find(b => b.id == id);
-        var units = new List<iscratch._iSu>();
-        iscratch.iS_parseblockname(t.name, ref units);
-        t.values = new List<string>();
-        t.valuesblock = new List<int>();
-        for (int i = 0; i < units.Count; i++)
-        {
-            t.values.Add(i < values.Length && values[i] != null ? values[i] : units[i].initvalue);
-            t.valuesblock.Add(-1);
-        }
-        t.pcvalues = new List<double>(); t.isnum = new List<int>(); t.pccvalues = new List<int>(); t.varindex = new List<int>();
-        t.before = t.after = t.after2 = t.after3 = t.valueof = t.posvalueof = -1;
-        inter.myiS._iSis.Add(t);
-        return inter.myiS._iSis.Count - 1;
-    }
+    static int block(interpretor inter, uint id, string[] values) => Blocks.add(inter, id, values);
 
     // A statement block, chained after the last statement.
     internal static int add(interpretor inter, uint id, params string[] values)

@@ -62,17 +62,7 @@ public class RobotTests : IDisposable
     static int add(interpretor inter, uint id, string name, params string[] values) =>
         append(inter, name == null ? iscratch.iSis.Find(b => b.id == id) : new iscratch._iSi { id = id, type = iscratch.bt.regular, name = name }, values);
 
-    static int append(interpretor inter, iscratch._iSi t, string[] values)
-    {
-        var units = new List<iscratch._iSu>();
-        iscratch.iS_parseblockname(t.name, ref units);
-        t.values = units.Select((u, i) => i < values.Length && values[i] != null ? values[i] : u.initvalue).ToList();
-        t.valuesblock = units.Select(u => -1).ToList();
-        t.pcvalues = new List<double>(); t.isnum = new List<int>(); t.pccvalues = new List<int>(); t.varindex = new List<int>();
-        t.before = t.after = t.after2 = t.after3 = t.valueof = t.posvalueof = -1;
-        inter.myiS._iSis.Add(t);
-        return inter.myiS._iSis.Count - 1;
-    }
+    static int append(interpretor inter, iscratch._iSi t, string[] values) => Blocks.append(inter, t, values);
 
     static void link(interpretor inter, Func<iscratch._iSi, iscratch._iSi> a, int ia, Func<iscratch._iSi, iscratch._iSi> b, int ib)
     {
