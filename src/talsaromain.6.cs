@@ -159,6 +159,7 @@ public partial class talsaromain : MonoBehaviour
         wire.initialwires = new List<wire.awire>();
         Physics.autoSimulation = false;
         RTObjectSelection.Get.Changed += OnSelectionChanged;
+        MonoSingleton<RTPrefabLibDb>.Get.PrefabSpawned += prefabspawned;
         moveGizmo = gizmo(ObjectSelectionGizmoId.MoveGizmo);
         rotationGizmo = gizmo(ObjectSelectionGizmoId.RotationGizmo);
         scaleGizmo = gizmo(ObjectSelectionGizmoId.ScaleGizmo);
@@ -187,6 +188,19 @@ public partial class talsaromain : MonoBehaviour
         // The player-only mode never shows the editor.
         if (talsaromainmenu.mode == 1)
             pleaselaunchplayer = true;
+    }
+
+    /// <summary>
+    /// A system dropped from the library: its placeholder holds the place until the device it
+    /// names is fetched, then the device answer puts the system there and removes it.
+    /// </summary>
+    void prefabspawned(RTPrefab prefab, GameObject spawnedObject)
+    {
+        midevice md = spawnedObject.GetComponent<midevice>();
+        if (md == null)
+            return;
+        pleasespawn = spawnedObject;
+        xyz.loaddevice("", md.deviceid);
     }
 
     /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using SimpleFileBrowser;
 using UnityEngine;
@@ -9,8 +10,9 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// Each test runs the back-end stand-in on a free port of this machine with its own folder; login
-// is set as a signed-in premium user has it.
+// The scene editor and the device editor as the Player builds scenes 3 and 4, against the back-end
+// stand-in on a free port of this machine with its own folder; login is set as a signed-in premium
+// user has it.
 public class ServerTests : IDisposable
 {
     readonly string folder = Path.Combine(Path.GetTempPath(), "servertests-" + Guid.NewGuid().ToString("N"));
@@ -32,12 +34,16 @@ public class ServerTests : IDisposable
         login.lastconnectioncode = null;
         talsaromainmenu.subuserid = null;
         talsaromainmenu.subusername = null;
+        talsaromainmenu.mode = 0;
+        startwebgl.talsaroacademy = false;
+        talsaromain.pleaseloaddefered = 0;
         language.oldlang = language.newlang = "fr";
         Scenes.install();
     }
 
     public void Dispose()
     {
+        startwebgl.talsaroacademy = false;
         server.Dispose();
         Directory.Delete(folder, true);
     }
@@ -76,10 +82,51 @@ public class ServerTests : IDisposable
     {
         EngineLoop.loadscene(3);
         var m = UnityEngine.Object.FindObjectOfType<talsaromain>();
-        m.msgs = banners();
-        Physics.autoSimulation = false; // edit mode
         EngineLoop.step();
         return m;
+    }
+
+    // A device as the device editor keeps it: a body with the landsdef its prefab carries.
+    static GameObject device(string name)
+    {
+        GameObject o = new GameObject(name, typeof(Rigidbody), typeof(landsdef));
+        midevice md = o.AddComponent<midevice>();
+        md.devicename = name;
+        md.catname = "robots";
+        o.AddComponent<subbasicbody>().mbs = o.AddComponent<msubsystem>();
+        EngineLoop.step();
+        return o;
+    }
+
+    // A system of the scene, dropped from the library: the placeholder names the device kept by the back-end.
+    static msystem system(talsaromain m, int id)
+    {
+        GameObject spot = new GameObject("library item");
+        spot.AddComponent<midevice>().deviceid = id;
+        RLD.MonoSingleton<RLD.RTPrefabLibDb>.Get.spawned(new RLD.RTPrefab(), spot);
+        until(() => m.xyz.phase19 == 0);
+        EngineLoop.step();
+        return UnityEngine.Object.FindObjectsOfType<msystem>().Last();
+    }
+
+    // The back-end keeps a device as the device editor saves it: the first one, id 1.
+    static void keepdevice(talsaromain m)
+    {
+        GameObject d = device("rover");
+        d.GetComponent<midevice>().deviceid = 1;
+        m.xyz.savedevice("rover", "robots", "", CompressString.StringCompressor.Compress(lands.objectstobytes(new List<GameObject> { d })));
+        UnityEngine.Object.Destroy(d);
+        until(() => m.xyz.phase18 == 3);
+    }
+
+    static msystem[] systems() => UnityEngine.Object.FindObjectsOfType<msystem>();
+
+    // Opens a file dialog of the scene editor once its banner has gone and the scene takes clicks again.
+    static void dialog(Action open)
+    {
+        until(() => !talsaromain.interactdisabled);
+        open();
+        until(() => FileBrowser.pending != null);
     }
 
     [Fact]
@@ -132,18 +179,195 @@ public class ServerTests : IDisposable
     }
 
     [Fact]
-    public void a_saved_program_is_listed_for_its_system()
+    public void a_scene_saved_from_the_dialog_loads_from_the_dialog_in_place_of_the_current_one()
     {
         var m = sceneeditor();
-        var robot = new GameObject("robot").AddComponent<msystem>();
-        robot.internalname = "robot1";
-        // as the program save sends it
-        m.xyz.saveprog("square", "robot1", new byte[] { 1 });
+        keepdevice(m);
+        system(m, 1).GetComponent<ipython>().prog = "print(1)\n";
+        dialog(m.save);
+        FileBrowser.answer("yard");
+        until(() => m.xyz.phase7 == 0 && m.msgs[1].activeSelf);
+        system(m, 1);
+        Assert.Equal(2, systems().Length);
+
+        dialog(m.load);
+        Assert.Equal(new[] { "yard" }, FileBrowserHelpers.cloudfiles);
+        FileBrowser.answer("yard");
+        until(() => talsaromain.pleaseloaddefered == 0 && systems().Length == 1 && m.msgs[0].activeSelf);
+        Assert.Equal("print(1)\n", systems()[0].GetComponent<ipython>().prog);
+        Assert.Equal("1", talsaromain.lastsceneid);
+    }
+
+    [Fact]
+    public void a_scene_is_deleted_from_the_load_dialog_after_confirmation_unless_read_only()
+    {
+        var m = sceneeditor();
+        m.xyz.savescene("yard", new byte[] { 1 });
         until(() => m.xyz.phase7 == 0);
-        talsaromain.selectedObjects = new List<GameObject> { robot.gameObject };
-        m.loadprog();
-        until(() => FileBrowser.pending != null);
+        login.talsarouserstatus = "5"; // a read-only licence
+        dialog(m.load);
+        FileBrowser.answer("yard", delete: true);
+        Assert.Equal("Le fichier est en lecture seule", EasyMessageBox.boxes.Last().message);
+        login.talsarouserstatus = "2";
+        dialog(m.load);
+        FileBrowser.answer("yard", delete: true);
+        Assert.True(EasyMessageBox.press("Oui"));
+        until(() => m.xyz.phase16 == 0 && m.msgs[8].activeSelf);
+        dialog(m.load);
+        Assert.Empty(FileBrowserHelpers.cloudfiles);
+    }
+
+    [Fact]
+    public void a_scene_is_saved_over_an_existing_name_only_after_confirmation()
+    {
+        var m = sceneeditor();
+        keepdevice(m);
+        system(m, 1);
+        m.xyz.savescene("yard", new byte[] { 1 });
+        until(() => m.xyz.phase7 == 0);
+        dialog(m.save);
+        FileBrowser.answer("yard");
+        Assert.Equal("Ecraser yard?", EasyMessageBox.boxes.Last().message);
+        Assert.True(EasyMessageBox.press("Non"));
+        Assert.Equal(0, m.xyz.phase7);
+        dialog(m.save);
+        FileBrowser.answer("yard");
+        Assert.True(EasyMessageBox.press("Oui"));
+        until(() => m.xyz.phase7 == 0);
+        // the scene is kept in place of the bytes that were there
+        m.newscene();
+        m.xyz.loadscenewithsharingwrite("yard");
+        until(() => talsaromain.pleaseloaddefered == 0 && systems().Length == 1);
+    }
+
+    [Fact]
+    public void a_scene_save_is_refused_when_read_only_or_outside_the_group()
+    {
+        var m = sceneeditor();
+        m.xyz.savescene("yard", new byte[] { 1 });
+        until(() => m.xyz.phase7 == 0);
+        dialog(m.save);
+        FileBrowser.answer("yard", ro: true);
+        Assert.Equal("Le fichier est en lecture seule", EasyMessageBox.boxes.Last().message);
+        talsaromainmenu.subusername = "grp:bob";
+        dialog(m.save);
+        FileBrowser.answer("yard2");
+        Assert.EndsWith("groupe: grp:", EasyMessageBox.boxes.Last().message);
+        Assert.Equal(0, m.xyz.phase7);
+        dialog(m.save);
+        FileBrowser.answer("grp:yard");
+        until(() => m.xyz.phase7 == 0 && m.msgs[1].activeSelf);
+    }
+
+    [Fact]
+    public void a_saved_program_is_listed_for_its_system_and_overwritten_after_confirmation()
+    {
+        var m = sceneeditor();
+        keepdevice(m);
+        ipython py = system(m, 1).GetComponent<ipython>();
+        m.xyz.saveprog("square", "rover", new byte[] { 1 });
+        until(() => m.xyz.phase7 == 0);
+        dialog(m.saveprog);
         Assert.Equal(new[] { "square" }, FileBrowserHelpers.cloudfiles);
+        py.prog = "print(3)\n";
+        FileBrowser.answer("square");
+        Assert.Equal("Ecraser square?", EasyMessageBox.boxes.Last().message);
+        Assert.True(EasyMessageBox.press("Oui"));
+        until(() => m.xyz.phase7 == 0);
+        // what is kept now is the system's program
+        py.prog = "";
+        m.xyz.loadprog("square", "rover");
+        until(() => py.prog == "print(3)\n");
+    }
+
+    [Fact]
+    public void a_device_saved_in_the_device_editor_is_added_to_a_scene_from_the_library()
+    {
+        var ed = deviceeditor();
+        device("buggy"); // kept as the first device, id 1
+        ed.save();
+        until(() => FileBrowser.pending != null);
+        FileBrowser.answer("buggy");
+        until(() => ed.xyz.phase18 == 0 && ed.msgs[1].activeSelf);
+        var m = sceneeditor();
+        msystem s = system(m, 1);
+        Assert.Equal("buggy", s.internalname);
+        Assert.Equal("buggy#1", s.displayname);
+        Assert.Equal("robots", s.GetComponent<midevice>().catname);
+        Assert.Null(GameObject.Find("library item"));
+    }
+
+    [Fact]
+    public void a_scene_named_by_the_menu_opens_and_an_unknown_one_is_reported()
+    {
+        var m = sceneeditor();
+        keepdevice(m);
+        system(m, 1);
+        m._dosave("yard", false, false, false, 0);
+        until(() => m.xyz.phase7 == 0);
+        login.pleasesloadscene = "yard";
+        m = sceneeditor();
+        until(() => talsaromain.pleaseloaddefered == 0 && systems().Length == 1);
+        Assert.Equal("1", talsaromain.lastsceneid);
+        login.pleasesloadscene = "nowhere";
+        until(() => EasyMessageBox.boxes.Count > 0);
+        Assert.Equal("Impossible de charger la scène :nowhere", EasyMessageBox.boxes[0].message);
+    }
+
+    [Fact]
+    public void a_student_s_solution_comes_back_when_the_player_opens_the_scene()
+    {
+        var m = sceneeditor();
+        keepdevice(m);
+        msystem s = system(m, 1);
+        m._dosave("yard", false, false, false, 0);
+        until(() => m.xyz.phase7 == 0);
+        // the student's solution: one program, for the system named rover#1
+        s.GetComponent<ipython>().prog = "print(2)\n";
+        byte[] sol = new byte[0];
+        talsaromain.push(ref sol, 1);
+        lands.push(ref sol, "rover#1");
+        sol = sol.Concat((byte[])typeof(talsaromain).GetMethod("programtobytes", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(m, new object[] { s.gameObject })).ToArray();
+        m.xyz.savesolutionpngsnapshot("11", "1", sol);
+        until(() => m.xyz.phase11 == 0);
+
+        // the player-only mode of a signed-in student
+        talsaromainmenu.mode = 1;
+        talsaromainmenu.subuserid = "11";
+        login.pleasesloadscene = "yard";
+        sceneeditor();
+        until(() => systems().Length == 1 && systems()[0].GetComponent<ipython>().prog == "print(2)\n");
+    }
+
+    [Fact]
+    public void a_scene_with_a_device_the_user_may_not_read_is_refused_with_the_rights_notice()
+    {
+        var m = sceneeditor();
+        login.talsarouserid = "8";
+        keepdevice(m);
+        system(m, 1);
+        login.talsarouserid = "0"; // shared with every user
+        m._dosave("yard", false, false, false, 0);
+        until(() => m.xyz.phase7 == 0);
+        m.newscene();
+        login.talsarouserid = "7";
+        m.xyz.loadscenewithsharingread("yard");
+        until(() => EasyMessageBox.boxes.Count > 0);
+        Assert.StartsWith("Cette scène contient un ou plusieurs éléments soumis à droits", EasyMessageBox.boxes[0].message);
+        Assert.Equal(0, talsaromain.pleaseloaddefered);
+        Assert.Empty(systems());
+    }
+
+    [Fact]
+    public void quitting_the_academy_closes_the_sub_user_session_then_goes_to_the_menu()
+    {
+        var m = sceneeditor();
+        startwebgl.talsaroacademy = true;
+        talsaromainmenu.subuserid = "11";
+        m.quitokfromtoolbar();
+        EngineLoop.step();
+        Assert.Equal(1, m.xyz.phase41);
+        until(() => SceneManager.GetActiveScene().buildIndex == 2);
     }
 
     [Fact]
