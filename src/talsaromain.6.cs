@@ -188,6 +188,9 @@ public partial class talsaromain : MonoBehaviour
         // The player-only mode never shows the editor.
         if (talsaromainmenu.mode == 1)
             pleaselaunchplayer = true;
+        // with a session code from the menu, the player joins that multi-user session
+        if (talsaromainmenu.mode == 1 && talsaromainmenu.multiusercode.Length > 0)
+            joinmultiusersession();
     }
 
     /// <summary>
@@ -1239,8 +1242,77 @@ public partial class talsaromain : MonoBehaviour
             GUIUtility.systemCopyBuffer = c;
     }
 
+    /// <summary>
+    /// Host button (Premium): shares the scene as a multi-user session once the simulation runs.
+    /// Each system named "(REMOTE:n" is driven by the keys of guest slot n, the highest n giving
+    /// the number of slots; its program is kept to be given back when its guest leaves.
+    /// </summary>
+    public void startmultiusersession()
+    {
+        if (login.talsarouserstatus != "2" && login.talsaromainuserstatus != "2")
+        {
+            EasyMessageBox.Show(language.gettranslation("Vous devez disposer d'une licence Premium pour activer le mode multi utilisateurs en ligne"));
+            return;
+        }
+        remotems = FindObjectsOfType<msystem>();
+        remotemsclients = new int[remotems.Length];
+        remotemsinitialprog = new byte[remotems.Length][];
+        remotemsdisplayname = new string[remotems.Length];
+        remotemsstatus = new int[remotems.Length];
+        remotemsprogchanged = new int[maxremoteclient];
+        gnremote = 0;
+        for (int i = 0; i < remotems.Length; i++)
+        {
+            remotemsclients[i] = -1;
+            int k = remotems[i].displayname.IndexOf("(REMOTE:");
+            if (k >= 0)
+            {
+                string text = remotems[i].displayname.Substring(k + "(REMOTE:".Length);
+                int j = 0;
+                while (j < text.Length && text[j] >= '0' && text[j] <= '9')
+                    j++;
+                int.TryParse(text.Substring(0, j), out int n);
+                if (n > 0 && n <= maxremoteclient)
+                {
+                    remotemsclients[i] = n - 1;
+                    gnremote = Math.Max(gnremote, n);
+                }
+            }
+            remotems[i].remotenum = remotemsclients[i];
+            remotemsinitialprog[i] = programtobytes(remotems[i].gameObject);
+        }
+        remoteserver = remote.relay;
+        remotenotfirst = false;
+        xyz.openmasterremotesession(projecttobytes(), remoteserver, gnremote);
+        isremotesession = 1;
+    }
+
+    /// <summary>
+    /// Player started from the menu with a session code: asks the back-end for a guest slot of
+    /// that session, under the alias typed beside it; FixedUpdate goes on with the answer.
+    /// </summary>
+    void joinmultiusersession()
+    {
+        if (!friendlycode.fctou(talsaromainmenu.multiusercode, out uint id))
+        {
+            EasyMessageBox.Show(language.gettranslation("Code de session multi utilisateurs non valide"), null, null, null, false, null, "Ok", delegate
+            {
+                quit();
+            });
+            return;
+        }
+        multiuserclientsessionid = id.ToString();
+        webiconclient.SetActive(true);
+        showmsg(msgs[MSG_LOADING], 120.0f, language.gettranslation("Connexion à la session multi utilisateurs et chargement de la scène"));
+        xyz.openclientremotesession(multiuserclientsessionid, talsaromainmenu.multiuserdisplayname);
+        waitformultiusersessionconnection = true;
+    }
+
+    /// <summary>
+    /// The session code goes out by e-mail, from the user's mail program.
+    /// </summary>
     void sendemailcode(string code)
     {
-        throw new NotImplementedException("[multiuser]");
+        Application.OpenURL("mailto:?subject=" + Uri.EscapeDataString(language.gettranslation("Code simulation multi utilisateurs")) + "&body=" + Uri.EscapeDataString(code));
     }
 }

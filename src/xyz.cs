@@ -295,6 +295,22 @@ public class xyz : MonoBehaviour
 
     // ---------------------------------------------------------------- multi-user sessions
 
+    // A host's new session of slots guest slots: its guests load scene and reach the relay at
+    // server. answer28 is "*OKI*" and the session's number.
+    public void openmasterremotesession(byte[] scene, string server, int slots)
+    {
+        phase28 = 1;
+        text(a => { answer28 = a; phase28 = 3; }, "openmasterremotesession", "data", hex(scene), "server", server, "slots", slots.ToString());
+    }
+
+    // A guest joins the session under name: answer29 is "*OKI*" and "slot*relay address*relay
+    // session*scene in hex", "*NO4*" when the session is full.
+    public void openclientremotesession(string sessionid, string name)
+    {
+        phase29 = 1;
+        text(a => { answer29 = a; phase29 = 3; }, "openclientremotesession", "session", sessionid, "name", name);
+    }
+
     // answer30 is "*OKI*" and one "status*program version*name$" entry per guest slot.
     public void updatemasterremotesession(string sessionid, string status, string wssessionid)
     {

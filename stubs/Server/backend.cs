@@ -25,9 +25,13 @@ public class backend : IDisposable
     readonly HttpListener listener = new HttpListener();
     readonly string root;
     readonly Dictionary<string, session> sessions = new Dictionary<string, session>();
+    int lastsession = 0;
 
     class session
     {
+        // guest slots the host offers, the relay's address and session, the scene in hex
+        public int n = slots;
+        public string server = "", wssession = "", scene = "";
         public string[] status = Enumerable.Repeat("0", slots).ToArray();
         public string[] name = Enumerable.Repeat("", slots).ToArray();
         public int[] version = new int[slots];
@@ -145,8 +149,14 @@ public class backend : IDisposable
                 return put(user, solutions, get("scene"), get("data"));
             case "loadsolution":
                 return binary(find(new[] { user }, solutions, get("scene")), new[] { user }, ref status);
+            case "openmasterremotesession":
+                int.TryParse(get("slots"), out int ns);
+                sessions[(++lastsession).ToString()] = new session { n = Math.Min(ns, slots), server = get("server"), scene = get("data") };
+                return text("*OKI*" + lastsession);
+            case "openclientremotesession":
+                return join(get("session"), name);
             case "updatemasterremotesession":
-                return master(get("session"), get("status"));
+                return master(get("session"), get("status"), get("wssession"));
             case "updateclientremotesession":
                 return client(get("session"), get("slot"), get("status"), f.TryGetValue("data", out string prog) ? prog : null);
             case "talsaromastergetclientprog":
@@ -166,7 +176,7 @@ public class backend : IDisposable
 
     // The host's call: keeps the session (status "2" ends it) and tells each slot's
     // "status*program version*name".
-    byte[] master(string id, string status)
+    byte[] master(string id, string status, string wssession)
     {
         if (status == "2")
         {
@@ -175,10 +185,25 @@ public class backend : IDisposable
         }
         if (!sessions.TryGetValue(id, out session s))
             sessions[id] = s = new session();
+        s.wssession = wssession;
         var b = new StringBuilder("*OKI*");
         for (int i = 0; i < slots; i++)
             b.Append(s.status[i] + "*" + s.version[i] + "*" + s.name[i] + "$");
         return text(b.ToString());
+    }
+
+    // A guest joins under name: the first free slot of the host's is its own (slots count from 1);
+    // "*NO4*" when every slot is taken.
+    byte[] join(string id, string name)
+    {
+        if (!sessions.TryGetValue(id, out session s))
+            return text("*NO1001");
+        int i = Array.IndexOf(s.status, "0");
+        if (i < 0 || i >= s.n)
+            return text("*NO4*");
+        s.status[i] = "1";
+        s.name[i] = name;
+        return text("*OKI*" + (i + 1) + "*" + s.server + "*" + s.wssession + "*" + s.scene);
     }
 
     // A guest's call: its status and, when sent, its new program; tells each slot's "status*name".
