@@ -132,9 +132,7 @@ public partial class props : MonoBehaviour
 					{
 						case "Color32":
 							Color32 c1 = (Color32)properties[j].GetValue(c);
-							// The Color constructor takes 0..1 floats, while the Color32 channels
-							// here are 0..255 bytes, so any non-zero channel is at or above 1.
-							ui.IMs[0].color = new Color(c1.r,c1.g,c1.b,c1.a);
+							ui.IMs[0].color = c1;
 							break;
 						case "Boolean":
 							bool b1 = (bool)properties[j].GetValue(c);
@@ -234,7 +232,7 @@ public partial class props : MonoBehaviour
 								// The field path checks array lengths before indexing. Row prefabs
 								// that have no matching control are skipped instead of throwing.
 								if (ui.IMs.Length == 0) break;
-								ui.IMs[0].color = new Color(c1.r, c1.g, c1.b, c1.a);
+								ui.IMs[0].color = c1;
 								break;
 							case "Boolean":
 								object b1 = fields[j].GetValue(c);
@@ -385,6 +383,7 @@ public partial class props : MonoBehaviour
 	{
 		if (freezerefresh) return;
 		freezerefresh = true;
+		MDE.pushundo();
 		GameObject go = EventSystem.current.currentSelectedGameObject;
 		if (go)
 		{
@@ -480,6 +479,7 @@ public partial class props : MonoBehaviour
 	{
 		if (freezerefresh) return;
 		freezerefresh = true;
+		MDE.pushundo();
 		GameObject go = EventSystem.current.currentSelectedGameObject;
 		if (go)
 		{
@@ -583,6 +583,7 @@ public partial class props : MonoBehaviour
 		//change a color property
 		if (freezerefresh) return;
 		freezerefresh = true;
+		MDE.pushundo();
 		GameObject go = IM.gameObject;
 		if (go && IM)
 		{
@@ -670,6 +671,7 @@ public partial class props : MonoBehaviour
 		//change a field from the uis
 		if (freezerefresh) return;
 		freezerefresh = true;
+		MDE.pushundo();
 		GameObject go = EventSystem.current.currentSelectedGameObject;
 		if (go)
 		{

@@ -9,6 +9,7 @@ public class scratchinterface : MonoBehaviour
 {
     private static System.Type[] componentstobesaved = {
         typeof(misubdevice),
+        typeof(msubsystem),
         typeof(scratchinterface),
         typeof(ipython)
     };

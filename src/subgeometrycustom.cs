@@ -8,6 +8,7 @@ public class subgeometrycustom : MonoBehaviour
 {
     private static System.Type[] componentstobesaved = {
         typeof(misubdevice),
+        typeof(msubsystem),
         typeof(Transform),
         typeof(Rigidbody),
         typeof(MeshFilter),

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class Scenes
 {
@@ -17,7 +18,7 @@ public static class Scenes
     static readonly Dictionary<int, (string tag, string component)[]> tagged = new Dictionary<int, (string, string)[]>
     {
         [3] = new[] { ("tutoforge", "tuto"), ("render2ddiag", "UnityEngine.UI.RawImage"), ("transitionma", null) },
-        [4] = new[] { ("render2ddiag", "UnityEngine.UI.RawImage") },
+        [4] = new[] { ("render2ddiag", "UnityEngine.UI.RawImage"), ("MainCamera", "UnityEngine.Camera") },
     };
 
     /// <summary>Where a scene's code relies on the shape of its objects, by field name: the size of the arrays it
@@ -31,11 +32,34 @@ public static class Scenes
         public Dictionary<string, string[]> companions = new Dictionary<string, string[]>();
         // objects that sit in a closed panel until the code opens it
         public HashSet<string> inclosedpanel = new HashSet<string>();
+        // objects that sit that many levels below the object whose field names them (a scroll view's content)
+        public Dictionary<string, int> nested = new Dictionary<string, int>();
+        // fields that get a component of their own rather than the one the scene shares, and the entries
+        // of those that are dropdowns
+        public HashSet<string> own = new HashSet<string>();
+        public Dictionary<string, string[]> options = new Dictionary<string, string[]>();
+        // prefabs the code instantiates, kept in the closed panel as assets are: the inspector's rows by
+        // field, each row the controls it holds (IF input field, TG toggle, IM image, DD dropdown, B button,
+        // RI raw image), and the inspector's group header
+        public Dictionary<string, string[]> rows = new Dictionary<string, string[]>();
+        public HashSet<string> groups = new HashSet<string>();
     }
 
     static readonly Dictionary<int, shape> shapes = new Dictionary<int, shape>
     {
-        [4] = new shape { inclosedpanel = { "colorpicker" } },
+        [4] = new shape
+        {
+            inclosedpanel = { "colorpicker" },
+            arrays = { ["msgs"] = 10 },
+            rects = { "msgs" },
+            own = { "inputField", "languageselection" },
+            nested = { ["content"] = 3 },
+            // the languages of the interface script, in the order the editor reads the selector
+            options = { ["languageselection"] = new[] { "Français", "English", "中文", "Español", "Català", "Hrvatski", "Português" } },
+            // by prefabindex: vector, number, switch, name, text, geometry, colour, vignette, interface, choice, circuit
+            rows = { ["editprefabs"] = new[] { "IF IF IF", "IF", "TG", "IF", "IF", "B", "IM B", "B RI", "B", "DD", "B" } },
+            groups = { "groupprefab" },
+        },
         [3] = new shape
         {
             arrays = { ["msgs"] = 10, ["tooloboxtransformsif"] = 12, ["tooloboxphysicsif"] = 4, ["tooloboxlabelsif"] = 1, ["objecttabs"] = 4, ["objecttabsbuttons"] = 4 },
@@ -122,18 +146,82 @@ public static class Scenes
                     {
                         if (v != null) continue;
                         Type et = f.FieldType.GetElementType();
+                        if (sh.rows.TryGetValue(f.Name, out string[] specs))
+                        {
+                            f.SetValue(c, specs.Select(row).ToArray());
+                            continue;
+                        }
                         Array a = Array.CreateInstance(et, sh.arrays.TryGetValue(f.Name, out int n) ? n : 0);
                         for (int i = 0; i < n; i++)
                             a.SetValue(et == typeof(GameObject) ? (object)create(f.Name + i, sh.rects.Contains(f.Name)) : create(f.Name + i).AddComponent(et), i);
                         f.SetValue(c, a);
                     }
                     else if (typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && (UnityEngine.Object)v == null)
-                        f.SetValue(c, make(f.FieldType, f.Name));
+                    {
+                        f.SetValue(c, sh.own.Contains(f.Name) ? own(f) : make(f.FieldType, f.Name));
+                        if (sh.nested.TryGetValue(f.Name, out int depth))
+                        {
+                            Transform up = c.transform;
+                            for (int i = 1; i < depth; i++)
+                            {
+                                Transform holder = create(f.Name + " holder").transform;
+                                holder.SetParent(up);
+                                up = holder;
+                            }
+                            ((GameObject)f.GetValue(c)).transform.SetParent(up);
+                        }
+                    }
                 }
+        }
+
+        Component own(FieldInfo f)
+        {
+            Component c = create(f.Name).AddComponent(f.FieldType);
+            if (sh.options.TryGetValue(f.Name, out string[] texts)) ((Dropdown)c).AddOptions(texts.ToList());
+            return c;
+        }
+
+        // An inspector row: its title, then each control on a child of its own, those that edit a value
+        // marked with their axis (subprop.id) for the change handlers.
+        GameObject row(string spec)
+        {
+            GameObject go = new GameObject("row", typeof(RectTransform));
+            go.transform.SetParent(closed.transform);
+            uiprop ui = go.AddComponent<uiprop>();
+            ui.title = part<Text>(go, "title");
+            string[] kinds = spec.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            T[] controls<T>(string kind) where T : Component =>
+                kinds.Select((k, i) => k == kind ? part<T>(go, kind + i) : null).Where(t => t != null).ToArray();
+            ui.IFs = controls<InputField>("IF");
+            foreach (InputField f in ui.IFs) f.textComponent = part<Text>(f.gameObject, "text");
+            ui.TGs = controls<Toggle>("TG");
+            ui.IMs = controls<Image>("IM");
+            ui.DDs = controls<Dropdown>("DD");
+            controls<Button>("B");
+            controls<RawImage>("RI");
+            foreach (Component c in ui.IFs.Concat<Component>(ui.TGs).Concat(ui.IMs).Concat(ui.DDs))
+                c.gameObject.AddComponent<subprop>().id = Math.Max(0, Array.IndexOf(ui.IFs, c));
+            return go;
+        }
+
+        static T part<T>(GameObject row, string name) where T : Component
+        {
+            GameObject go = new GameObject(name, typeof(RectTransform));
+            go.transform.SetParent(row.transform, false);
+            return go.AddComponent<T>();
         }
 
         object make(Type type, string name)
         {
+            if (type == typeof(GameObject) && sh.groups.Contains(name))
+            {
+                GameObject go = new GameObject(name, typeof(RectTransform));
+                go.transform.SetParent(closed.transform);
+                inspectorgroup g = go.AddComponent<inspectorgroup>();
+                g.openclose = part<Button>(go, "openclose");
+                g.title = part<Text>(go, "title");
+                return go;
+            }
             if (type == typeof(GameObject))
             {
                 GameObject go = create(name, sh.rects.Contains(name));
