@@ -61,6 +61,34 @@ namespace PythonSharp.Commands
             (((Context)context).globalnames.Contains(name) ? context.GlobalContext : context).SetValue(name, value);
         }
 
+        // One turn of a loop: the body's steps; a break or a return ends the loop (ended[0]),
+        // otherwise the turn ends with a frame's wait when the run may wait.
+        protected static IEnumerator turn(ICommand body, MonoBehaviour MB, IContext context, bool[] ended)
+        {
+            Context scope = (Context)context;
+            IEnumerator steps = body.Execute(MB, context);
+            while (steps.MoveNext())
+            {
+                yield return steps.Current;
+            }
+            if (scope.signal == Context.breaking)
+            {
+                scope.signal = 0;
+                ended[0] = true;
+                yield break;
+            }
+            if (scope.signal == Context.returning)
+            {
+                ended[0] = true;
+                yield break;
+            }
+            scope.signal = 0;
+            if (waits(context))
+            {
+                yield return null;
+            }
+        }
+
         // Evaluates the statement's expression into result[0]. When the run may wait, a call of
         // a defined function runs its body as steps of this statement, the wait of time.sleep is
         // yielded, and input() waits for the line typed in the console (interpretor.Update).

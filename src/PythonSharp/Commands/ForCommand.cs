@@ -27,7 +27,7 @@ namespace PythonSharp.Commands
         public override IEnumerator Execute(MonoBehaviour MB, IContext context)
         {
             setline(context);
-            Context scope = (Context)context;
+            bool[] ended = new bool[1];
             object value = expression.Evaluate(MB, context);
             IList items = value as IList;
             if (items == null && value is IEnumerable)
@@ -47,24 +47,14 @@ namespace PythonSharp.Commands
             {
                 setline(context);
                 assign(context, name, items[i]);
-                IEnumerator steps = body.Execute(MB, context);
+                IEnumerator steps = turn(body, MB, context, ended);
                 while (steps.MoveNext())
                 {
                     yield return steps.Current;
                 }
-                if (scope.signal == Context.breaking)
-                {
-                    scope.signal = 0;
-                    yield break;
-                }
-                if (scope.signal == Context.returning)
+                if (ended[0])
                 {
                     yield break;
-                }
-                scope.signal = 0;
-                if (waits(context))
-                {
-                    yield return null;
                 }
             }
         }

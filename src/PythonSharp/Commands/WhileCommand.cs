@@ -22,7 +22,7 @@ namespace PythonSharp.Commands
 
         public override IEnumerator Execute(MonoBehaviour MB, IContext context)
         {
-            Context scope = (Context)context;
+            bool[] ended = new bool[1];
             while (true)
             {
                 setline(context);
@@ -30,24 +30,14 @@ namespace PythonSharp.Commands
                 {
                     yield break;
                 }
-                IEnumerator steps = body.Execute(MB, context);
+                IEnumerator steps = turn(body, MB, context, ended);
                 while (steps.MoveNext())
                 {
                     yield return steps.Current;
                 }
-                if (scope.signal == Context.breaking)
-                {
-                    scope.signal = 0;
-                    yield break;
-                }
-                if (scope.signal == Context.returning)
+                if (ended[0])
                 {
                     yield break;
-                }
-                scope.signal = 0;
-                if (waits(context))
-                {
-                    yield return null;
                 }
             }
         }
