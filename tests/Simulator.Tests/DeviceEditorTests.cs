@@ -15,8 +15,7 @@ using Xunit;
 // through the tree, the inspector's rows and the editor's buttons.
 public class DeviceEditorTests : IDisposable
 {
-    readonly string folder = Path.Combine(Path.GetTempPath(), "deviceeditortests-" + Guid.NewGuid().ToString("N"));
-    readonly backend server;
+    readonly testserver stand;
     readonly talsarodeviceeditor ed;
 
     public DeviceEditorTests()
@@ -24,9 +23,7 @@ public class DeviceEditorTests : IDisposable
         EngineLoop.reset();
         EasyMessageBox.boxes.Clear();
         FileBrowser.reset();
-        int port = backend.freeport();
-        server = new backend(Path.Combine(folder, "server"), port);
-        xyz.endpoint = "http://127.0.0.1:" + port + "/";
+        stand = new testserver("server");
         login.talsarouserid = "7";
         login.talsarouserstatus = "2";
         login.talsaromainuserstatus = "2";
@@ -41,8 +38,7 @@ public class DeviceEditorTests : IDisposable
 
     public void Dispose()
     {
-        server.Dispose();
-        Directory.Delete(folder, true);
+        stand.Dispose();
         foreach (var f in typeof(login).GetFields()) f.SetValue(null, null);
         talsaromainmenu.subusername = null;
     }
@@ -52,15 +48,7 @@ public class DeviceEditorTests : IDisposable
         for (int i = 0; i < n; i++) EngineLoop.step();
     }
 
-    static void until(Func<bool> done)
-    {
-        for (int i = 0; i < 1000 && !done(); i++)
-        {
-            Thread.Sleep(2);
-            EngineLoop.step();
-        }
-        Assert.True(done());
-    }
+    static void until(Func<bool> done) => testserver.until(done);
 
     /* parts as their prefabs hold them, dropped from the library */
 
@@ -164,7 +152,7 @@ public class DeviceEditorTests : IDisposable
         var m = model.CreateMesh("triangle");
         m.CreatePrimitive().SetVertexAccessor("POSITION", positions);
         model.UseScene(0).CreateNode("triangle").Mesh = m;
-        string path = Path.Combine(folder, "triangle.glb");
+        string path = Path.Combine(stand.folder, "triangle.glb");
         model.SaveGLB(path);
         return path;
     }
@@ -244,7 +232,7 @@ public class DeviceEditorTests : IDisposable
     public void a_png_loaded_from_the_vignette_row_becomes_the_systems_icon()
     {
         select(spawn(body()));
-        string png = Path.Combine(folder, "icon.png");
+        string png = Path.Combine(stand.folder, "icon.png");
         File.WriteAllBytes(png, icon(new Color32(0, 128, 255, 255)).EncodeToPNG());
         uiprop r = row("Charger la vignette");
         EventSystem.current.SetSelectedGameObject(r.GetComponentInChildren<Button>().gameObject);
@@ -261,7 +249,7 @@ public class DeviceEditorTests : IDisposable
         GameObject d = part<diagram>("diagram", typeof(MeshRenderer), typeof(MeshCollider), typeof(AltSDK2DrawingPaint)).gameObject;
         d.GetComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
         select(spawn(d));
-        string aso = Path.Combine(folder, "lamp.aso");
+        string aso = Path.Combine(stand.folder, "lamp.aso");
         File.WriteAllBytes(aso, new byte[] { 1, 2, 3 });
         row("Fichier de simulation (.aso)").onbutton4();
         FileBrowser.answer(aso);

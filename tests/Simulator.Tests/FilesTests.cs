@@ -14,8 +14,7 @@ using Xunit;
 // is set as a signed-in premium user has it.
 public class FilesTests : IDisposable
 {
-    readonly string folder = Path.Combine(Path.GetTempPath(), "filestests-" + Guid.NewGuid().ToString("N"));
-    readonly backend server;
+    readonly testserver stand;
     readonly talsaromain main;
 
     public FilesTests()
@@ -23,9 +22,7 @@ public class FilesTests : IDisposable
         EngineLoop.reset();
         EasyMessageBox.boxes.Clear();
         FileBrowser.reset();
-        int port = backend.freeport();
-        server = new backend(folder, port);
-        xyz.endpoint = "http://127.0.0.1:" + port + "/";
+        stand = new testserver();
         login.talsarouserid = "7";
         login.talsarouserstatus = "2";
         talsaromainmenu.mode = 0;
@@ -41,19 +38,10 @@ public class FilesTests : IDisposable
 
     public void Dispose()
     {
-        server.Dispose();
-        Directory.Delete(folder, true);
+        stand.Dispose();
     }
 
-    static void until(Func<bool> done)
-    {
-        for (int i = 0; i < 1000 && !done(); i++)
-        {
-            Thread.Sleep(2);
-            EngineLoop.step();
-        }
-        Assert.True(done());
-    }
+    static void until(Func<bool> done) => testserver.until(done);
 
     object call(string name, params object[] args)
     {

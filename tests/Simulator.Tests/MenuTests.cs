@@ -66,14 +66,10 @@ public class MenuTests : System.IDisposable
     [Fact]
     public void log_out_closes_the_session_and_goes_back_to_the_sign_in()
     {
-        string folder = Path.Combine(Path.GetTempPath(), "menutests-" + System.Guid.NewGuid().ToString("N"));
-        int port = backend.freeport();
-        using (new backend(folder, port))
+        using (new testserver())
         {
-            xyz.endpoint = "http://127.0.0.1:" + port + "/";
             Assert.Equal(1, opened(menu().onquit));
         }
-        Directory.Delete(folder, true);
     }
 
     [Fact]

@@ -14,18 +14,15 @@ using Xunit;
 // does, the learner's scene (started from the menu's code) against a host that sends its frames.
 public class MultiuserTests : IDisposable
 {
-    readonly string folder = Path.Combine(Path.GetTempPath(), "multiusertests-" + Guid.NewGuid().ToString("N"));
-    readonly backend server;
+    readonly testserver stand;
     readonly relay relay;
 
     public MultiuserTests()
     {
         EngineLoop.reset();
         EasyMessageBox.boxes.Clear();
+        stand = new testserver();
         int port = backend.freeport();
-        server = new backend(folder, port);
-        xyz.endpoint = "http://127.0.0.1:" + port + "/";
-        port = backend.freeport();
         relay = new relay(port);
         remote.relay = "ws://127.0.0.1:" + port + "/";
         login.talsarouserid = "7";
@@ -42,19 +39,10 @@ public class MultiuserTests : IDisposable
         talsaromainmenu.multiusercode = "";
         talsaromain.multiuserclientconnected = 0;
         relay.Dispose();
-        server.Dispose();
-        Directory.Delete(folder, true);
+        stand.Dispose();
     }
 
-    static void until(Func<bool> done)
-    {
-        for (int i = 0; i < 2500 && !done(); i++)
-        {
-            Thread.Sleep(2);
-            EngineLoop.step();
-        }
-        Assert.True(done());
-    }
+    static void until(Func<bool> done) => testserver.until(done, 2500);
 
     static talsaromain sceneeditor()
     {

@@ -15,17 +15,14 @@ using Xunit;
 // user has it.
 public class ServerTests : IDisposable
 {
-    readonly string folder = Path.Combine(Path.GetTempPath(), "servertests-" + Guid.NewGuid().ToString("N"));
-    readonly backend server;
+    readonly testserver stand;
 
     public ServerTests()
     {
         EngineLoop.reset();
         EasyMessageBox.boxes.Clear();
         FileBrowser.reset();
-        int port = backend.freeport();
-        server = new backend(folder, port);
-        xyz.endpoint = "http://127.0.0.1:" + port + "/";
+        stand = new testserver();
         login.talsarouserid = "7";
         login.talsarousername = "ann";
         login.talsarofullname = "Ann";
@@ -44,20 +41,10 @@ public class ServerTests : IDisposable
     public void Dispose()
     {
         startwebgl.talsaroacademy = false;
-        server.Dispose();
-        Directory.Delete(folder, true);
+        stand.Dispose();
     }
 
-    // Steps the engine until done: the answers come in on another thread.
-    static void until(Func<bool> done)
-    {
-        for (int i = 0; i < 1000 && !done(); i++)
-        {
-            Thread.Sleep(2);
-            EngineLoop.step();
-        }
-        Assert.True(done());
-    }
+    static void until(Func<bool> done) => testserver.until(done);
 
     // The result banners of the scenes (load ok, save ok, ...), which the Player leaves out.
     static GameObject[] banners()
@@ -169,7 +156,7 @@ public class ServerTests : IDisposable
     public void a_scene_over_the_quota_is_refused_with_the_upgrade_notice()
     {
         var m = sceneeditor();
-        server.quota = 1;
+        stand.server.quota = 1;
         m.xyz.savescene("a", new byte[] { 1 });
         until(() => m.xyz.phase7 == 0);
         Assert.Empty(EasyMessageBox.boxes);
