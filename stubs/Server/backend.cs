@@ -1,5 +1,5 @@
 // Stand-in for the product's web back-end that xyz talks to: an HTTP server on 127.0.0.1 keeping the
-// scenes, programs, devices and solutions it is sent in a folder per user id, and the multi-user
+// scenes, programs, devices, solutions and their snapshots in a folder per user id, and the multi-user
 // sessions in memory. Sign-in, licence and session-validation requests are always refused.
 using System;
 using System.Collections.Generic;
@@ -146,7 +146,8 @@ public class backend : IDisposable
                 File.WriteAllBytes(it.path, Convert.FromHexString(get("data")));
                 return text("*OKI1*");
             case "savesolutionpngsnapshot":
-                return put(user, solutions, get("scene"), get("data"));
+                // the PNG of the student's work, kept apart from his solution
+                return put(user, "snapshots/" + esc(get("subuser")), get("scene"), get("data"));
             case "loadsolution":
                 return binary(find(new[] { user }, solutions, get("scene")), new[] { user }, ref status);
             case "openmasterremotesession":

@@ -219,8 +219,7 @@ public class FilesTests : IDisposable
         talsaromain.push(ref sol, 1);
         lands.push(ref sol, "rover#2");
         sol = sol.Concat((byte[])call("programtobytes", a)).ToArray();
-        main.xyz.savesolutionpngsnapshot("11", "5", sol);
-        until(() => main.xyz.phase11 == 0);
+        stand.solution("11", "5", sol);
 
         main.xyz.loadsolution("11", "5");
         until(() => main.xyz.phase24 == 0);
@@ -250,16 +249,10 @@ public class FilesTests : IDisposable
         Assert.Equal(0, talsaromain.pleaseloaddefered);
         Assert.Single(UnityEngine.Object.FindObjectsOfType<msystem>());
 
-        // the snapshot of the view is a PNG; kept where the solution is, it is no solution
-        talsaromainmenu.subuserid = "11";
-        talsaromain.lastsceneid = "5";
-        display.pleaseinvalidate = 0; // the view is drawn
-        typeof(talsaromain).GetField("pleasetakesnapshot", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(main, 1);
-        EngineLoop.step();
-        until(() => main.xyz.phase11 == 0);
+        // a solution that can't be read changes no program
+        stand.solution("11", "5", new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' });
         main.xyz.loadsolution("11", "5");
         until(() => main.xyz.phase24 == 4);
-        Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, main.xyz.data24.Take(4));
         EngineLoop.step();
         Assert.Equal(0, main.xyz.phase24);
         Assert.Equal("pass\n", a.GetComponent<ipython>().prog);

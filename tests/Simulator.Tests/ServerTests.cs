@@ -315,8 +315,7 @@ public class ServerTests : IDisposable
         talsaromain.push(ref sol, 1);
         lands.push(ref sol, "rover#1");
         sol = sol.Concat((byte[])typeof(talsaromain).GetMethod("programtobytes", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(m, new object[] { s.gameObject })).ToArray();
-        m.xyz.savesolutionpngsnapshot("11", "1", sol);
-        until(() => m.xyz.phase11 == 0);
+        stand.solution("11", "1", sol);
 
         // the player-only mode of a signed-in student
         talsaromainmenu.mode = 1;

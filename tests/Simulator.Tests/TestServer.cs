@@ -10,11 +10,12 @@ sealed class testserver : IDisposable
 {
     public readonly string folder = Path.Combine(Path.GetTempPath(), "simulatortests-" + Guid.NewGuid().ToString("N"));
     public readonly backend server;
+    readonly string root;
 
     public testserver(string sub = "")
     {
         int port = backend.freeport();
-        server = new backend(Path.Combine(folder, sub), port);
+        server = new backend(root = Path.Combine(folder, sub), port);
         xyz.endpoint = "http://127.0.0.1:" + port + "/";
     }
 
@@ -22,6 +23,15 @@ sealed class testserver : IDisposable
     {
         server.Dispose();
         Directory.Delete(folder, true);
+    }
+
+    // A student's solution of a scene as the back-end holds it for user 7 (nothing in the program sends one).
+    public void solution(string subuser, string scene, byte[] data)
+    {
+        string dir = Path.Combine(root, "7", "solutions", subuser);
+        Directory.CreateDirectory(dir);
+        File.WriteAllBytes(Path.Combine(dir, "1"), data);
+        File.WriteAllText(Path.Combine(dir, "1.txt"), scene);
     }
 
     // Steps the engine until done: the answers come in on another thread.
