@@ -326,6 +326,27 @@ public class ServerTests : IDisposable
     }
 
     [Fact]
+    public void a_student_s_scene_save_sends_the_snapshot_of_the_scene_apart_from_the_solution()
+    {
+        var m = sceneeditor();
+        m._dosave("yard", false, false, false, 0);
+        until(() => m.xyz.phase7 == 0);
+        // a student of the group classe2, as the menu leaves him, opens the scene
+        talsaromainmenu.subuserid = "11";
+        talsaromainmenu.subusername = "classe2:ann";
+        login.pleasesloadscene = "yard";
+        m = sceneeditor();
+        until(() => login.pleasesloadscene == null && m.xyz.phase33 == 0);
+        dialog(m.save);
+        FileBrowser.answer("classe2:yard");
+        until(() => m.xyz.phase7 == 0 && m.xyz.phase11 == 0 && m.msgs[1].activeSelf);
+        Assert.Equal("*OKI1*", m.xyz.answer11);
+        m.xyz.loadsolution("11", "1");
+        until(() => m.xyz.phase24 == 4);
+        Assert.Null(m.xyz.data24);
+    }
+
+    [Fact]
     public void a_scene_with_a_device_the_user_may_not_read_is_refused_with_the_rights_notice()
     {
         var m = sceneeditor();
