@@ -774,6 +774,8 @@ public partial class talsaromain : MonoBehaviour {
 		if(multiuserclientconnected>0) {		// if not connected the reponse will not be received and block the transition
 			remotesessionstat = "0";		// close the remote session status
 			xyz.updateclientremotesession(multiuserclientsessionid,remoteclientslot,"0",null);
+			pleasecloseremote = 1;		// the relay connection closes on the next frame
+			multiuserclientconnected = 0;
 		}
 
 		if(playermode) {

@@ -254,18 +254,15 @@ public partial class talsaromain : MonoBehaviour
 						}
 						if (num5 >= 0 && num5 < remoteclientms.Length)
 						{
-							// The host writes slots in its own FindObjectsOfType order, and the
-							// guest addresses them from the other end of its array. This only
-							// holds if both sides enumerate the same objects in exactly reverse
-							// order.
-							int num7 = remoteclientms.Length - 1 - num5;
+							// The host writes slots in its own FindObjectsOfType order, the same
+							// order as the guest's over the same loaded scene.
 							byte[] array3 = new byte[num6];
 							Array.Copy(remote.receivepackets[l], num4, array3, 0, num6);
 							// A zero-length record does not advance the offset. The next pass then
 							// reads its payload position as a new header.
 							if (num6 > 0)
 							{
-								remoteclientms[num7]._receivenetworkpacket(array3);
+								remoteclientms[num5]._receivenetworkpacket(array3);
 								num4 += num6;
 							}
 						}

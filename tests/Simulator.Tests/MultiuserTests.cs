@@ -26,6 +26,7 @@ public class MultiuserTests : IDisposable
         relay = new relay(port);
         remote.relay = "ws://127.0.0.1:" + port + "/";
         login.talsarouserid = "7";
+        login.talsarofullname = "Alice Martin";
         login.talsarouserstatus = "2";
         login.talsaromainuserstatus = "";
         language.oldlang = language.newlang = "fr";
@@ -142,9 +143,9 @@ public class MultiuserTests : IDisposable
     }
 
     [Fact]
-    public void a_learner_joins_with_the_code_loads_the_scene_follows_the_host_and_sends_its_keys()
+    public void a_learner_joins_with_the_code_loads_the_scene_follows_the_host_sends_its_keys_and_leaves()
     {
-        // the teacher's scene: a system of a stored device, driven by guest slot 1
+        // the teacher's scene: two systems of a stored device, one driven by guest slot 1
         talsaromain main = sceneeditor();
         GameObject d = new GameObject("rover", typeof(Rigidbody), typeof(landsdef));
         d.AddComponent<midevice>().devicename = "rover";
@@ -156,6 +157,9 @@ public class MultiuserTests : IDisposable
         d.AddComponent<msystem>().displayname = "rover (REMOTE:1)";
         d.AddComponent<interpretor>();
         d.AddComponent<ipython>();
+        UnityEngine.Object.Instantiate(d, new Vector3(5, 0, 0), Quaternion.identity).GetComponent<msystem>().displayname = "rover 2";
+        // the host's slot i is its system i
+        var slots = UnityEngine.Object.FindObjectsOfType<msystem>().Select(m => (m.displayname, m.transform.position)).ToList();
         byte[] scene = (byte[])typeof(talsaromain).GetMethod("projecttobytes", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, null);
 
         // its session, as the host's FixedUpdate opens it
@@ -175,25 +179,46 @@ public class MultiuserTests : IDisposable
         talsaromainmenu.mode = 1;
         talsaromainmenu.multiusercode = friendlycode.utofc(uint.Parse(id));
         talsaromainmenu.multiuserdisplayname = "bob";
-        sceneeditor();
+        talsaromain learner = sceneeditor();
         until(() => talsaromain.multiuserclientconnected == 5);
-        msystem rover = UnityEngine.Object.FindObjectsOfType<msystem>().Single();
-        Assert.Equal("rover (REMOTE:1)", rover.displayname);
+        msystem[] rovers = UnityEngine.Object.FindObjectsOfType<msystem>();
+        Assert.Equal(2, rovers.Length);
 
-        // a frame of the host: tag, ms since hosting began, then system 0's packet behind its length
-        byte[] packet = new byte[0];
-        talsaromain.push(ref packet, 32);
-        talsaromain.push(ref packet, new Vector3(3, 1, 2));
-        talsaromain.push(ref packet, Quaternion.identity);
+        // a frame of the host: tag, ms since hosting began, then each slot, the length of its
+        // system's packet and the packet: each system a metre above its own place
         byte[] frame = new byte[0];
-        foreach (int v in new[] { 287458389, 0, 0, packet.Length })
-            talsaromain.push(ref frame, v);
-        host.sendtrame(frame.Concat(packet).ToArray());
-        until(() => rover.transform.position == new Vector3(3, 1, 2));
+        talsaromain.push(ref frame, 287458389);
+        talsaromain.push(ref frame, 0);
+        for (int i = 0; i < slots.Count; i++)
+        {
+            byte[] packet = new byte[0];
+            talsaromain.push(ref packet, 32);
+            talsaromain.push(ref packet, slots[i].position + Vector3.up);
+            talsaromain.push(ref packet, Quaternion.identity);
+            talsaromain.push(ref frame, i);
+            talsaromain.push(ref frame, packet.Length);
+            frame = frame.Concat(packet).ToArray();
+        }
+        host.sendtrame(frame);
+        until(() => rovers.All(m => m.transform.position == slots.Single(s => s.displayname == m.displayname).position + Vector3.up));
 
         Input.SetKey(KeyCode.A, true);
         until(() => talsaromain.remotekeystats[0, 5] == 1);
         Input.SetKey(KeyCode.A, false);
+
+        // the learner leaves: its connection closes, and the scene editor opened again from the menu runs
+        var logs = new List<LogType>();
+        Application.LogCallback log = (text, stack, type) => logs.Add(type);
+        Application.logMessageReceived += log;
+        learner.quit();
+        until(() => UnityEngine.Object.FindObjectOfType<talsaromainmenu>());
+        Assert.False(((remote)typeof(talsaromain).GetField("Remote", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(learner)).connected);
+        UnityEngine.Object.FindObjectOfType<talsaromainmenu>().onleveleditor();
+        for (int i = 0; i < 10; i++)
+            EngineLoop.step();
+        Application.logMessageReceived -= log;
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<talsaromain>());
+        Assert.DoesNotContain(LogType.Exception, logs);
         host.close();
     }
 
