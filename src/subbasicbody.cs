@@ -173,7 +173,7 @@ public class subbasicbody : MonoBehaviour
         // try to link network and reset
         if (pleaselinktostub > 0)
         {
-            sbs = GetComponent<substub>();
+            sbs = transform.root.GetComponent<substub>();
             if (sbs)
             {
                 // ok ready to chain !

@@ -934,7 +934,7 @@ public class subbasicvehicle : MonoBehaviour, IFunction
     {
         if (pleaselinktostub > 0)
         {
-            sbs = GetComponent<substub>();
+            sbs = transform.root.GetComponent<substub>();
             if (sbs)
             {
                 if (--pleaselinktostub == 0)

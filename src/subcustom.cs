@@ -577,7 +577,7 @@ public class subcustom : MonoBehaviour
 
         if (pleaselinktostub > 0)
         {
-            sbs = GetComponent<substub>();
+            sbs = transform.root.GetComponent<substub>();
             if (sbs)
             {
                 if (0 == --pleaselinktostub)

@@ -1527,7 +1527,7 @@ public class sublegoev3brick : MonoBehaviour, PythonSharp.Language.IFunction
         {
             if (pleaselinktostub>0)
             {
-                sbs=GetComponent<substub>();
+                sbs=transform.root.GetComponent<substub>();
                 if (sbs)
                 {
                     // The counter reaches zero only once, so each handler is subscribed exactly

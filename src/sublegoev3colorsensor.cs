@@ -196,7 +196,7 @@ public class sublegoev3colorsensor : MonoBehaviour
 		//link port to stub
 		if (this.pleaselinktostub > 0)
 		{
-			this.sbs = this.GetComponent<substub>();
+			this.sbs = this.transform.root.GetComponent<substub>();
 			if (this.sbs)
 			{
 				// The counter reaches 0 only once, so the handlers are added a single time.

@@ -166,7 +166,7 @@ public class sublegoev3irsensor : MonoBehaviour
         //link port to stub
         if (this.pleaselinktostub > 0)
         {
-            this.sbs = this.GetComponent<substub>();
+            this.sbs = this.transform.root.GetComponent<substub>();
             if (this.sbs)
             {
                 // Decrement to 0 ensures the network handlers are registered once.

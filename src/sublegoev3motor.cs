@@ -278,7 +278,7 @@ public class sublegoev3motor : MonoBehaviour
         //link port to stub
         if (this.pleaselinktostub > 0)
 		{
-			this.sbs = this.GetComponent<substub>();
+			this.sbs = this.transform.root.GetComponent<substub>();
 			if (this.sbs)
 			{
 				if (--this.pleaselinktostub == 0)

@@ -247,7 +247,7 @@ public class sublegoev3touchsensor : MonoBehaviour
 	{
 		if (pleaselinktostub > 0)
 		{
-			sbs = GetComponent<substub>();
+			sbs = transform.root.GetComponent<substub>();
 			// The counter only drops once sbs exists, so the lookup is retried every frame until
 			// substub appears. The handlers are then added exactly once.
 			if ((bool)sbs && --pleaselinktostub == 0)

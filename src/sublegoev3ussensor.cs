@@ -242,7 +242,7 @@ public class sublegoev3ussensor : MonoBehaviour
 	{
 		if (pleaselinktostub > 0)
 		{
-			sbs = GetComponent<substub>();
+			sbs = transform.root.GetComponent<substub>();
 			// Handlers are added once, on the first frame substub is found.
 			if ((bool)sbs && --pleaselinktostub == 0)
 			{

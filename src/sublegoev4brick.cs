@@ -135,7 +135,7 @@ public class sublegoev4brick : MonoBehaviour, PythonSharp.Language.IFunction {
   int pleaselinktostub=0;
   void Update() {
     if (pleaselinktostub>0) {
-      sbs=this.GetComponent<substub>();
+      sbs=this.transform.root.GetComponent<substub>();
       if (sbs) {
         pleaselinktostub--;
         // Registration happens only when the counter reaches zero. A substub that is still missing

@@ -197,7 +197,7 @@ public class sublegoev4colorsensor : MonoBehaviour
 
 		if (pleaselinktostub > 0)
 		{
-			sbs = GetComponent<substub>();
+			sbs = transform.root.GetComponent<substub>();
 			if (sbs)
 			{
 				// The handlers are attached once only. The counter reaches 0 on the first Update

@@ -184,7 +184,7 @@ public class sublegoev4distancesensor : MonoBehaviour
 
 		if (pleaselinktostub > 0)
 		{
-			sbs = GetComponent<substub>();
+			sbs = transform.root.GetComponent<substub>();
 			if (sbs)
 			{
 				if (--pleaselinktostub == 0)

@@ -347,7 +347,7 @@ public class sublegoev4motor : MonoBehaviour
 
 		if (pleaselinktostub > 0)
 		{
-			sbs = GetComponent<substub>();
+			sbs = transform.root.GetComponent<substub>();
 			if (sbs)
 			{
 				if (--pleaselinktostub == 0)

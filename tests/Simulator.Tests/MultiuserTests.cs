@@ -74,6 +74,15 @@ public class MultiuserTests : IDisposable
     {
         talsaromain main = sceneeditor();
         GameObject robot = system("rover (REMOTE:1)");
+        // an EV3 motor part below its root, as its prefab holds it
+        GameObject motor = new GameObject("motor", typeof(msubsystem));
+        motor.transform.SetParent(robot.transform, false);
+        sublegoev3motor ev3 = motor.AddComponent<sublegoev3motor>();
+        ev3.mbs = motor.GetComponent<msubsystem>();
+        ev3.turningpartvisual = new GameObject("visual");
+        ev3.turningpartphy = new GameObject("axle");
+        ev3.turningpartvisual.transform.SetParent(motor.transform, false);
+        ev3.turningpartphy.transform.SetParent(motor.transform, false);
         EngineLoop.step();
         talsaromain.initblockandcats(robot);
         robot.GetComponent<interpretor>().myiS._iSis.Add(iscratch.iSis.Find(b => b.id == 0x6000001));
@@ -106,16 +115,17 @@ public class MultiuserTests : IDisposable
         until(() => { g.commitclientwebrtc(); return !g.clientsessionopening; });
         Assert.True(g.clientsessionopened);
 
-        // the guest's copy of the system follows the host's frames (records from byte 16: the
-        // system's index, the length, its packet)
+        // the guest's copy of the system and of its motor part follow the host's frames (records
+        // from byte 16: the system's index, the length, its packet)
         GameObject copy = UnityEngine.Object.Instantiate(robot);
         robot.transform.position = new Vector3(3, 1, 2);
+        motor.transform.position = new Vector3(3, 2, 2);
         until(() =>
         {
             byte[] f = remote.receivepackets.LastOrDefault();
             if (f != null && BitConverter.ToInt32(f, 16) == 0)
                 copy.GetComponent<msystem>()._receivenetworkpacket(f.Skip(24).Take(BitConverter.ToInt32(f, 20)).ToArray());
-            return copy.transform.position == new Vector3(3, 1, 2);
+            return copy.transform.position == new Vector3(3, 1, 2) && copy.transform.Find("motor").position == new Vector3(3, 2, 2);
         });
 
         // a key pressed on the guest drives the host's system
