@@ -26,6 +26,7 @@ public class MultiuserTests : IDisposable
         relay = new relay(port);
         remote.relay = "ws://127.0.0.1:" + port + "/";
         login.talsarouserid = "7";
+        login.talsarofullname = "Alice Martin";
         login.talsarouserstatus = "2";
         login.talsaromainuserstatus = "";
         language.oldlang = language.newlang = "fr";
@@ -73,6 +74,15 @@ public class MultiuserTests : IDisposable
     {
         talsaromain main = sceneeditor();
         GameObject robot = system("rover (REMOTE:1)");
+        // an EV3 motor part below its root, as its prefab holds it
+        GameObject motor = new GameObject("motor", typeof(msubsystem));
+        motor.transform.SetParent(robot.transform, false);
+        sublegoev3motor ev3 = motor.AddComponent<sublegoev3motor>();
+        ev3.mbs = motor.GetComponent<msubsystem>();
+        ev3.turningpartvisual = new GameObject("visual");
+        ev3.turningpartphy = new GameObject("axle");
+        ev3.turningpartvisual.transform.SetParent(motor.transform, false);
+        ev3.turningpartphy.transform.SetParent(motor.transform, false);
         EngineLoop.step();
         talsaromain.initblockandcats(robot);
         robot.GetComponent<interpretor>().myiS._iSis.Add(iscratch.iSis.Find(b => b.id == 0x6000001));
@@ -105,16 +115,17 @@ public class MultiuserTests : IDisposable
         until(() => { g.commitclientwebrtc(); return !g.clientsessionopening; });
         Assert.True(g.clientsessionopened);
 
-        // the guest's copy of the system follows the host's frames (records from byte 16: the
-        // system's index, the length, its packet)
+        // the guest's copy of the system and of its motor part follow the host's frames (records
+        // from byte 16: the system's index, the length, its packet)
         GameObject copy = UnityEngine.Object.Instantiate(robot);
         robot.transform.position = new Vector3(3, 1, 2);
+        motor.transform.position = new Vector3(3, 2, 2);
         until(() =>
         {
             byte[] f = remote.receivepackets.LastOrDefault();
             if (f != null && BitConverter.ToInt32(f, 16) == 0)
                 copy.GetComponent<msystem>()._receivenetworkpacket(f.Skip(24).Take(BitConverter.ToInt32(f, 20)).ToArray());
-            return copy.transform.position == new Vector3(3, 1, 2);
+            return copy.transform.position == new Vector3(3, 1, 2) && copy.transform.Find("motor").position == new Vector3(3, 2, 2);
         });
 
         // a key pressed on the guest drives the host's system
@@ -142,9 +153,9 @@ public class MultiuserTests : IDisposable
     }
 
     [Fact]
-    public void a_learner_joins_with_the_code_loads_the_scene_follows_the_host_and_sends_its_keys()
+    public void a_learner_joins_with_the_code_loads_the_scene_follows_the_host_sends_its_keys_and_leaves()
     {
-        // the teacher's scene: a system of a stored device, driven by guest slot 1
+        // the teacher's scene: two systems of a stored device, one driven by guest slot 1
         talsaromain main = sceneeditor();
         GameObject d = new GameObject("rover", typeof(Rigidbody), typeof(landsdef));
         d.AddComponent<midevice>().devicename = "rover";
@@ -156,6 +167,9 @@ public class MultiuserTests : IDisposable
         d.AddComponent<msystem>().displayname = "rover (REMOTE:1)";
         d.AddComponent<interpretor>();
         d.AddComponent<ipython>();
+        UnityEngine.Object.Instantiate(d, new Vector3(5, 0, 0), Quaternion.identity).GetComponent<msystem>().displayname = "rover 2";
+        // the host's slot i is its system i
+        var slots = UnityEngine.Object.FindObjectsOfType<msystem>().Select(m => (m.displayname, m.transform.position)).ToList();
         byte[] scene = (byte[])typeof(talsaromain).GetMethod("projecttobytes", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, null);
 
         // its session, as the host's FixedUpdate opens it
@@ -175,25 +189,46 @@ public class MultiuserTests : IDisposable
         talsaromainmenu.mode = 1;
         talsaromainmenu.multiusercode = friendlycode.utofc(uint.Parse(id));
         talsaromainmenu.multiuserdisplayname = "bob";
-        sceneeditor();
+        talsaromain learner = sceneeditor();
         until(() => talsaromain.multiuserclientconnected == 5);
-        msystem rover = UnityEngine.Object.FindObjectsOfType<msystem>().Single();
-        Assert.Equal("rover (REMOTE:1)", rover.displayname);
+        msystem[] rovers = UnityEngine.Object.FindObjectsOfType<msystem>();
+        Assert.Equal(2, rovers.Length);
 
-        // a frame of the host: tag, ms since hosting began, then system 0's packet behind its length
-        byte[] packet = new byte[0];
-        talsaromain.push(ref packet, 32);
-        talsaromain.push(ref packet, new Vector3(3, 1, 2));
-        talsaromain.push(ref packet, Quaternion.identity);
+        // a frame of the host: tag, ms since hosting began, then each slot, the length of its
+        // system's packet and the packet: each system a metre above its own place
         byte[] frame = new byte[0];
-        foreach (int v in new[] { 287458389, 0, 0, packet.Length })
-            talsaromain.push(ref frame, v);
-        host.sendtrame(frame.Concat(packet).ToArray());
-        until(() => rover.transform.position == new Vector3(3, 1, 2));
+        talsaromain.push(ref frame, 287458389);
+        talsaromain.push(ref frame, 0);
+        for (int i = 0; i < slots.Count; i++)
+        {
+            byte[] packet = new byte[0];
+            talsaromain.push(ref packet, 32);
+            talsaromain.push(ref packet, slots[i].position + Vector3.up);
+            talsaromain.push(ref packet, Quaternion.identity);
+            talsaromain.push(ref frame, i);
+            talsaromain.push(ref frame, packet.Length);
+            frame = frame.Concat(packet).ToArray();
+        }
+        host.sendtrame(frame);
+        until(() => rovers.All(m => m.transform.position == slots.Single(s => s.displayname == m.displayname).position + Vector3.up));
 
         Input.SetKey(KeyCode.A, true);
         until(() => talsaromain.remotekeystats[0, 5] == 1);
         Input.SetKey(KeyCode.A, false);
+
+        // the learner leaves: its connection closes, and the scene editor opened again from the menu runs
+        var logs = new List<LogType>();
+        Application.LogCallback log = (text, stack, type) => logs.Add(type);
+        Application.logMessageReceived += log;
+        learner.quit();
+        until(() => UnityEngine.Object.FindObjectOfType<talsaromainmenu>());
+        Assert.False(((remote)typeof(talsaromain).GetField("Remote", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(learner)).connected);
+        UnityEngine.Object.FindObjectOfType<talsaromainmenu>().onleveleditor();
+        for (int i = 0; i < 10; i++)
+            EngineLoop.step();
+        Application.logMessageReceived -= log;
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<talsaromain>());
+        Assert.DoesNotContain(LogType.Exception, logs);
         host.close();
     }
 
