@@ -1153,10 +1153,6 @@ public partial class talsaromain : MonoBehaviour
                 {
                     if (savedlgmode == 1)
                     { // on est en mode dialogue pour la sauvegarde de scene (inclut la sauvegarde de snapshot)
-                        if (talsaromainmenu.subuserid != null && talsaromainmenu.subuserid.Length > 0)
-                        { // a sub-user's save sends the snapshot of his work too
-                            pleasetakesnapshot = display.wouldtakeasnapshot = 1;
-                        }
                         String[] tmpnames = xyz.answer9.Substring(5).Split(';');
                         // The reply after "*OKI*" is a ';'-separated list of "name%date%owner%id"
                         // entries. The four FileBrowserHelpers lists are rebuilt together and must
@@ -1196,6 +1192,8 @@ public partial class talsaromain : MonoBehaviour
                           (paths, exist, delete, ro, id) =>
                           {
                               _dosave(paths, exist, delete, ro, id);
+                              if (talsaromainmenu.subuserid != null && talsaromainmenu.subuserid.Length > 0)
+                                  pleasetakesnapshot = display.wouldtakeasnapshot = 1; // a sub-user's save sends the snapshot of his work too
                           },
                           () =>
                           {
