@@ -1955,9 +1955,7 @@ public partial class interpretor : MonoBehaviour
 					replace(ref result, "ev3.us3.value()", "us3.value()");
 					replace(ref result, "ev3.us4.value()", "us4.value()");
 
-					// Unlike the other three, cl1 is rewritten to "value()" including the closing
-					// parenthesis.
-					replace(ref result, "ev3.cl1.value(", "cl1.value()");
+					replace(ref result, "ev3.cl1.value(", "cl1.value(");
 					replace(ref result, "ev3.cl2.value(", "cl2.value(");
 					replace(ref result, "ev3.cl3.value(", "cl3.value(");
 					replace(ref result, "ev3.cl4.value(", "cl4.value(");

@@ -184,6 +184,13 @@ public class RobotTests : IDisposable
         Assert.Contains("\n_0=0\n_t3=0\nwhile True:\n", py);
         Assert.Contains("\tif _0==2:\n\t\tmB.run_forever(speed_sp=us2.value())\n\t\t_0=3\n", py);
         Assert.Contains("_t3=time.clock()+(1)", py);
+
+        // and its Python program, reading the colour sensor on port 1
+        play(inter);
+        edit("import ev3\nprint(ev3.cl1.value())\n");
+        main.sendtorealpython();
+        steps(6);
+        Assert.EndsWith("\nprint(cl1.value())\n", GUIUtility.systemCopyBuffer);
     }
 
     // The micro:bit's HEX: each record's count and checksum, and the bytes written from 0x3E000.
