@@ -597,7 +597,9 @@ public class manager : MonoBehaviour, PythonSharp.Language.IFunction
                 else v = tutoeventresult;
                 return;
             case 234881288://manager.readcustomobject
-                double.TryParse(getcustomobjectvalue(INTER.computestrvalue(ref piS, pos, 1), INTER.computestrvalue(ref piS, pos, 3)).ToString(), out v);
+                object co = getcustomobjectvalue(INTER.computestrvalue(ref piS, pos, 1), INTER.computestrvalue(ref piS, pos, 3));
+                if (co is bool cb) v = cb ? 1 : 0;
+                else double.TryParse(co.ToString(), out v);
                 return;
         }
     }

@@ -209,12 +209,13 @@ public class ChallengeTests
         add(0xe000107, null, "marsgateway", null, "act_Power", null, "42.5");
         int print = add(0xfff0003);
         slot(print, 1, 0xe000108, null, "marsgateway", null, "act_Power");
+        slot(add(0xfff0003), 1, 0xe000108, null, "rocket1gateway", null, "fail");
         runprogram();
 
         Assert.Equal("Bonjour", mars2gateway.affichemoi);
         Assert.True(rocket1gateway.fail);
         Assert.Equal(42.5f, marsgateway.act_Power);
-        Assert.Equal("42.5000", mgr.GetComponent<msystem>().miniconsoletext.Trim());
+        Assert.Equal("42.50001.0000", mgr.GetComponent<msystem>().miniconsoletext.Trim());
 
         ipython py = python(mgr, "import manager\nmanager.writecustomobject(\"rocket1gateway\", \"launch\", 1)\n" +
             "p = manager.readcustomobject(\"marsgateway\", \"act_Power\")\n");
