@@ -86,9 +86,6 @@ public class subgeometrycustom : MonoBehaviour
         // This uses the first selected object even when several are selected; a multi-selection is
         // rejected only later, in postprocesimported.
         MeshFilter mf=RLD.MonoSingleton<RLD.RTObjectSelection>.Get.SelectedObjects[0].GetComponent<MeshFilter>();
-        // The old mesh is cleared before the import is tried, so a failed load leaves the part
-        // with an empty mesh.
-        mf.mesh.Clear();
 
         GameObject importedasset=null;
         try
@@ -102,6 +99,7 @@ public class subgeometrycustom : MonoBehaviour
             Debug.LogError(language.gettranslation("Impossible de charger la géométrie") + " : " + e.ToString());
             return;
         }
+        mf.mesh.Clear();
 
         if (postprocesimported(RLD.MonoSingleton<RLD.RTObjectSelection>.Get.SelectedObjects[0], importedasset) != 0)
         {

@@ -226,6 +226,10 @@ public class DeviceEditorTests : IDisposable
         Mesh m = arm.GetComponent<MeshFilter>().sharedMesh;
         Assert.Equal(3, m.vertexCount);
         Assert.Equal(new Vector3(1, 2, 0), m.bounds.size);
+        row("Charger la géométrie").onbutton();
+        FileBrowser.answer(Path.Combine(stand.folder, "none.glb")); // can't be read: the mesh stays
+        frames(1);
+        Assert.Equal(3, m.vertexCount);
     }
 
     [Fact]
