@@ -316,7 +316,7 @@ public class meshutils : MonoBehaviour
 				F.mesh.normals = newnormals;
 		        
 		        
-		        Vector2[] newuv = new Vector2[vlen + MF.mesh.uv.Length];
+		        Vector2[] newuv = new Vector2[vlen + MF.mesh.vertices.Length];
 				
 				if(F.mesh.uv.Length!=0)
 		        	System.Array.Copy(F.mesh.uv, newuv, vlen);

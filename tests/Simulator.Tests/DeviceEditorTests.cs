@@ -327,6 +327,7 @@ public class DeviceEditorTests : IDisposable
         select(arm);
         ed.mergewithsubobjects();
         Assert.Equal(hull + 24, mf.sharedMesh.vertexCount);
+        Assert.Equal(hull + 24, mf.sharedMesh.uv.Length);
         Assert.Same(arm.transform, finger.transform.parent);
     }
 
