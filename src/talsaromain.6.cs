@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using RLD;
@@ -526,6 +527,39 @@ public partial class talsaromain : MonoBehaviour
         if (undos.Count > maxundos)
             undos.RemoveAt(0);
         undobutton.SetActive(true);
+    }
+
+    /// <summary>
+    /// Handler of the toolbox's position (0-2, in the chosen unit), rotation (3-5) and scale (6-8)
+    /// fields. Text that fails to parse counts as 0; a scale of 0 keeps the old one, and the scale
+    /// changes only where cansetscale. The fields are shown again, the size with the new scale.
+    /// </summary>
+    public void refreshobjectfromtoolbox()
+    {
+        if (dontgetfromotb || selectedObjects.Count != 1)
+            return;
+        Transform t = selectedObjects[0].transform;
+        Vector3[] v = new Vector3[3];
+        for (int i = 0; i < 9; i++)
+        {
+            float f = 0f;
+            float.TryParse(tooloboxtransformsif[i].text, NumberStyles.Float, customCulture, out f);
+            v[i / 3][i % 3] = i < 3 ? fromdist(f) : f;
+        }
+        t.position = v[0];
+        t.eulerAngles = v[1];
+        for (int i = 0; i < 3; i++)
+            if (v[2][i] == 0)
+                v[2][i] = t.localScale[i];
+        msystem m = selectedObjects[0].GetComponent<msystem>();
+        if ((m != null) && (m.cansetscale))
+            t.localScale = v[2];
+        refreshobjecttoolbox(selectedObjects[0]);
+        if (!Physics.autoSimulation && m)
+        {
+            setchanged();
+            m.saveinitial();
+        }
     }
 
     /// <summary>

@@ -113,6 +113,26 @@ public class MainTests
     }
 
     [Fact]
+    public void the_toolbox_moves_turns_and_scales_the_selected_system()
+    {
+        GameObject robot = system("robot", Vector3.zero);
+        EngineLoop.step();
+        select(robot);
+        EngineLoop.step();
+        // a field left empty keeps its scale
+        string[] typed = { "1", "2", "-3", "0", "90", "0", "2", "", "1" };
+        for (int i = 0; i < 9; i++) main.tooloboxtransformsif[i].text = typed[i];
+        main.refreshobjectfromtoolbox();
+
+        Assert.Equal(new Vector3(10, 20, -30), robot.transform.position);
+        Assert.Equal(90f, robot.transform.eulerAngles.y, 3);
+        Assert.Equal(new Vector3(2, 1, 1), robot.transform.localScale);
+        Assert.Equal("0.2000", main.tooloboxtransformsif[9].text);
+        main.quit();
+        Assert.True(main.warningquit.activeSelf);
+    }
+
+    [Fact]
     public void duplicate_reset_and_delete_act_on_the_selected_system_during_a_run()
     {
         GameObject robot = system("robot", new Vector3(1, 0, 0));
