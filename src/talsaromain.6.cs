@@ -161,6 +161,7 @@ public partial class talsaromain : MonoBehaviour
         Physics.autoSimulation = false;
         RTObjectSelection.Get.Changed += OnSelectionChanged;
         MonoSingleton<RTPrefabLibDb>.Get.PrefabSpawned += prefabspawned;
+        piperadiusslider.onValueChanged.AddListener(piperadius);
         moveGizmo = gizmo(ObjectSelectionGizmoId.MoveGizmo);
         rotationGizmo = gizmo(ObjectSelectionGizmoId.RotationGizmo);
         scaleGizmo = gizmo(ObjectSelectionGizmoId.ScaleGizmo);
@@ -205,6 +206,18 @@ public partial class talsaromain : MonoBehaviour
             return;
         pleasespawn = spawnedObject;
         xyz.loaddevice("", md.deviceid);
+    }
+
+    /// <summary>
+    /// Radius slider of the cable panel: the picked cable's radius, or the next cable's when none
+    /// is picked.
+    /// </summary>
+    void piperadius(float r)
+    {
+        if (selectedwire != -1)
+            wire.setradius(selectedwire, r);
+        else
+            defpipew = r;
     }
 
     /// <summary>

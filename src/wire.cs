@@ -91,6 +91,18 @@ public class wire
     }
 
     /// <summary>
+    /// Gives cable i the radius w.
+    /// </summary>
+    public static void setradius(int i, float w)
+    {
+        awire aw = thewires[i];
+        aw.radius = w;
+        thewires[i] = aw;
+        LineRenderer lr = aw.o.GetComponent<LineRenderer>();
+        lr.startWidth = lr.endWidth = 2 * w;
+    }
+
+    /// <summary>
     /// Highlights cable i: 0 none (its own colour), 1 hovered (yellow), 2 selected (green).
     /// </summary>
     public static void setropehighlight(int i, int level)

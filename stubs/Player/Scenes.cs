@@ -65,6 +65,7 @@ public static class Scenes
             arrays = { ["msgs"] = 10, ["tooloboxtransformsif"] = 12, ["tooloboxphysicsif"] = 4, ["tooloboxlabelsif"] = 1, ["objecttabs"] = 4, ["objecttabsbuttons"] = 4 },
             rects = { "msgs", "panelobject", "library", "duplicatescratchblock", "deletescratchblock" },
             companions = { ["iseditor"] = new[] { "display", "UnityEngine.UI.AltSDK2DrawingPaint" } },
+            own = { "piperadiusslider" },
             parented = { "progrunning", "prognotrunning", "pmanualmode", "pscratchmode", "ppythonmode", "pmanualmode2", "pscratchmode2", "ppythonmode2" },
         },
     };

@@ -213,6 +213,22 @@ public class MainTests
     }
 
     [Fact]
+    public void the_radius_slider_sets_the_picked_cable()
+    {
+        main.runsim();
+        GameObject rope = wire.createwire(new GameObject("a"), new Vector3(-1, 0, 5), new GameObject("b"), new Vector3(1, 0, 5), Color.red, 0.1f);
+        Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(0, 0.05f, 5));
+        EngineLoop.step();
+        Input.SetKey(KeyCode.Mouse0, true);
+        EngineLoop.step();
+        Input.SetKey(KeyCode.Mouse0, false);
+
+        main.piperadiusslider.value = 0.3f;
+        Assert.Equal(0.3f, wire.thewires[0].radius);
+        Assert.Equal(0.6f, rope.GetComponent<LineRenderer>().startWidth);
+    }
+
+    [Fact]
     public void the_nearest_cable_within_its_radius_is_picked()
     {
         GameObject a = new GameObject("a"), b = new GameObject("b");
