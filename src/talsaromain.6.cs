@@ -204,6 +204,7 @@ public partial class talsaromain : MonoBehaviour
         midevice md = spawnedObject.GetComponent<midevice>();
         if (md == null)
             return;
+        setchanged();
         pleasespawn = spawnedObject;
         xyz.loaddevice("", md.deviceid);
     }

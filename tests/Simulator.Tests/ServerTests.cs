@@ -177,7 +177,8 @@ public class ServerTests : IDisposable
         system(m, 1);
         Assert.Equal(2, systems().Length);
 
-        dialog(m.load);
+        // the changed scene is dropped once the user confirms
+        dialog(() => { m.load(); m.erasecurrentok(); });
         Assert.Equal(new[] { "yard" }, FileBrowserHelpers.cloudfiles);
         FileBrowser.answer("yard");
         until(() => talsaromain.pleaseloaddefered == 0 && systems().Length == 1 && m.msgs[0].activeSelf);
@@ -282,6 +283,9 @@ public class ServerTests : IDisposable
         Assert.Equal("buggy#1", s.displayname);
         Assert.Equal("robots", s.GetComponent<midevice>().catname);
         Assert.Null(GameObject.Find("library item"));
+        // the added system asks before quitting
+        m.quit();
+        Assert.True(m.warningquit.activeSelf);
     }
 
     [Fact]
