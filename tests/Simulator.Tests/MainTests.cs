@@ -14,6 +14,7 @@ public class MainTests
         EngineLoop.reset();
         // opened from the main menu's scene editor button
         talsaromainmenu.mode = 0;
+        talsaromain.inpythonedit = false;
         Scenes.install();
         EngineLoop.loadscene(3);
         main = Object.FindObjectOfType<talsaromain>();
@@ -265,6 +266,23 @@ public class MainTests
         Assert.False(main.playtoolbox.activeSelf);
         Assert.Same(robot.transform, m.ios.transform.parent);
         Assert.False(m.ios.activeSelf || m.monitoredios);
+    }
+
+    [Fact]
+    public void a_run_takes_the_program_in_the_open_python_editor()
+    {
+        GameObject robot = system("robot", Vector3.zero);
+        robot.AddComponent<midevice>().devicename = "box";
+        EngineLoop.step();
+        select(robot);
+        main.python();
+        steps(12);
+        main.pythoneditor.codeeditor.InputField.text = "print(3)\n";
+
+        main.runsim();
+        steps(2);
+        Assert.Equal("print(3)\n", robot.GetComponent<ipython>().prog);
+        Assert.Equal("3\n", main.pconsole.text);
     }
 
     [Fact]
