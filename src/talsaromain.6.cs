@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using RLD;
@@ -160,6 +161,7 @@ public partial class talsaromain : MonoBehaviour
         Physics.autoSimulation = false;
         RTObjectSelection.Get.Changed += OnSelectionChanged;
         MonoSingleton<RTPrefabLibDb>.Get.PrefabSpawned += prefabspawned;
+        piperadiusslider.onValueChanged.AddListener(piperadius);
         moveGizmo = gizmo(ObjectSelectionGizmoId.MoveGizmo);
         rotationGizmo = gizmo(ObjectSelectionGizmoId.RotationGizmo);
         scaleGizmo = gizmo(ObjectSelectionGizmoId.ScaleGizmo);
@@ -202,8 +204,21 @@ public partial class talsaromain : MonoBehaviour
         midevice md = spawnedObject.GetComponent<midevice>();
         if (md == null)
             return;
+        setchanged();
         pleasespawn = spawnedObject;
         xyz.loaddevice("", md.deviceid);
+    }
+
+    /// <summary>
+    /// Radius slider of the cable panel: the picked cable's radius, or the next cable's when none
+    /// is picked.
+    /// </summary>
+    void piperadius(float r)
+    {
+        if (selectedwire != -1)
+            wire.setradius(selectedwire, r);
+        else
+            defpipew = r;
     }
 
     /// <summary>
@@ -235,6 +250,9 @@ public partial class talsaromain : MonoBehaviour
     {
         if (globalrun)
             return;
+        // the open Python editor's text first, as exitpython takes it
+        if (inpythonedit && saveselectedObjects[0].GetComponent<ipython>())
+            saveselectedObjects[0].GetComponent<ipython>().prog = pythoneditor.codeeditor.InputField.text;
         msystem[] ms = FindObjectsOfType<msystem>();
         for (int i = 0; i < ms.Length; i++)
         {
@@ -526,6 +544,39 @@ public partial class talsaromain : MonoBehaviour
         if (undos.Count > maxundos)
             undos.RemoveAt(0);
         undobutton.SetActive(true);
+    }
+
+    /// <summary>
+    /// Handler of the toolbox's position (0-2, in the chosen unit), rotation (3-5) and scale (6-8)
+    /// fields. Text that fails to parse counts as 0; a scale of 0 keeps the old one, and the scale
+    /// changes only where cansetscale. The fields are shown again, the size with the new scale.
+    /// </summary>
+    public void refreshobjectfromtoolbox()
+    {
+        if (dontgetfromotb || selectedObjects.Count != 1)
+            return;
+        Transform t = selectedObjects[0].transform;
+        Vector3[] v = new Vector3[3];
+        for (int i = 0; i < 9; i++)
+        {
+            float f = 0f;
+            float.TryParse(tooloboxtransformsif[i].text, NumberStyles.Float, customCulture, out f);
+            v[i / 3][i % 3] = i < 3 ? fromdist(f) : f;
+        }
+        t.position = v[0];
+        t.eulerAngles = v[1];
+        for (int i = 0; i < 3; i++)
+            if (v[2][i] == 0)
+                v[2][i] = t.localScale[i];
+        msystem m = selectedObjects[0].GetComponent<msystem>();
+        if ((m != null) && (m.cansetscale))
+            t.localScale = v[2];
+        refreshobjecttoolbox(selectedObjects[0]);
+        if (!Physics.autoSimulation && m)
+        {
+            setchanged();
+            m.saveinitial();
+        }
     }
 
     /// <summary>

@@ -14,6 +14,7 @@ public class MainTests
         EngineLoop.reset();
         // opened from the main menu's scene editor button
         talsaromainmenu.mode = 0;
+        talsaromain.inpythonedit = false;
         Scenes.install();
         EngineLoop.loadscene(3);
         main = Object.FindObjectOfType<talsaromain>();
@@ -113,6 +114,26 @@ public class MainTests
     }
 
     [Fact]
+    public void the_toolbox_moves_turns_and_scales_the_selected_system()
+    {
+        GameObject robot = system("robot", Vector3.zero);
+        EngineLoop.step();
+        select(robot);
+        EngineLoop.step();
+        // a field left empty keeps its scale
+        string[] typed = { "1", "2", "-3", "0", "90", "0", "2", "", "1" };
+        for (int i = 0; i < 9; i++) main.tooloboxtransformsif[i].text = typed[i];
+        main.refreshobjectfromtoolbox();
+
+        Assert.Equal(new Vector3(10, 20, -30), robot.transform.position);
+        Assert.Equal(90f, robot.transform.eulerAngles.y, 3);
+        Assert.Equal(new Vector3(2, 1, 1), robot.transform.localScale);
+        Assert.Equal("0.2000", main.tooloboxtransformsif[9].text);
+        main.quit();
+        Assert.True(main.warningquit.activeSelf);
+    }
+
+    [Fact]
     public void duplicate_reset_and_delete_act_on_the_selected_system_during_a_run()
     {
         GameObject robot = system("robot", new Vector3(1, 0, 0));
@@ -193,6 +214,22 @@ public class MainTests
     }
 
     [Fact]
+    public void the_radius_slider_sets_the_picked_cable()
+    {
+        main.runsim();
+        GameObject rope = wire.createwire(new GameObject("a"), new Vector3(-1, 0, 5), new GameObject("b"), new Vector3(1, 0, 5), Color.red, 0.1f);
+        Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(0, 0.05f, 5));
+        EngineLoop.step();
+        Input.SetKey(KeyCode.Mouse0, true);
+        EngineLoop.step();
+        Input.SetKey(KeyCode.Mouse0, false);
+
+        main.piperadiusslider.value = 0.3f;
+        Assert.Equal(0.3f, wire.thewires[0].radius);
+        Assert.Equal(0.6f, rope.GetComponent<LineRenderer>().startWidth);
+    }
+
+    [Fact]
     public void the_nearest_cable_within_its_radius_is_picked()
     {
         GameObject a = new GameObject("a"), b = new GameObject("b");
@@ -229,6 +266,23 @@ public class MainTests
         Assert.False(main.playtoolbox.activeSelf);
         Assert.Same(robot.transform, m.ios.transform.parent);
         Assert.False(m.ios.activeSelf || m.monitoredios);
+    }
+
+    [Fact]
+    public void a_run_takes_the_program_in_the_open_python_editor()
+    {
+        GameObject robot = system("robot", Vector3.zero);
+        robot.AddComponent<midevice>().devicename = "box";
+        EngineLoop.step();
+        select(robot);
+        main.python();
+        steps(12);
+        main.pythoneditor.codeeditor.InputField.text = "print(3)\n";
+
+        main.runsim();
+        steps(2);
+        Assert.Equal("print(3)\n", robot.GetComponent<ipython>().prog);
+        Assert.Equal("3\n", main.pconsole.text);
     }
 
     [Fact]
