@@ -14,11 +14,12 @@ public static class Scenes
     /// <summary>Scene names by build index: 1 sign-in and 5 setup are not in the code.</summary>
     public static readonly string[] names = { "", "signin", "talsaromainmenu", "talsaromain", "talsarodeviceeditor", "setup" };
 
-    /// <summary>The objects the code finds by tag in each scene: tag, then the component it reads there.</summary>
+    /// <summary>The objects the code finds by tag in each scene: tag, then the component it reads there (untagged: one
+    /// the code reaches through its static, as EventSystem.current).</summary>
     static readonly Dictionary<int, (string tag, string component)[]> tagged = new Dictionary<int, (string, string)[]>
     {
         [3] = new[] { ("tutoforge", "tuto"), ("render2ddiag", "UnityEngine.UI.RawImage"), ("transitionma", null) },
-        [4] = new[] { ("render2ddiag", "UnityEngine.UI.RawImage"), ("MainCamera", "UnityEngine.Camera") },
+        [4] = new[] { ("render2ddiag", "UnityEngine.UI.RawImage"), ("MainCamera", "UnityEngine.Camera"), ("Untagged", "UnityEngine.EventSystems.EventSystem") },
     };
 
     /// <summary>Where a scene's code relies on the shape of its objects, by field name: the size of the arrays it
@@ -28,7 +29,8 @@ public static class Scenes
     {
         public Dictionary<string, int> arrays = new Dictionary<string, int>();
         public HashSet<string> rects = new HashSet<string>(), parented = new HashSet<string>();
-        // components that sit beside another one on the same object in the scene
+        // components that sit beside another one on the same object in the scene, by the object's name (a shared
+        // component's type, an own component's field, a tagged object's tag)
         public Dictionary<string, string[]> companions = new Dictionary<string, string[]>();
         // objects that sit in a closed panel until the code opens it
         public HashSet<string> inclosedpanel = new HashSet<string>();
@@ -43,15 +45,24 @@ public static class Scenes
         // RI raw image), and the inspector's group header
         public Dictionary<string, string[]> rows = new Dictionary<string, string[]>();
         public HashSet<string> groups = new HashSet<string>();
+        // what the objects of GameObject fields hold, as the code reads it: IM image, TX text, TG toggle, B button
+        // with its label, IF input field with its text, DD dropdown with its caption, or a component's class
+        public Dictionary<string, string> controls = new Dictionary<string, string>();
+        // the scene's wiring of those controls: the handler on the object holding the field, with its argument
+        public Dictionary<string, string> wired = new Dictionary<string, string>();
+        // fields the scene leaves empty, for the code to set
+        public HashSet<string> empty = new HashSet<string>();
     }
 
     static readonly Dictionary<int, shape> shapes = new Dictionary<int, shape>
     {
+        [2] = new shape { own = { "muif", "mualiasif" } },
         [4] = new shape
         {
             inclosedpanel = { "colorpicker" },
             arrays = { ["msgs"] = 10 },
             rects = { "msgs" },
+            controls = { ["msgs"] = "TX" },
             own = { "inputField", "languageselection" },
             nested = { ["content"] = 3 },
             // the languages of the interface script, in the order the editor reads the selector
@@ -62,9 +73,19 @@ public static class Scenes
         },
         [3] = new shape
         {
-            arrays = { ["msgs"] = 10, ["tooloboxtransformsif"] = 12, ["tooloboxphysicsif"] = 4, ["tooloboxlabelsif"] = 1, ["objecttabs"] = 4, ["objecttabsbuttons"] = 4 },
-            rects = { "msgs", "panelobject", "library", "duplicatescratchblock", "deletescratchblock" },
-            companions = { ["iseditor"] = new[] { "display", "UnityEngine.UI.AltSDK2DrawingPaint" } },
+            arrays = { ["msgs"] = 10, ["tooloboxtransformsif"] = 12, ["tooloboxphysicsif"] = 4, ["tooloboxlabelsif"] = 1, ["objecttabs"] = 4, ["objecttabsbuttons"] = 4, ["hiders"] = 4 },
+            rects = { "msgs", "panelobject", "library", "duplicatescratchblock", "deletescratchblock", "uservalinput", "userdropdown",
+                "arrow", "hiders", "thebubble", "_bubble", "button1", "button2" },
+            own = { "iscratcheditor", "pythoneditor" },
+            companions = { ["iscratcheditor"] = new[] { "display", "UnityEngine.UI.AltSDK2DrawingPaint" }, ["tutoforge"] = new[] { "theevents" } },
+            inclosedpanel = { "colorpicker" },
+            empty = { "INTER" },
+            // the unit buttons, the block editor's value and option fields, the tutorial overlay and the banners
+            controls = { ["selectm"] = "TG", ["selectcm"] = "TG", ["selectmm"] = "TG", ["uservalinput"] = "IF", ["userdropdown"] = "DD",
+                ["arrow"] = "IM", ["thehighlight"] = "highlightui", ["thebubble"] = "bubble", ["_bubble"] = "IM", ["_text"] = "TX", ["speaker"] = "IM",
+                ["speakertext"] = "TX", ["speakergreenbutton"] = "B", ["speakerredbutton"] = "B", ["button1"] = "B", ["button2"] = "B", ["msgs"] = "TX" },
+            wired = { ["selectm"] = "onm", ["selectcm"] = "oncm", ["selectmm"] = "onmm", ["userdropdown"] = "optionvaluechange",
+                ["speakergreenbutton"] = "fire 1", ["button1"] = "fire 1", ["speakerredbutton"] = "fire 2", ["button2"] = "fire 2" },
             parented = { "progrunning", "prognotrunning", "pmanualmode", "pscratchmode", "ppythonmode", "pmanualmode2", "pscratchmode2", "ppythonmode2" },
         },
     };
@@ -99,7 +120,7 @@ public static class Scenes
                 GameObject go = filler.create(tag);
                 go.tag = tag;
                 Type ct = component == null ? null : find(component);
-                if (ct != null) go.AddComponent(ct);
+                if (ct != null) filler.add(go, ct);
                 else if (component != null) Debug.Log("Player: " + component + " is not in the build");
             }
         filler.fill();
@@ -140,7 +161,7 @@ public static class Scenes
             for (Type t = c.GetType(); t != null && t.Assembly != typeof(UnityEngine.Object).Assembly; t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
+                    if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || sh.empty.Contains(f.Name)) continue;
                     object v = f.GetValue(c);
                     if (f.FieldType.IsArray && typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType.GetElementType()))
                     {
@@ -153,12 +174,13 @@ public static class Scenes
                         }
                         Array a = Array.CreateInstance(et, sh.arrays.TryGetValue(f.Name, out int n) ? n : 0);
                         for (int i = 0; i < n; i++)
-                            a.SetValue(et == typeof(GameObject) ? (object)create(f.Name + i, sh.rects.Contains(f.Name)) : create(f.Name + i).AddComponent(et), i);
+                            a.SetValue(et == typeof(GameObject) ? (object)put(create(f.Name + i, sh.rects.Contains(f.Name)), f.Name) : create(f.Name + i).AddComponent(et), i);
                         f.SetValue(c, a);
                     }
                     else if (typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && (UnityEngine.Object)v == null)
                     {
                         f.SetValue(c, sh.own.Contains(f.Name) ? own(f) : make(f.FieldType, f.Name));
+                        if (sh.wired.TryGetValue(f.Name, out string handler)) wire(c, (GameObject)f.GetValue(c), handler);
                         if (sh.nested.TryGetValue(f.Name, out int depth))
                         {
                             Transform up = c.transform;
@@ -174,9 +196,49 @@ public static class Scenes
                 }
         }
 
+        // A component with those that sit beside it; the first of each type is the one the scene shares.
+        public Component add(GameObject go, Type type)
+        {
+            Component c = go.AddComponent(type);
+            if (sh.companions.TryGetValue(go.name, out string[] extra))
+                foreach (string e in extra) shared.TryAdd(find(e), go.AddComponent(find(e)));
+            return c;
+        }
+
+        GameObject put(GameObject go, string name)
+        {
+            if (sh.controls.TryGetValue(name, out string spec))
+                foreach (string k in spec.Split(' '))
+                    switch (k)
+                    {
+                        case "IM": go.AddComponent<Image>(); break;
+                        case "TX": go.AddComponent<Text>(); break;
+                        case "TG": go.AddComponent<Toggle>(); break;
+                        case "B": go.AddComponent<Button>(); part<Text>(go, "label"); break;
+                        case "IF": go.AddComponent<InputField>().textComponent = part<Text>(go, "text"); break;
+                        case "DD": go.AddComponent<Dropdown>().captionText = part<Text>(go, "caption"); break;
+                        default: go.AddComponent(find(k)); break;
+                    }
+            return go;
+        }
+
+        // "method" or "method argument", on the component beside owner that has it
+        static void wire(Component owner, GameObject go, string handler)
+        {
+            string[] h = handler.Split(' ');
+            Component target = owner.GetComponents<Component>().First(x => x.GetType().GetMethod(h[0]) != null);
+            object[] args = h.Length > 1 ? new object[] { int.Parse(h[1]) } : null;
+            UnityEngine.Events.UnityAction call = () => target.GetType().GetMethod(h[0]).Invoke(target, args);
+            Button b = go.GetComponent<Button>();
+            Toggle t = go.GetComponent<Toggle>();
+            if (b) b.onClick.AddListener(call);
+            else if (t) t.onValueChanged.AddListener(_ => call());
+            else go.GetComponent<Dropdown>().onValueChanged.AddListener(_ => call());
+        }
+
         Component own(FieldInfo f)
         {
-            Component c = create(f.Name).AddComponent(f.FieldType);
+            Component c = add(create(f.Name), f.FieldType);
             if (sh.options.TryGetValue(f.Name, out string[] texts)) ((Dropdown)c).AddOptions(texts.ToList());
             return c;
         }
@@ -224,7 +286,7 @@ public static class Scenes
             }
             if (type == typeof(GameObject))
             {
-                GameObject go = create(name, sh.rects.Contains(name));
+                GameObject go = put(create(name, sh.rects.Contains(name)), name);
                 if (sh.parented.Contains(name)) go.transform.SetParent(create(name + " button").transform);
                 if (sh.inclosedpanel.Contains(name)) go.transform.SetParent(closed.transform);
                 return go;
@@ -233,11 +295,7 @@ public static class Scenes
             {
                 if (type.IsAbstract || type == typeof(Component) || type == typeof(Transform)) return type == typeof(Transform) ? create(name).transform : null;
                 if (!shared.TryGetValue(type, out Component c))
-                {
-                    shared[type] = c = create(type.Name).AddComponent(type);
-                    if (sh.companions.TryGetValue(type.Name, out string[] extra))
-                        foreach (string e in extra) shared[find(e)] = c.gameObject.AddComponent(find(e));
-                }
+                    shared[type] = c = add(create(type.Name), type);
                 return c;
             }
             if (type.IsAbstract) return null;
