@@ -80,6 +80,7 @@ public static class Scenes
             companions = { ["iscratcheditor"] = new[] { "display", "UnityEngine.UI.AltSDK2DrawingPaint" }, ["tutoforge"] = new[] { "theevents" } },
             inclosedpanel = { "colorpicker" },
             empty = { "INTER" },
+            nested = { ["_bubble"] = 1, ["_text"] = 1 },
             // the unit buttons, the block editor's value and option fields, the tutorial overlay and the banners
             controls = { ["selectm"] = "TG", ["selectcm"] = "TG", ["selectmm"] = "TG", ["uservalinput"] = "IF", ["userdropdown"] = "DD",
                 ["arrow"] = "IM", ["thehighlight"] = "highlightui", ["thebubble"] = "bubble", ["_bubble"] = "IM", ["_text"] = "TX", ["speaker"] = "IM",

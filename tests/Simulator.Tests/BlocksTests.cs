@@ -1,10 +1,12 @@
+using RLD;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The block editor as the scene holds it (iseditor beside display and its drawing surface) and as
-// openscratch opens it on a system, driven with the mouse: the editor reads the layout display
-// computed at the last paint, in unscaled units with y down, the screen being those times the zoom.
+// The block editor of scene 3 as the Player builds it (iseditor beside display and its drawing
+// surface), opened on a selected system by the blocks button, driven with the mouse: the editor
+// reads the layout display computed at the last paint, in unscaled units with y down, the screen
+// being those times the zoom.
 public class BlocksTests
 {
     GameObject robot;
@@ -20,49 +22,19 @@ public class BlocksTests
         iseditor.dragingitem = iseditor.movingitem = -1;
         iseditor.offsetscrollprogx = iseditor.offsetscrollprogy = iseditor.offsetscrollpalettey = 0;
         display.pleaseinvalidate = 0;
+        talsaromainmenu.mode = 0;
+        Scenes.install();
+        EngineLoop.loadscene(3);
+        talsaromain main = Object.FindObjectOfType<talsaromain>();
         robot = new GameObject("robot");
         robot.AddComponent<msystem>().displayname = "robot";
         inter = robot.AddComponent<interpretor>();
         EngineLoop.step();
-        talsaromain.initblockandcats(robot);
-
-        GameObject o = new GameObject("scratch", typeof(RectTransform));
-        o.SetActive(false);
-        editor = o.AddComponent<iseditor>();
-        o.AddComponent<display>();
-        o.AddComponent<AltSDK2DrawingPaint>();
-        GameObject state = new GameObject("state");
-        editor.running = new GameObject("running");
-        editor.notrunning = new GameObject("notrunning");
-        editor.progrunning = child(state, "progrunning");
-        editor.prognotrunning = child(state, "prognotrunning");
-        editor.deletescratchblock = new GameObject("bin", typeof(RectTransform));
-        editor.duplicatescratchblock = new GameObject("duplicate", typeof(RectTransform));
-        editor.uservalinput = child(o, "value");
-        InputField field = child(editor.uservalinput, "field").AddComponent<InputField>();
-        field.textComponent = child(field.gameObject, "text").AddComponent<Text>();
-        editor.userdropdown = child(o, "options");
-        Dropdown options = editor.userdropdown.AddComponent<Dropdown>();
-        options.captionText = child(editor.userdropdown, "caption").AddComponent<Text>();
-        options.onValueChanged.AddListener(_ => editor.optionvaluechange());
-        editor.addavariable = new GameObject("add");
-        editor.addavariableokbutton = new GameObject("addok");
-        editor.variablename = child(editor.addavariable, "name").AddComponent<InputField>();
-        editor.editavariable = new GameObject("edit");
-        editor.editavariableokbutton = new GameObject("editok");
-        editor.editvariablename = child(editor.editavariable, "name").AddComponent<InputField>();
-        editor.oldvariablename = child(editor.editavariable, "old").AddComponent<Text>();
-        editor.codeeditor = new GameObject("code").AddComponent<InGameCodeEditor.CodeEditor>();
-        iscratch.INTER = display.INTER = editor.INTER = inter;
-        o.SetActive(true);
-        step(2);
-    }
-
-    static GameObject child(GameObject parent, string name)
-    {
-        GameObject c = new GameObject(name, typeof(RectTransform));
-        c.transform.SetParent(parent.transform);
-        return c;
+        // the system selected, then the editor's blocks button
+        RTObjectSelection.Get.SetSelectedObjects(new System.Collections.Generic.List<GameObject> { robot });
+        main.scratch();
+        step(12);
+        editor = main.iscratcheditor;
     }
 
     static void step(int n = 1)

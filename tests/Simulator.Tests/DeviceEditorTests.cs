@@ -31,7 +31,6 @@ public class DeviceEditorTests : IDisposable
         language.oldlang = language.newlang = "fr";
         Scenes.install();
         EngineLoop.loadscene(4);
-        new GameObject("EventSystem", typeof(EventSystem));
         ed = UnityEngine.Object.FindObjectOfType<talsarodeviceeditor>();
         EngineLoop.step();
     }

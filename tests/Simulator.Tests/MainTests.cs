@@ -1,6 +1,7 @@
 using System.Linq;
 using RLD;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The scene editor as the Player builds scene 3, with systems as a loaded device gives them: a unit
@@ -107,6 +108,12 @@ public class MainTests
         Assert.Equal(2000f, robot.GetComponent<Rigidbody>().mass);
         Assert.Equal("rover", robot.GetComponent<msystem>().displayname);
         Assert.Equal(new Vector3(2, 1, 1), robot.transform.localScale);
+        // the unit buttons: the lengths in centimetres, then in millimetres
+        main.selectcm.GetComponent<Toggle>().isOn = true;
+        Assert.Equal("20.0000", main.tooloboxtransformsif[9].text);
+        main.selectmm.GetComponent<Toggle>().isOn = true;
+        Assert.False(main.selectcm.GetComponent<Toggle>().isOn);
+        Assert.Equal("200.0000", main.tooloboxtransformsif[9].text);
         // the changed scene asks before quitting
         main.quit();
         Assert.True(main.warningquit.activeSelf);

@@ -51,9 +51,11 @@ public class MenuTests : System.IDisposable
         Assert.True(m.deviceeditorpanel.activeSelf && m.sceneeditorpanel.activeSelf && m.setupbutton.activeSelf);
         Assert.False(m.startingpanel.activeSelf);
         m.muif.text = "ABCD";
+        m.mualiasif.text = "bob";
         Assert.Equal(3, opened(m.onplay));
         Assert.Equal(1, talsaromainmenu.mode);
         Assert.Equal("ABCD", talsaromainmenu.multiusercode);
+        Assert.Equal("bob", talsaromainmenu.multiuserdisplayname);
         Assert.Equal(3, opened(menu().onleveleditor));
         Assert.Equal(0, talsaromainmenu.mode);
         Assert.Equal(4, opened(menu().ondeviceeditor));

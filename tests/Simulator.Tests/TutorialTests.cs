@@ -38,39 +38,21 @@ public class TutorialTests
 
     static Sprite sprite() => Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
 
-    // The overlay as the scene holds it, tagged "tutoforge": the answer buttons tell theevents 1
-    // (green, or the first) and 2 (red, or the second).
+    // The overlay of scene 3 as the Player builds it, tagged "tutoforge".
     internal static tuto overlay()
     {
-        GameObject forge = ui("tutoforge", null);
-        forge.tag = "tutoforge";
-        forge.SetActive(false);
-        tuto t = forge.AddComponent<tuto>();
-        theevents ev = forge.AddComponent<theevents>();
-        t.transition = ui("transition", forge);
-        t.interactblocker = ui("blocker", forge);
-        t.arrow = ui("arrow", forge, typeof(Image));
-        highlightui h = ui("highlight", forge).AddComponent<highlightui>();
-        h.hider = ui("hider", forge);
-        h.hiders = new GameObject[4];
-        for (int i = 0; i < 4; i++) h.hiders[i] = ui("hider" + i, forge);
-        t.thehighlight = h.gameObject;
-        bubble b = ui("bubble", forge).AddComponent<bubble>();
-        b._bubble = ui("shape", b.gameObject, typeof(Image));
-        b._text = ui("text", b.gameObject, typeof(Text));
-        t.thebubble = b.gameObject;
-        t.speaker = ui("speaker", forge, typeof(Image));
-        t.speakertext = ui("speech", t.speaker, typeof(Text));
-        t.speakergreenbutton = button("green", t.speaker);
-        t.speakerredbutton = button("red", t.speaker);
-        t.button1 = button("button1", forge);
-        t.button2 = button("button2", forge);
-        t.regular = sprite(); t.happy = sprite(); t.sad = sprite();
-        t.speakergreenbutton.GetComponent<Button>().onClick.AddListener(() => ev.fire(1));
-        t.button1.GetComponent<Button>().onClick.AddListener(() => ev.fire(1));
-        t.speakerredbutton.GetComponent<Button>().onClick.AddListener(() => ev.fire(2));
-        t.button2.GetComponent<Button>().onClick.AddListener(() => ev.fire(2));
-        forge.SetActive(true);
+        Scenes.install();
+        EngineLoop.loadscene(3);
+        return GameObject.FindGameObjectWithTag("tutoforge").GetComponent<tuto>();
+    }
+
+    // The editor's play button: the overlay speaks in the player.
+    static tuto player()
+    {
+        tuto t = overlay();
+        EngineLoop.step();
+        Object.FindObjectOfType<talsaromain>().setplayermode();
+        for (int i = 0; i < 12; i++) EngineLoop.step();
         return t;
     }
 
@@ -79,7 +61,7 @@ public class TutorialTests
     [Fact]
     public void a_manager_step_speaks_waits_for_next_and_clears()
     {
-        tuto t = overlay();
+        tuto t = player();
         GameObject mgr = ChallengeTests.managersystem();
         interpretor inter = mgr.GetComponent<interpretor>();
         EngineLoop.step();
@@ -110,7 +92,7 @@ public class TutorialTests
     [Fact]
     public void a_python_step_points_at_a_menu_button_and_hears_its_click()
     {
-        tuto t = overlay();
+        tuto t = player();
         GameObject mgr = ChallengeTests.managersystem();
         GameObject parent = ui("toolbar", null);
         GameObject play = button("play", parent);
@@ -136,7 +118,7 @@ public class TutorialTests
     [Fact]
     public void a_step_that_asks_to_hook_two_blocks_frames_them_and_answers_once()
     {
-        tuto t = overlay();
+        tuto t = player();
         GameObject mgr = ChallengeTests.managersystem();
         GameObject robot = ChallengeTests.system("robot");
         interpretor inter = robot.GetComponent<interpretor>();
@@ -171,7 +153,7 @@ public class TutorialTests
     [Fact]
     public void the_bubble_opens_beside_an_object_and_goes_back_when_the_step_ends()
     {
-        tuto t = overlay();
+        tuto t = player();
         GameObject panel = ui("panel", null);
         GameObject target = button("target", panel);
         target.transform.position = new Vector3(1500, 300, 0);
@@ -203,12 +185,9 @@ public class TutorialTests
     [Fact]
     public void quitting_the_tutorial_leaves_the_player_or_the_program()
     {
-        tuto t = overlay();
-        EngineLoop.step();
-        talsaromain.playermode = true;
+        tuto t = player();
         talsaromain.pleasestopsim = talsaromain.pleaseseteditmode = talsaromain.pleasequit = false;
         t.onquittuto();
-        talsaromain.playermode = false;
         Assert.True(talsaromain.pleasestopsim);
         Assert.True(talsaromain.pleaseseteditmode);
         Assert.False(talsaromain.pleasequit);
@@ -327,31 +306,21 @@ public class TutorialTests
     public void a_banner_slides_up_stays_its_time_and_gives_way_to_the_queued_one()
     {
         talsarodeviceeditor d = (talsarodeviceeditor)Scenes.build(4);
-        GameObject banner(string n)
-        {
-            GameObject o = ui(n, null);
-            o.GetComponent<RectTransform>().sizeDelta = new Vector2(300, 30);
-            ui("text", o, typeof(Text));
-            o.SetActive(false);
-            return o;
-        }
-        d.msgs = new[] { banner("loaded"), banner("saved") };
-        d.colorpicker.SetActive(false);
         EngineLoop.step();
         d.showmsg(d.msgs[0], 0.2f, "[FR]Système chargé[EN]Device loaded");
-        for (int i = 0; i < 3; i++) EngineLoop.step(0.02f);
+        for (int i = 0; i < 11; i++) EngineLoop.step(0.02f);
         Assert.True(d.msgs[0].activeSelf);
         Assert.Equal("Système chargé", label(d.msgs[0]));
-        Assert.Equal(30f, d.msgs[0].transform.position.y);
+        Assert.Equal(100f, d.msgs[0].transform.position.y);
         for (int i = 0; i < 5; i++) EngineLoop.step(0.02f);
-        Assert.Equal(30f, d.msgs[0].transform.position.y);
+        Assert.Equal(100f, d.msgs[0].transform.position.y);
 
         // a second banner cuts the wait short and follows once the first has slid down
         d.showmsg(d.msgs[1], 1, "Enregistré");
-        for (int i = 0; i < 5; i++) EngineLoop.step(0.02f);
+        for (int i = 0; i < 13; i++) EngineLoop.step(0.02f);
         Assert.False(d.msgs[0].activeSelf);
         Assert.Equal(0f, d.msgs[0].transform.position.y);
-        Assert.True(d.msgs[1].activeSelf);
+        Assert.Equal(20f, d.msgs[1].transform.position.y);
     }
 
     [Fact]
