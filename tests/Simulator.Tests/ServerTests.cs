@@ -34,6 +34,7 @@ public class ServerTests : IDisposable
         talsaromainmenu.mode = 0;
         startwebgl.talsaroacademy = false;
         talsaromain.pleaseloaddefered = 0;
+        display.pleaseinvalidate = 0;
         language.oldlang = language.newlang = "fr";
         Scenes.install();
     }

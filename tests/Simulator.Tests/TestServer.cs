@@ -34,10 +34,12 @@ sealed class testserver : IDisposable
         File.WriteAllText(Path.Combine(dir, "1.txt"), scene);
     }
 
-    // Steps the engine until done: the answers come in on another thread.
+    // Steps the engine until done: the answers come in on another thread, and the banners wait on
+    // the clock, so a slow machine gets at least ten seconds.
     public static void until(Func<bool> done, int tries = 1000)
     {
-        for (int i = 0; i < tries && !done(); i++)
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        for (int i = 0; (i < tries || clock.ElapsedMilliseconds < 10000) && !done(); i++)
         {
             Thread.Sleep(2);
             EngineLoop.step();
