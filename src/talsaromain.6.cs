@@ -228,8 +228,8 @@ public partial class talsaromain : MonoBehaviour
 
     // ---------------------------------------------------------------- run, stop, modes
     /// <summary>
-    /// Runs the whole scene: each system's pose becomes its initial state, its scripts warm up and
-    /// its program starts.
+    /// Runs the whole scene: each system's pose becomes its initial state, its parts start as in
+    /// the device editor, its scripts warm up and its program starts.
     /// </summary>
     public void runsim()
     {
@@ -239,6 +239,8 @@ public partial class talsaromain : MonoBehaviour
         for (int i = 0; i < ms.Length; i++)
         {
             ms[i].saveinitial();
+            foreach (msubsystem mm in ms[i].GetComponentsInChildren<msubsystem>())
+                mm.play();
             ms[i].warmup();
         }
         startphysim();
@@ -248,7 +250,8 @@ public partial class talsaromain : MonoBehaviour
     }
 
     /// <summary>
-    /// Stops the programs and the physics, and puts every system back in its initial state.
+    /// Stops the programs and the physics, puts every system back in its initial state and stops
+    /// its parts.
     /// </summary>
     public void stopsim()
     {
@@ -263,6 +266,9 @@ public partial class talsaromain : MonoBehaviour
             ms[i].terminate();
         }
         restoreobjstransform();
+        for (int i = 0; i < ms.Length; i++)
+            foreach (msubsystem mm in ms[i].GetComponentsInChildren<msubsystem>())
+                mm.stop();
     }
 
     /// <summary>

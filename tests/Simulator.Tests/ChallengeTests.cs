@@ -506,10 +506,13 @@ public class ChallengeTests
     }
 
     // The mantis robot: two linkages of two arms each per side, the arm ends p?x1/p?x2 and
-    // p?x3/p?x4 meeting at play, a body p?phy1 held on its anchor p?x5, and two wheels.
+    // p?x3/p?x4 meeting at play, a body p?phy1 held on its anchor p?x5, and two wheels; a system
+    // of the scene editor.
     static GameObject mantisrobot(string leaveout = null)
     {
-        GameObject root = new GameObject("mantis", typeof(Rigidbody));
+        Scenes.install();
+        EngineLoop.loadscene(3);
+        GameObject root = new GameObject("mantis", typeof(Rigidbody), typeof(msystem));
         GameObject named(string n, GameObject parent, Vector3 at)
         {
             GameObject o = new GameObject(n);
@@ -550,11 +553,10 @@ public class ChallengeTests
     {
         GameObject root = mantisrobot();
         EngineLoop.step();
-        root.GetComponentInChildren<msubsystem>().play();
+        Object.FindObjectOfType<talsaromain>().runsim();
         Transform a1 = find(root, "p1a1"), x1 = find(root, "p1x1"), x2 = find(root, "p1x2");
         a1.localEulerAngles = new Vector3(20, 0, 0);
         Assert.True(Vector3.Distance(x1.position, x2.position) > 0.3f);
-        Physics.autoSimulation = true;
         EngineLoop.step();
 
         // one physics step turns both arms until their ends nearly meet again
@@ -570,8 +572,7 @@ public class ChallengeTests
     {
         GameObject root = mantisrobot("p2x5");
         EngineLoop.step();
-        root.GetComponentInChildren<msubsystem>().play();
-        Physics.autoSimulation = true;
+        Object.FindObjectOfType<talsaromain>().runsim();
         EngineLoop.step();
         Assert.Equal(Vector3.zero, find(root, "p1phy1").position);
         Assert.Equal(Vector3.one, find(root, "leftwheel").GetComponent<Rigidbody>().velocity);

@@ -11,12 +11,16 @@ using Xunit;
 public class CircuitTests
 {
     GameObject engine;
+    talsaromain main;
 
     public CircuitTests()
     {
         EngineLoop.reset();
-        Physics.autoSimulation = false;
-        wire.thewires.Clear();
+        talsaromainmenu.mode = 0;
+        Scenes.install();
+        EngineLoop.loadscene(3);
+        main = UnityEngine.Object.FindObjectOfType<talsaromain>();
+        EngineLoop.step();
         new GameObject("camera", typeof(Camera));
         engine = device("engine", null);
         engine.GetComponent<diagram>().isengine = true;
@@ -80,10 +84,10 @@ public class CircuitTests
 
     static readonly (object, object)[] none = new (object, object)[0];
 
-    // A device carrying a diagram part with the circuit document doc, as a system's part is set up.
+    // A system carrying a diagram part with the circuit document doc, as a system's part is set up.
     static GameObject device(string name, byte[] doc)
     {
-        GameObject o = new GameObject(name, typeof(MeshRenderer), typeof(MeshCollider), typeof(AltSDK2DrawingPaint), typeof(msubsystem));
+        GameObject o = new GameObject(name, typeof(MeshRenderer), typeof(MeshCollider), typeof(AltSDK2DrawingPaint), typeof(msubsystem), typeof(msystem));
         o.GetComponent<MeshRenderer>().material = new Material((Shader)null);
         diagram d = o.AddComponent<diagram>();
         d.mbs = o.GetComponent<msubsystem>();
@@ -91,12 +95,11 @@ public class CircuitTests
         return o;
     }
 
-    // Plays the scene as the editor does (each part's play, then the simulation on) and runs frames.
+    // The scene editor's Run, then frames.
     void run(int frames = 6)
     {
         EngineLoop.step();
-        engine.GetComponent<msubsystem>().play();
-        Physics.autoSimulation = true;
+        main.runsim();
         for (int i = 0; i < frames; i++) EngineLoop.step();
     }
 

@@ -6,15 +6,20 @@ using Xunit;
 // Devices as a scene holds them once loaded: a system root (msystem, interpretor, ipython, substub)
 // whose parts carry msubsystem and their behaviour, programmed in blocks from the palette that
 // initblockandcats gathers (the device's own blocks start at 0xE000000), and run as the run button
-// runs them; a Python program is run by the system's ipython when it has no blocks.
+// runs them in the scene editor; a Python program is run by the system's ipython when it has no blocks.
 public class DeviceTests
 {
+    talsaromain main;
+
     public DeviceTests()
     {
         EngineLoop.reset();
         language.newlang = "fr";
         language.oldlang = "fr";
-        Physics.autoSimulation = false;
+        talsaromainmenu.mode = 0;
+        Scenes.install();
+        EngineLoop.loadscene(3);
+        main = Object.FindObjectOfType<talsaromain>();
     }
 
     const uint dev = 0xE000000;
@@ -80,13 +85,10 @@ public class DeviceTests
         return inter;
     }
 
-    // The run button: parts saved and played, the system warmed up, its program started, physics on.
-    static void run(GameObject o, int frames)
+    // The scene editor's Run, then frames.
+    void run(int frames)
     {
-        foreach (msubsystem m in o.GetComponentsInChildren<msubsystem>()) { m.saveinitial(); m.play(); }
-        o.GetComponent<msystem>().warmup();
-        talsaromain.runanyprogram(o);
-        talsaromain.startphysim();
+        main.runsim();
         steps(frames);
     }
 
@@ -212,7 +214,7 @@ public class DeviceTests
         // run A at 500; turn B by 90 degrees at full speed; left LED green
         program(inter, add(inter, dev, null, "A", null, "500"), add(inter, dev + 1, null, "B", null, "1000", null, "90"),
             add(inter, dev + 3, null, "GAUCHE", null, "VERT"));
-        run(o, 30);
+        run(30);
 
         Assert.Equal(1, motorA.mode);
         Assert.True(motorA.currentangle > 100);
@@ -235,7 +237,7 @@ public class DeviceTests
             set(inter, "none", "0", add(inter, dev + 5, null, "1"))));
         Collider wall = obstacle(new Color(1f, 0.5f, 0.25f));
         foreach (GameObject probe in new[] { us.sensor, ir.sensor, col.sensor }) probe.SendMessage("OnTriggerEnter", wall);
-        run(o, 10);
+        run(10);
 
         Assert.Equal(125, read(inter, "us"));     // 0.5 m * 250
         Assert.Equal(49, read(inter, "ir"));      // 0.5 m * 70, then * 1.4
@@ -260,7 +262,7 @@ public class DeviceTests
         int wait = add(inter, 0x7000005);
         slot(inter, wait, 1, add(inter, dev + 7, null, "1"));
         program(inter, wait, set(inter, "pushed", "1"));
-        run(o, 10);
+        run(10);
         Assert.Equal(0, read(inter, "pushed"));
         touch.mobilepart.transform.localPosition = new Vector3(0, 0, -0.02f);
         steps(10);
@@ -276,7 +278,7 @@ public class DeviceTests
         system(o);
         o.GetComponent<ipython>().prog = "import ev3\nimport time\nev3.motorA.run_timed(speed_sp=500, time_sp=500)\n" +
             "ev3.motorB.run_forever(speed_sp=-500)\ntime.sleep(0.1)\nev3.motorB.stop(stop_action=\"hold\")\n";
-        run(o, 3);
+        run(3);
         Assert.Equal(3, motorA.mode);
         Assert.Equal(1, motorB.mode);
         steps(10);
@@ -300,7 +302,7 @@ public class DeviceTests
         interpretor inter = system(o);
         program(inter, add(inter, dev, null, "B", null, "-500"), add(inter, dev + 3, null, "DROITE", null, "ROUGE"));
         o.GetComponent<msystem>().monitoredios = true;
-        run(o, 5);
+        run(5);
         touch.mobilepart.transform.localPosition = new Vector3(0, 0, -0.02f);
         steps(5);
 
@@ -311,7 +313,9 @@ public class DeviceTests
         Assert.Equal("255", brick.usvals[1].text);
         Assert.Equal(Color.red, brick.vlbr.color);
 
-        foreach (msubsystem m in o.GetComponentsInChildren<msubsystem>()) { m.restore(); m.stop(); }
+        motorB.transform.localPosition = Vector3.one;
+        main.stopsim();
+        Assert.Equal(Vector3.zero, motorB.transform.localPosition);
         Assert.False(brick.ledr.activeSelf);
         Assert.Equal(0, motorB.mode);
         Assert.Equal(0f, motorB.currentangle);
@@ -371,7 +375,7 @@ public class DeviceTests
             add(inter, dev + 3, null, "A", null, "HAUT DROITE", null, "ALLUME"), add(inter, dev + 6, null, "L"),
             forever(inter, set(inter, "dist", "0", add(inter, dev + 4, null, "A")), set(inter, "green", "0", add(inter, dev + 5, null, "Vert", null, "B")),
                 set(inter, "angle", "0", add(inter, dev + 2, null, "F"))));
-        run(o, 10);
+        run(10);
 
         Assert.Equal(1, motorF.mode);
         Assert.True(read(inter, "angle") > 0);
@@ -389,7 +393,7 @@ public class DeviceTests
         colour.sensor.SendMessage("OnTriggerEnter", obstacle(new Color(0f, 0.5f, 1f)));
         ipython py = o.GetComponent<ipython>();
         py.prog = "import ev4\nimport time\nev4.show(\"L\")\ntime.sleep(0.1)\ng = ev4.clB.value(1)\n";
-        run(o, 10);
+        run(10);
         Assert.Equal(175, py.machine.environment.GetValue("g"));
         Assert.Equal("#..../#..../#..../#..../#####/", display());
     }
@@ -447,7 +451,7 @@ public class DeviceTests
         program(inter, add(inter, block("Défini la puissance du moteur"), null, "50"), add(inter, block("Défini le port"), null, "Sortie"),
             add(inter, block("Met le port"), null, "1"), forever(inter, set(inter, "port", "0", add(inter, block("Etat du port")))));
         o.GetComponent<msystem>().monitoredios = true;
-        run(o, 10);
+        run(10);
 
         HingeJoint hinge = wheel.GetComponent<HingeJoint>();
         Assert.True(hinge.useMotor);
@@ -468,7 +472,7 @@ public class DeviceTests
         GameObject o = robot();
         interpretor inter = system(o);
         program(inter, add(inter, block("Défini la puissance du moteur"), null, "-150"));
-        run(o, 5);
+        run(5);
         HingeJoint hinge = wheel.GetComponent<HingeJoint>();
         Assert.Equal(-360f, hinge.motor.targetVelocity);
         Assert.Null(wheel.GetComponent<FixedJoint>());
@@ -486,7 +490,7 @@ public class DeviceTests
         int mode = add(inter, block("Défini le port"), null, "Entrée");
         program(inter, mode, forever(inter, set(inter, "port", "0", add(inter, block("Etat du port")))));
         o.GetComponent<msystem>().monitoredios = true;
-        run(o, 3);
+        run(3);
         substub stub = o.GetComponent<substub>();
         stub.autoimage.GetComponent<UnityEngine.EventSystems.EventTrigger>().OnPointerClick(null);
         Assert.True(stub.manual && stub.manualimage.activeSelf && !stub.autoimage.activeSelf);
@@ -518,7 +522,7 @@ public class DeviceTests
         Assert.Null(iscratch.iSis.Find(b => b.name.StartsWith("Défini le port")).name);   // no mode to choose
         program(inter, add(inter, block("Met le port"), null, "1"));
         o.GetComponent<msystem>().monitoredios = true;
-        run(o, 5);
+        run(5);
         Assert.True(io._do_.isOn && io._do_.gameObject.activeSelf);
     }
 
@@ -538,7 +542,7 @@ public class DeviceTests
             add(inter, block("Défini le rapport"), null, "-1"),
             forever(inter, set(inter, "speed", "0", add(inter, block("Vitesse en Km/h"))), set(inter, "gear", "0", add(inter, block("Rapport")))));
         o.GetComponent<msystem>().monitoredios = true;
-        run(o, 30);                                        // past the 20 steps the controller holds the car still
+        run(30);                                           // past the 20 steps the controller holds the car still
         o.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, -5);
         steps(3);
 
@@ -550,7 +554,7 @@ public class DeviceTests
         Assert.Equal("Gear: -1", car.geartxt.text);
         Assert.Equal("018 Km/h", car.speedtxt.text);
 
-        foreach (msubsystem m in o.GetComponentsInChildren<msubsystem>()) m.stop();
+        main.stopsim();
         Assert.False(car.rcccar.engineRunning);
         Assert.Equal(0f, car.rcccar.throttleInput);
     }

@@ -45,6 +45,8 @@ public class PythonTests
     [Fact]
     public void an_ev3_program_runs_a_motor_until_the_touch_sensor_is_pressed()
     {
+        Scenes.install();
+        EngineLoop.loadscene(3);
         GameObject brick = new GameObject("ev3");
         brick.AddComponent<msystem>().displayname = "ev3";
         brick.AddComponent<midevice>().devicename = "ev3";
@@ -64,10 +66,7 @@ public class PythonTests
         frames(3);
         ipython ipy = brick.GetComponent<ipython>();
         ipy.prog = "import ev3\nev3.motorA.run_forever(speed_sp=500)\nwhile not ev3.ts1.value():\n    pass\nev3.motorA.stop()\n";
-        ev3.mbs.play();
-        talsaromain.startphysim();
-
-        talsaromain.runanyprogram(brick);
+        Object.FindObjectOfType<talsaromain>().runsim();
         frames(10);
         Assert.Equal(1, motor.mode);
         Assert.True(motor.currentangle > 0);
