@@ -93,6 +93,9 @@ public class diagram: MonoBehaviour, IFunction
 		typeof(misubdevice),
 		typeof(msubsystem),
 		typeof(Transform),
+		typeof(MeshRenderer),
+		typeof(MeshCollider),
+		typeof(AltSDK2DrawingPaint),
         typeof(diagram)
     };
 

@@ -139,6 +139,10 @@ public class lands
                     Component c = null;
                     if (ty != null && nm >= 0)
                         c = o.GetComponent(ty) ?? o.AddComponent(ty);
+                    // materials are not saved: a rebuilt renderer gets a plain one, which the
+                    // part colours and textures itself
+                    if (c is Renderer rd && !rd.sharedMaterial)
+                        rd.sharedMaterial = new Material(Shader.Find("Standard"));
                     for (int f = 0; f < nm; f++)
                     {
                         string fn = null;

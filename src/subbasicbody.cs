@@ -332,5 +332,5 @@ public class subbasicbody : MonoBehaviour
     /// <summary>
     /// The types listed here are the components saved for this body through landsdef.
     /// </summary>
-    private static Type[] componentstobesaved = { typeof(midevice), typeof(misubdevice), typeof(msubsystem), typeof(Transform), typeof(Rigidbody), typeof(MeshFilter), typeof(MeshCollider), typeof(subbasicbody) };
+    private static Type[] componentstobesaved = { typeof(midevice), typeof(misubdevice), typeof(msubsystem), typeof(Transform), typeof(Rigidbody), typeof(MeshFilter), typeof(MeshRenderer), typeof(MeshCollider), typeof(subbasicbody) };
 }

@@ -770,12 +770,12 @@ public class talsarodeviceeditor : MonoBehaviour
 		if (colorpicker.activeInHierarchy)
 			hidegizmos();
 
-		// Undo snapshots are taken here from the static flag so other scripts can request one
-		// without a reference to the editor.
+		// Other scripts (the inspector) mark a change through this static flag, without a
+		// reference to the editor.
 		if (pleasesetchange)
 		{
 			pleasesetchange = false;
-			pushundo();
+			setchanged();
 		}
 		settreeitemscolor();
 		if (pleaserefreshtree>0)

@@ -27,7 +27,7 @@ public class CircuitTests
     }
 
     // A circuit document: each part as its class name, the length of its data block and the block.
-    class Aso
+    internal class Aso
     {
         MemoryStream m = new MemoryStream();
         BinaryWriter w;
@@ -61,7 +61,7 @@ public class CircuitTests
 
     static Type type(string name) => typeof(asi).Assembly.GetType(name);
 
-    static char[] symbol(string s)
+    internal static char[] symbol(string s)
     {
         char[] c = new char[512];
         s.CopyTo(0, c, 0, s.Length);
@@ -70,7 +70,7 @@ public class CircuitTests
 
     // A 12 V battery in a loop with a lamp, dy units lower than the first: the battery above, the
     // lamp below, and beside the battery's - (18, 12) what slot(dy) adds up to (25, 12), or a wire.
-    static Aso ring(Aso d, int dy, (object, object)[] lamp, Action<int> slot = null)
+    internal static Aso ring(Aso d, int dy, (object, object)[] lamp, Action<int> slot = null)
     {
         d.add("asi_battery", 10, 10 + dy, (asi.ASI_TENSIONNOMINALE, 12f));
         if (slot == null) d.add("asi_hlink", 18, 12 + dy, (0, 70u));

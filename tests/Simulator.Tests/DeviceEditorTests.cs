@@ -89,6 +89,13 @@ public class DeviceEditorTests : IDisposable
         return o;
     }
 
+    static GameObject circuit()
+    {
+        GameObject d = part<diagram>("diagram", typeof(MeshRenderer), typeof(MeshCollider), typeof(AltSDK2DrawingPaint)).gameObject;
+        d.GetComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
+        return d;
+    }
+
     static scratchinterface script(string code)
     {
         scratchinterface si = part<scratchinterface>("interface", typeof(ipython));
@@ -246,8 +253,7 @@ public class DeviceEditorTests : IDisposable
     public void a_circuit_document_is_attached_to_a_diagram_part()
     {
         select(spawn(body()));
-        GameObject d = part<diagram>("diagram", typeof(MeshRenderer), typeof(MeshCollider), typeof(AltSDK2DrawingPaint)).gameObject;
-        d.GetComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
+        GameObject d = circuit();
         select(spawn(d));
         string aso = Path.Combine(stand.folder, "lamp.aso");
         File.WriteAllBytes(aso, new byte[] { 1, 2, 3 });
@@ -304,6 +310,44 @@ public class DeviceEditorTests : IDisposable
         Assert.Equal("robots", talsarodeviceeditor.mdevices[0].o.GetComponent<midevice>().catname);
         Assert.Equal("arm", talsarodeviceeditor.mdevices[1].o.GetComponent<misubdevice>().subdevicename);
         Assert.Equal(new Color32(255, 128, 0, 255), subbasicbody.vignette.GetPixels32()[0]);
+    }
+
+    // the titles of the rows the inspector shows for the part
+    string[] rows(int part)
+    {
+        select(talsarodeviceeditor.mdevices[part].o);
+        return ed.inspector.content.GetComponentsInChildren<uiprop>(true).Select(u => u.title.text).ToArray();
+    }
+
+    [Fact]
+    public void a_device_loaded_back_or_undone_keeps_its_inspector_rows_and_an_edit_asks_before_new()
+    {
+        select(spawn(body()));
+        spawn(circuit());
+        ed.save();
+        until(() => FileBrowser.pending != null);
+        FileBrowser.answer("lamp");
+        until(() => ed.xyz.answer18 != null && ed.xyz.phase18 == 0);
+        ed.clear();
+        EasyMessageBox.press(0);
+        ed.load();
+        until(() => FileBrowser.pending != null);
+        FileBrowser.answer("lamp");
+        until(() => talsarodeviceeditor.mdevices.Count == 2);
+        frames();
+        Assert.Contains("Charger la vignette", rows(0));
+        Assert.Contains("Fichier de simulation (.aso)", rows(1));
+
+        Thread.Sleep(250);
+        type(row("Position (m)").IFs[0], "1.5");
+        frames(1);
+        ed.clear();
+        Assert.Equal("Abandonner le système en cours d'édition ?", EasyMessageBox.boxes.Last().message);
+        EasyMessageBox.press(1);
+        ed.popundo();
+        frames();
+        Assert.Contains("Charger la vignette", rows(0));
+        Assert.Contains("Fichier de simulation (.aso)", rows(1));
     }
 
     [Fact]

@@ -73,10 +73,12 @@ public class ServerTests : IDisposable
         return m;
     }
 
-    // A device as the device editor keeps it: a body with the landsdef its prefab carries.
+    // A device as the device editor keeps it: a unit body with the landsdef its prefab carries.
     static GameObject device(string name)
     {
         GameObject o = new GameObject(name, typeof(Rigidbody), typeof(landsdef));
+        o.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
+        o.AddComponent<MeshFilter>().sharedMesh = new Mesh { bounds = new Bounds(Vector3.zero, Vector3.one) };
         midevice md = o.AddComponent<midevice>();
         md.devicename = name;
         md.catname = "robots";
@@ -282,6 +284,38 @@ public class ServerTests : IDisposable
         Assert.Equal("buggy#1", s.displayname);
         Assert.Equal("robots", s.GetComponent<midevice>().catname);
         Assert.Null(GameObject.Find("library item"));
+    }
+
+    [Fact]
+    public void a_device_with_a_circuit_added_from_the_library_shows_its_colour_takes_a_size_and_runs_its_circuit()
+    {
+        var ed = deviceeditor();
+        GameObject b = device("lamp");
+        // its diagram part, the circuit's simulator, with a battery and a lamp that writes L when lit
+        GameObject d = new GameObject("diagram", typeof(landsdef), typeof(misubdevice), typeof(MeshRenderer), typeof(MeshCollider), typeof(AltSDK2DrawingPaint));
+        d.transform.SetParent(b.transform);
+        d.GetComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
+        diagram dg = d.AddComponent<diagram>();
+        dg.mbs = d.AddComponent<msubsystem>();
+        dg.isengine = true;
+        dg.asofilebuff = CircuitTests.ring(new CircuitTests.Aso(), 0, new (object, object)[] { (1280, CircuitTests.symbol("L")) }).bytes;
+        EngineLoop.step();
+        ed.save();
+        until(() => FileBrowser.pending != null);
+        FileBrowser.answer("lamp");
+        until(() => ed.xyz.phase18 == 0 && ed.msgs[1].activeSelf);
+        var m = sceneeditor();
+        msystem s = system(m, 1);
+        Assert.Equal(new Color32(250, 198, 0, 255), (Color32)s.GetComponent<Renderer>().material.color);
+        RLD.RTObjectSelection.Get.SetSelectedObjects(new List<GameObject> { s.gameObject });
+        EngineLoop.step();
+        Assert.Equal("0.1000", m.tooloboxtransformsif[9].text);
+        m.tooloboxtransformsif[9].text = "0.2";
+        m.refreshobjectfromtoolbox2();
+        Assert.Equal(new Vector3(2, 1, 1), s.transform.localScale);
+        m.runsim();
+        for (int i = 0; i < 6; i++) EngineLoop.step();
+        Assert.Equal(1, asics.asi.getasi().quickvars["L"]);
     }
 
     [Fact]
