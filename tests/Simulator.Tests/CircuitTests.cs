@@ -11,19 +11,23 @@ using Xunit;
 public class CircuitTests
 {
     GameObject engine;
+    talsaromain main;
 
     public CircuitTests()
     {
         EngineLoop.reset();
-        Physics.autoSimulation = false;
-        wire.thewires.Clear();
+        talsaromainmenu.mode = 0;
+        Scenes.install();
+        EngineLoop.loadscene(3);
+        main = UnityEngine.Object.FindObjectOfType<talsaromain>();
+        EngineLoop.step();
         new GameObject("camera", typeof(Camera));
         engine = device("engine", null);
         engine.GetComponent<diagram>().isengine = true;
     }
 
     // A circuit document: each part as its class name, the length of its data block and the block.
-    class Aso
+    internal class Aso
     {
         MemoryStream m = new MemoryStream();
         BinaryWriter w;
@@ -57,7 +61,7 @@ public class CircuitTests
 
     static Type type(string name) => typeof(asi).Assembly.GetType(name);
 
-    static char[] symbol(string s)
+    internal static char[] symbol(string s)
     {
         char[] c = new char[512];
         s.CopyTo(0, c, 0, s.Length);
@@ -66,7 +70,7 @@ public class CircuitTests
 
     // A 12 V battery in a loop with a lamp, dy units lower than the first: the battery above, the
     // lamp below, and beside the battery's - (18, 12) what slot(dy) adds up to (25, 12), or a wire.
-    static Aso ring(Aso d, int dy, (object, object)[] lamp, Action<int> slot = null)
+    internal static Aso ring(Aso d, int dy, (object, object)[] lamp, Action<int> slot = null)
     {
         d.add("asi_battery", 10, 10 + dy, (asi.ASI_TENSIONNOMINALE, 12f));
         if (slot == null) d.add("asi_hlink", 18, 12 + dy, (0, 70u));
@@ -80,10 +84,10 @@ public class CircuitTests
 
     static readonly (object, object)[] none = new (object, object)[0];
 
-    // A device carrying a diagram part with the circuit document doc, as a system's part is set up.
+    // A system carrying a diagram part with the circuit document doc, as a system's part is set up.
     static GameObject device(string name, byte[] doc)
     {
-        GameObject o = new GameObject(name, typeof(MeshRenderer), typeof(MeshCollider), typeof(AltSDK2DrawingPaint), typeof(msubsystem));
+        GameObject o = new GameObject(name, typeof(MeshRenderer), typeof(MeshCollider), typeof(AltSDK2DrawingPaint), typeof(msubsystem), typeof(msystem));
         o.GetComponent<MeshRenderer>().material = new Material((Shader)null);
         diagram d = o.AddComponent<diagram>();
         d.mbs = o.GetComponent<msubsystem>();
@@ -91,12 +95,11 @@ public class CircuitTests
         return o;
     }
 
-    // Plays the scene as the editor does (each part's play, then the simulation on) and runs frames.
+    // The scene editor's Run, then frames.
     void run(int frames = 6)
     {
         EngineLoop.step();
-        engine.GetComponent<msubsystem>().play();
-        Physics.autoSimulation = true;
+        main.runsim();
         for (int i = 0; i < frames; i++) EngineLoop.step();
     }
 
