@@ -34,6 +34,8 @@ public static class Scenes
         public Dictionary<string, string[]> companions = new Dictionary<string, string[]>();
         // objects that sit in a closed panel until the code opens it
         public HashSet<string> inclosedpanel = new HashSet<string>();
+        // objects that the scene holds inactive until the code shows them
+        public HashSet<string> hidden = new HashSet<string>();
         // objects that sit that many levels below the object whose field names them (a scroll view's content)
         public Dictionary<string, int> nested = new Dictionary<string, int>();
         // fields that get a component of their own rather than the one the scene shares, and the entries
@@ -60,6 +62,7 @@ public static class Scenes
         [4] = new shape
         {
             inclosedpanel = { "colorpicker" },
+            hidden = { "msgs" },
             arrays = { ["msgs"] = 10 },
             rects = { "msgs" },
             controls = { ["msgs"] = "TX" },
@@ -147,6 +150,7 @@ public static class Scenes
 
         // a panel that stays closed: the filler does not activate it
         readonly GameObject closed = new GameObject("closed panel");
+        readonly HashSet<GameObject> hiddenobjects = new HashSet<GameObject>();
 
         public void fill()
         {
@@ -154,7 +158,7 @@ public static class Scenes
             for (int i = 0; i < created.Count; i++)
                 foreach (Component c in created[i].GetComponents<Component>())
                     fillfields(c);
-            foreach (GameObject go in created.ToArray()) go.SetActive(true);
+            foreach (GameObject go in created.ToArray()) go.SetActive(!hiddenobjects.Contains(go));
         }
 
         void fillfields(Component c)
@@ -175,7 +179,11 @@ public static class Scenes
                         }
                         Array a = Array.CreateInstance(et, sh.arrays.TryGetValue(f.Name, out int n) ? n : 0);
                         for (int i = 0; i < n; i++)
-                            a.SetValue(et == typeof(GameObject) ? (object)put(create(f.Name + i, sh.rects.Contains(f.Name)), f.Name) : create(f.Name + i).AddComponent(et), i);
+                        {
+                            GameObject go = create(f.Name + i, sh.rects.Contains(f.Name));
+                            a.SetValue(et == typeof(GameObject) ? (object)put(go, f.Name) : go.AddComponent(et), i);
+                            if (sh.hidden.Contains(f.Name)) hiddenobjects.Add(go);
+                        }
                         f.SetValue(c, a);
                     }
                     else if (typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && (UnityEngine.Object)v == null)

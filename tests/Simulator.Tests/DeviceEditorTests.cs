@@ -40,6 +40,8 @@ public class DeviceEditorTests : IDisposable
         stand.Dispose();
         foreach (var f in typeof(login).GetFields()) f.SetValue(null, null);
         talsaromainmenu.subusername = null;
+        // an inspector edit that the editor had no frame left to take
+        talsarodeviceeditor.pleasesetchange = false;
     }
 
     static void frames(int n = 3)

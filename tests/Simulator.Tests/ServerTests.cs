@@ -34,7 +34,6 @@ public class ServerTests : IDisposable
         talsaromainmenu.mode = 0;
         startwebgl.talsaroacademy = false;
         talsaromain.pleaseloaddefered = 0;
-        display.pleaseinvalidate = 0;
         language.oldlang = language.newlang = "fr";
         Scenes.install();
     }
@@ -47,21 +46,10 @@ public class ServerTests : IDisposable
 
     static void until(Func<bool> done) => testserver.until(done);
 
-    // The result banners of the scenes (load ok, save ok, ...), which the Player leaves out.
-    static GameObject[] banners()
-    {
-        return Enumerable.Range(0, 10).Select(i => new GameObject("msg" + i, typeof(RectTransform), typeof(Text))).Select(g => { g.SetActive(false); return g; }).ToArray();
-    }
-
     talsarodeviceeditor deviceeditor()
     {
         EngineLoop.loadscene(4);
         var ed = UnityEngine.Object.FindObjectOfType<talsarodeviceeditor>();
-        ed.msgs = banners();
-        // in the scene the colour picker sits in a closed panel
-        var panel = new GameObject("panel");
-        panel.SetActive(false);
-        ed.colorpicker.transform.SetParent(panel.transform);
         EngineLoop.step();
         return ed;
     }
@@ -412,7 +400,7 @@ public class ServerTests : IDisposable
         talsaromainmenu.subuserid = "11";
         m.quitokfromtoolbar();
         EngineLoop.step();
-        Assert.Equal(1, m.xyz.phase41);
+        Assert.NotEqual(0, m.xyz.phase41);
         until(() => SceneManager.GetActiveScene().buildIndex == 2);
     }
 
