@@ -251,8 +251,9 @@ public partial class talsaromain : MonoBehaviour
         if (globalrun)
             return;
         // the open Python editor's text first, as exitpython takes it
-        if (inpythonedit && saveselectedObjects[0].GetComponent<ipython>())
-            saveselectedObjects[0].GetComponent<ipython>().prog = pythoneditor.codeeditor.InputField.text;
+        ipython pyth = inpythonedit ? saveselectedObjects[0].GetComponent<ipython>() : null;
+        if (pyth)
+            pyth.prog = pythoneditor.codeeditor.InputField.text;
         msystem[] ms = FindObjectsOfType<msystem>();
         for (int i = 0; i < ms.Length; i++)
         {

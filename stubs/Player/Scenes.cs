@@ -236,8 +236,9 @@ public static class Scenes
         {
             string[] h = handler.Split(' ');
             Component target = owner.GetComponents<Component>().First(x => x.GetType().GetMethod(h[0]) != null);
+            MethodInfo method = target.GetType().GetMethod(h[0]);
             object[] args = h.Length > 1 ? new object[] { int.Parse(h[1]) } : null;
-            UnityEngine.Events.UnityAction call = () => target.GetType().GetMethod(h[0]).Invoke(target, args);
+            UnityEngine.Events.UnityAction call = () => method.Invoke(target, args);
             Button b = go.GetComponent<Button>();
             Toggle t = go.GetComponent<Toggle>();
             if (b) b.onClick.AddListener(call);
