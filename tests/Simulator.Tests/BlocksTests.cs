@@ -7,7 +7,7 @@ using Xunit;
 // surface), opened on a selected system by the blocks button, driven with the mouse: the editor
 // reads the layout display computed at the last paint, in unscaled units with y down, the screen
 // being those times the zoom.
-public class BlocksTests
+public class BlocksTests : System.IDisposable
 {
     GameObject robot;
     interpretor inter;
@@ -36,6 +36,9 @@ public class BlocksTests
         step(12);
         editor = main.iscratcheditor;
     }
+
+    // the block editor stays open with the scene: the next scene starts without it
+    public void Dispose() => talsaromain.inscratchedit = false;
 
     static void step(int n = 1)
     {

@@ -180,6 +180,8 @@ public class FilesTests : IDisposable
         FileBrowser.answer("square");
         until(() => main.xyz.phase7 == 0);
 
+        // once the save banner has gone, the scene takes the click again
+        until(() => !talsaromain.interactdisabled);
         select(b);
         main.loadprog();
         until(() => FileBrowser.pending != null);

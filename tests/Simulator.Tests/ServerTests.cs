@@ -363,7 +363,7 @@ public class ServerTests : IDisposable
         talsaromainmenu.subusername = "classe2:ann";
         login.pleasesloadscene = "yard";
         m = sceneeditor();
-        until(() => login.pleasesloadscene == null && m.xyz.phase33 == 0);
+        until(() => m.msgs[0].activeSelf); // the scene's load ends with its banner
         dialog(m.save);
         FileBrowser.answer("classe2:yard");
         until(() => m.xyz.phase7 == 0 && m.xyz.phase11 == 0 && m.msgs[1].activeSelf);
