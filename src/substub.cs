@@ -795,6 +795,11 @@ public class substub : MonoBehaviour, IFunction
 						collectios(gameObject,g,g2,ref ypos);
 					}
 				}			
+				// loaded while the scene runs: it starts with the run
+				if ((M!=null)&&(M.pleaserun))
+				{
+					talsaromain.runloaded(M);
+				}
 
 			}
 		}

@@ -269,6 +269,22 @@ public partial class talsaromain : MonoBehaviour
     }
 
     /// <summary>
+    /// A system loaded while the scene runs starts as runsim starts each system, once its scripts
+    /// have started; Stop then stops and restores it with the others.
+    /// </summary>
+    public static void runloaded(msystem m)
+    {
+        m.pleaserun = false;
+        if (!globalrun)
+            return;
+        m.saveinitial();
+        foreach (msubsystem mm in m.GetComponentsInChildren<msubsystem>())
+            mm.play();
+        m.warmup();
+        runanyprogram(m.gameObject);
+    }
+
+    /// <summary>
     /// Stops the programs and the physics, puts every system back in its initial state and stops
     /// its parts.
     /// </summary>

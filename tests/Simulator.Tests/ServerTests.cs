@@ -279,8 +279,8 @@ public class ServerTests : IDisposable
         Assert.True(m.warningquit.activeSelf);
     }
 
-    [Fact]
-    public void a_device_with_a_circuit_added_from_the_library_shows_its_colour_takes_a_size_and_runs_its_circuit()
+    // A device with a circuit, saved in the device editor as the first device, id 1.
+    void keeplamp()
     {
         var ed = deviceeditor();
         GameObject b = device("lamp");
@@ -297,6 +297,12 @@ public class ServerTests : IDisposable
         until(() => FileBrowser.pending != null);
         FileBrowser.answer("lamp");
         until(() => ed.xyz.phase18 == 0 && ed.msgs[1].activeSelf);
+    }
+
+    [Fact]
+    public void a_device_with_a_circuit_added_from_the_library_shows_its_colour_takes_a_size_and_runs_its_circuit()
+    {
+        keeplamp();
         var m = sceneeditor();
         msystem s = system(m, 1);
         Assert.Equal(new Color32(250, 198, 0, 255), (Color32)s.GetComponent<Renderer>().material.color);
@@ -309,6 +315,23 @@ public class ServerTests : IDisposable
         m.runsim();
         for (int i = 0; i < 6; i++) EngineLoop.step();
         Assert.Equal(1, asics.asi.getasi().quickvars["L"]);
+    }
+
+    [Fact]
+    public void a_system_added_from_the_library_during_a_run_starts_with_it_and_stop_puts_it_back()
+    {
+        keeplamp();
+        var m = sceneeditor();
+        m.runsim();
+        msystem s = system(m, 1);
+        Vector3 dropped = s.transform.position;
+        for (int i = 0; i < 6; i++) EngineLoop.step();
+        Assert.True(s.isruning);
+        Assert.Equal(1, asics.asi.getasi().quickvars["L"]);
+        s.transform.position = dropped + new Vector3(3, 0, 0); // where the run took it
+        m.stopsim();
+        Assert.False(s.isruning);
+        Assert.Equal(dropped, s.transform.position);
     }
 
     [Fact]
