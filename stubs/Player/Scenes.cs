@@ -54,6 +54,8 @@ public static class Scenes
         public Dictionary<string, string> wired = new Dictionary<string, string>();
         // fields the scene leaves empty, for the code to set
         public HashSet<string> empty = new HashSet<string>();
+        // the tag that a field's object carries in the scene
+        public Dictionary<string, string> tags = new Dictionary<string, string>();
     }
 
     static readonly Dictionary<int, shape> shapes = new Dictionary<int, shape>
@@ -78,8 +80,8 @@ public static class Scenes
         {
             arrays = { ["msgs"] = 10, ["tooloboxtransformsif"] = 12, ["tooloboxphysicsif"] = 4, ["tooloboxlabelsif"] = 1, ["objecttabs"] = 4, ["objecttabsbuttons"] = 4, ["hiders"] = 4 },
             rects = { "msgs", "panelobject", "library", "duplicatescratchblock", "deletescratchblock", "uservalinput", "userdropdown",
-                "arrow", "hiders", "thebubble", "_bubble", "button1", "button2" },
-            own = { "iscratcheditor", "pythoneditor", "piperadiusslider" },
+                "arrow", "hiders", "thebubble", "_bubble", "button1", "button2", "Run" },
+            own = { "iscratcheditor", "pythoneditor", "piperadiusslider", "Run" },
             companions = { ["iscratcheditor"] = new[] { "display", "UnityEngine.UI.AltSDK2DrawingPaint" }, ["tutoforge"] = new[] { "theevents" } },
             inclosedpanel = { "colorpicker" },
             empty = { "INTER" },
@@ -90,6 +92,8 @@ public static class Scenes
                 ["speakertext"] = "TX", ["speakergreenbutton"] = "B", ["speakerredbutton"] = "B", ["button1"] = "B", ["button2"] = "B", ["msgs"] = "TX" },
             wired = { ["selectm"] = "onm", ["selectcm"] = "oncm", ["selectmm"] = "onmm", ["userdropdown"] = "optionvaluechange",
                 ["speakergreenbutton"] = "fire 1", ["button1"] = "fire 1", ["speakerredbutton"] = "fire 2", ["button2"] = "fire 2" },
+            // the Run button is the one a tutorial step names as menu "play"
+            tags = { ["Run"] = "playbutton" },
             parented = { "progrunning", "prognotrunning", "pmanualmode", "pscratchmode", "ppythonmode", "pmanualmode2", "pscratchmode2", "ppythonmode2" },
         },
     };
@@ -190,6 +194,7 @@ public static class Scenes
                     {
                         f.SetValue(c, sh.own.Contains(f.Name) ? own(f) : make(f.FieldType, f.Name));
                         if (sh.wired.TryGetValue(f.Name, out string handler)) wire(c, (GameObject)f.GetValue(c), handler);
+                        if (sh.tags.TryGetValue(f.Name, out string tag)) ((Component)f.GetValue(c)).gameObject.tag = tag;
                         if (sh.nested.TryGetValue(f.Name, out int depth))
                         {
                             Transform up = c.transform;
@@ -248,7 +253,7 @@ public static class Scenes
 
         Component own(FieldInfo f)
         {
-            Component c = add(create(f.Name), f.FieldType);
+            Component c = add(create(f.Name, sh.rects.Contains(f.Name)), f.FieldType);
             if (sh.options.TryGetValue(f.Name, out string[] texts)) ((Dropdown)c).AddOptions(texts.ToList());
             return c;
         }

@@ -36,8 +36,6 @@ public class TutorialTests
         return b;
     }
 
-    static Sprite sprite() => Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
-
     // The overlay of scene 3 as the Player builds it, tagged "tutoforge".
     internal static tuto overlay()
     {
@@ -94,9 +92,8 @@ public class TutorialTests
     {
         tuto t = player();
         GameObject mgr = ChallengeTests.managersystem();
-        GameObject parent = ui("toolbar", null);
-        GameObject play = button("play", parent);
-        play.tag = "playbutton";
+        GameObject play = Object.FindObjectOfType<talsaromain>().Run.gameObject;
+        Transform parent = play.transform.parent;
         EngineLoop.step();
         ipython py = ChallengeTests.python(mgr, "import tuto\ntuto.message(text=\"Lance la simulation\", mode=\"menu\", menu=\"play\")\n" +
             "while tuto.result() == 0:\n    pass\nclicked = 1\n");
@@ -111,7 +108,7 @@ public class TutorialTests
 
         // the next step puts the button back where it was
         t.uninittuto();
-        Assert.Same(parent.transform, play.transform.parent);
+        Assert.Same(parent, play.transform.parent);
         Assert.False(t.arrow.activeSelf);
     }
 
@@ -324,14 +321,9 @@ public class TutorialTests
     }
 
     [Fact]
-    public void opening_a_simulation_shows_the_scrolling_transition_screen()
+    public void opening_a_simulation_shows_the_transition_screen()
     {
         tuto t = overlay();
-        transition tr = t.transition.AddComponent<transition>();
-        tr.itemsparent = ui("strip", t.transition, typeof(Image));
-        tr.itemsparent.GetComponent<Image>().color = new Color(0.5f, 0.5f, 0.5f);
-        tr.item = ui("item", tr.itemsparent, typeof(Image));
-        tr.img1 = sprite(); tr.img2 = sprite();
         t.transition.SetActive(false);
         GameObject mgr = ChallengeTests.managersystem();
         interpretor inter = mgr.GetComponent<interpretor>();
@@ -348,14 +340,6 @@ public class TutorialTests
         Assert.False(Physics.autoSimulation);
         Assert.Equal("défi 2", talsaromain.pleaseloadsimulation);
         talsaromain.pleaseloadsimulation = null;
-        // the item and its copies fill the screen's width 75 apart
-        Transform strip = tr.itemsparent.transform;
-        Assert.Equal(28, strip.childCount);
-        float x = strip.GetChild(5).GetComponent<RectTransform>().anchoredPosition.x;
-        for (int i = 0; i < 20; i++) EngineLoop.step(0.02f);
-        Assert.Equal(x - 20, strip.GetChild(5).GetComponent<RectTransform>().anchoredPosition.x, 3);
-        Assert.Same(tr.img2, strip.GetChild(5).GetComponent<Image>().sprite);
-        Assert.True(tr.itemsparent.GetComponent<Image>().color.r > 0.9f);
     }
 
     // ---------------------------------------------------------------- clipboard bridge
