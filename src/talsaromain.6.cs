@@ -256,16 +256,23 @@ public partial class talsaromain : MonoBehaviour
             pyth.prog = pythoneditor.codeeditor.InputField.text;
         msystem[] ms = FindObjectsOfType<msystem>();
         for (int i = 0; i < ms.Length; i++)
-        {
-            ms[i].saveinitial();
-            foreach (msubsystem mm in ms[i].GetComponentsInChildren<msubsystem>())
-                mm.play();
-            ms[i].warmup();
-        }
+            startsystem(ms[i]);
         startphysim();
         globalrun = true;
         for (int i = 0; i < ms.Length; i++)
             runanyprogram(ms[i].gameObject);
+    }
+
+    /// <summary>
+    /// The system's pose becomes its initial state, its parts start as in the device editor and its
+    /// scripts warm up.
+    /// </summary>
+    static void startsystem(msystem m)
+    {
+        m.saveinitial();
+        foreach (msubsystem mm in m.GetComponentsInChildren<msubsystem>())
+            mm.play();
+        m.warmup();
     }
 
     /// <summary>
@@ -277,10 +284,7 @@ public partial class talsaromain : MonoBehaviour
         m.pleaserun = false;
         if (!globalrun)
             return;
-        m.saveinitial();
-        foreach (msubsystem mm in m.GetComponentsInChildren<msubsystem>())
-            mm.play();
-        m.warmup();
+        startsystem(m);
         runanyprogram(m.gameObject);
     }
 
