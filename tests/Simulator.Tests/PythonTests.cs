@@ -92,6 +92,17 @@ public class PythonTests
     }
 
     [Fact]
+    public void keyboard_is_pressed_hears_a_digit_of_the_top_row()
+    {
+        Input.SetKey(KeyCode.Alpha1, true);
+        ipython ipy = system("robot", "import keyboard\nk = keyboard.is_pressed(\"1\")\n");
+        ipy.run();
+        frames(5);
+        Input.SetKey(KeyCode.Alpha1, false);
+        Assert.Equal(true, value(ipy, "k"));
+    }
+
+    [Fact]
     public void a_syntax_error_reports_its_line()
     {
         ipython ipy = system("robot", "x = 1\r\ny = 2\r\nif x >:\r\n    y = 3\r\n");

@@ -101,25 +101,25 @@ namespace PythonSharp.Functions
 					case "Z":
 						return Input.GetKey(KeyCode.Z);
 					case "0":
-						return Input.GetKey(KeyCode.Keypad0);
+						return Input.GetKey(KeyCode.Keypad0) || Input.GetKey(KeyCode.Alpha0);
 					case "1":
-						return Input.GetKey(KeyCode.Keypad1);
+						return Input.GetKey(KeyCode.Keypad1) || Input.GetKey(KeyCode.Alpha1);
 					case "2":
-						return Input.GetKey(KeyCode.Keypad2);
+						return Input.GetKey(KeyCode.Keypad2) || Input.GetKey(KeyCode.Alpha2);
 					case "3":
-						return Input.GetKey(KeyCode.Keypad3);
+						return Input.GetKey(KeyCode.Keypad3) || Input.GetKey(KeyCode.Alpha3);
 					case "4":
-						return Input.GetKey(KeyCode.Keypad4);
+						return Input.GetKey(KeyCode.Keypad4) || Input.GetKey(KeyCode.Alpha4);
 					case "5":
-						return Input.GetKey(KeyCode.Keypad5);
+						return Input.GetKey(KeyCode.Keypad5) || Input.GetKey(KeyCode.Alpha5);
 					case "6":
-						return Input.GetKey(KeyCode.Keypad6);
+						return Input.GetKey(KeyCode.Keypad6) || Input.GetKey(KeyCode.Alpha6);
 					case "7":
-						return Input.GetKey(KeyCode.Keypad7);
+						return Input.GetKey(KeyCode.Keypad7) || Input.GetKey(KeyCode.Alpha7);
 					case "8":
-						return Input.GetKey(KeyCode.Keypad8);
+						return Input.GetKey(KeyCode.Keypad8) || Input.GetKey(KeyCode.Alpha8);
 					case "9":
-						return Input.GetKey(KeyCode.Keypad9);
+						return Input.GetKey(KeyCode.Keypad9) || Input.GetKey(KeyCode.Alpha9);
 					case "UP":
 						return Input.GetKey(KeyCode.UpArrow);
 					case "DOWN":
