@@ -86,7 +86,7 @@ public class PythonTests
         ipython ipy = system("robot", "print(\"bonjour\", 6 * 7)\n");
         ipy.run();
         frames(5);
-        Assert.Equal("bonjour\n 42\n", ipy.GetComponent<msystem>().miniconsoletext);
+        Assert.Equal("bonjour 42\n", ipy.GetComponent<msystem>().miniconsoletext);
         Assert.Contains("bonjour", iseditor.sconsole.text);
         iseditor.sconsole = null;
     }

@@ -34,15 +34,17 @@ namespace PythonSharp.Functions
 			if (arguments != null)
 			{
 				int i = 0;
+				string line = "";
 				foreach (object arg in arguments)
 				{
 					if (i > 0)
 					{
-						outstr(MB, sep);
+						line += sep;
 					}
-					outstr(MB, ValueUtilities.AsPrintString(arg)+"\n");
+					line += ValueUtilities.AsPrintString(arg);
 					i++;
 				}
+				outstr(MB, end != null ? line : line+"\n");
 			}
 			if (end != null)
 			{
