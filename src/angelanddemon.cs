@@ -476,7 +476,7 @@ new ipython.keyword() { o="aandd.disttonotanenemy", n="aandd_disttonotanenemy" }
                 {
                     // Scrollbars run from 0 to 1 around a centre of 0.5: 0.75 gives (0.25 * 400) =
                     // 100, full forward.
-                    driving.Drive((int)((scrm.value - 0.5f) * 400.0f), (int)((sclm.value - 0.5f) * 400.0f));
+                    driving.Drive((int)((sclm.value - 0.5f) * 400.0f), (int)((scrm.value - 0.5f) * 400.0f));
                 }
             }
             else

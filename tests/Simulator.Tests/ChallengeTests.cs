@@ -441,7 +441,7 @@ public class ChallengeTests
         a.scrm.value = 0.25f;
         EngineLoop.step();
         Assert.Equal(0.75f, a.sclm.value);
-        Assert.Equal(-200f, a.driving.hjl.motor.targetVelocity);
+        Assert.Equal(-200f, a.driving.hjr.motor.targetVelocity);
 
         a.fire.onClick.Invoke();
         Assert.True(a.launch.launch);
