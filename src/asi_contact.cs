@@ -101,10 +101,10 @@ internal class asi_contact : asics.asi.asiobj
         D.fourni___ = new char[512];
 
         D.symbol___ = new char[512];
-        D._etat1___ = new int[MAXCONTACT];
-        D._etat2___ = new int[MAXCONTACT];
-        D._etat3___ = new int[MAXCONTACT];
-        D._etat4___ = new int[MAXCONTACT];
+        D._etat1___ = new int[128];
+        D._etat2___ = new int[128];
+        D._etat3___ = new int[128];
+        D._etat4___ = new int[128];
         // acodata keeps the unmanaged buffer that validatedata___ copies to and from. The pointer
         // is also returned to the host.
         acodata = ptrdata;
@@ -1777,7 +1777,7 @@ internal class asi_contact : asics.asi.asiobj
 
                 case 24:
                     {
-                        if (D.value___ != 0)
+                        if (D.value___ == 0)
                         {
                             if (D._etat1___[i] == 1) SelectObject(truepen); else SelectObject(falsepen);
                             MoveToEx_(rotation, 70, 30 + j);
