@@ -725,6 +725,7 @@ class asi_light: asi.asiobj
             case 5: // Pont
             case 7: // Non
             case 8:
+            case 9: // Switch sans rebond
             case 10: // Switch retour 
                 // The (int) cast truncates, so the part turns on only when the difference is at
                 // least 13 V.
