@@ -112,6 +112,7 @@ internal class asi_virtuallink : asi.asiobj
 		D.hauteur___=20;
 		D.color___=0;		//black
 		D.displaysymbol___=0;
+		D.linkedobject___=-1;
 		// The size is measured and the block is written before the char arrays are created here,
 		// so they are marshalled as they were at that point.
 		datasize=(s_uint)Marshal.SizeOf(D);
