@@ -42,7 +42,7 @@ public class bubble : MonoBehaviour
     	_bubble.GetComponent<Image>().enabled = false;
         _text.GetComponent<Text>().enabled = false;
         // Puts the bubble back under the parent saved by open(text, o).
-        _bubble.transform.SetParent(saveparent);
+        if (saveparent) _bubble.transform.SetParent(saveparent);
     }
 
     Vector2 scratchpostorecttransform(Vector2 vin)
@@ -109,7 +109,7 @@ public class bubble : MonoBehaviour
 
             // Corner 0 is the bottom-left and corner 3 the bottom-right in GetWorldCorners; y is
             // converted to a downward offset from the top.
-            var pos=new Vector2(corners[0].x,-Screen.height+corners[0].y);
+            var pos=new Vector2(corners[0].x,Screen.height-corners[0].y);
             var size=new Vector2(corners[3].x-corners[0].x,corners[1].y-corners[0].y);
             open(text,pos,size);
             // Saved after open so close can restore the bubble's parent.
