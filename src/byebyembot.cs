@@ -12,10 +12,10 @@ public class byebyembot : MonoBehaviour
 			Renderer mesh=pleasehide[i].GetComponent<Renderer>();
 			if (mesh)
 			{
-				// Bounds are already in world space; the extra transform places the corners as the
-				// code builds them here.
-				Vector3 vMin = pleasehide[i].transform.localToWorldMatrix.MultiplyPoint( mesh.bounds.min );
-				Vector3 vMax = pleasehide[i].transform.localToWorldMatrix.MultiplyPoint (mesh.bounds.max );
+				// Bounds of the object's own mesh are in local space, the space of the corners the
+				// code builds here.
+				Vector3 vMin = pleasehide[i].GetComponent<MeshFilter>().sharedMesh.bounds.min;
+				Vector3 vMax = pleasehide[i].GetComponent<MeshFilter>().sharedMesh.bounds.max;
 				// The eight corners of the box, indexed by the triangle list below.
 				Vector3[] vertices = new Vector3[]
 				{  
