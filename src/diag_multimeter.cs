@@ -50,15 +50,15 @@ public class diag_multimeter : MonoBehaviour
         // Sign is shown separately through NegativeValue, so the digits always come from the
         // magnitude.
         double amps = Mathf.Abs((float) value);
-        if (amps < 10000) 
+        if (amps < 10000 && Mathf.RoundToInt((float) amps) < 10000) 
         {    
-            if (amps >= 1000) 
+            if (Mathf.RoundToInt((float)(10*amps)) >= 10000) 
             {
                 cms.DecimalPositions = 0;      // Widest display.
                 cms.DisplayDigits = Mathf.RoundToInt((float) amps).ToString("D4");
                 cms.NegativeValue = value < 0;
             }
-            else if (amps >= 100)
+            else if (Mathf.RoundToInt((float)(100*amps)) >= 10000)
             {
                 cms.DecimalPositions = 1;
                 // Scales so four digits always fill the screen, e.g. 123.45 becomes 1235 with one
@@ -66,7 +66,7 @@ public class diag_multimeter : MonoBehaviour
                 cms.DisplayDigits = Mathf.RoundToInt((float)(10*amps)).ToString("D4");
                 cms.NegativeValue = value < 0;
             }
-            else if (amps >= 10)
+            else if (Mathf.RoundToInt((float)(1000*amps)) >= 10000)
             {
                 cms.DecimalPositions = 2;
                 cms.DisplayDigits = Mathf.RoundToInt((float)(100*amps)).ToString("D4");
@@ -81,8 +81,8 @@ public class diag_multimeter : MonoBehaviour
         }
         else
         {
-            // Magnitudes of 10000 or more cannot fit in four digits; DecimalPositions keeps its
-            // previous value.
+            // Magnitudes that round to 10000 or more cannot fit in four digits; DecimalPositions
+            // keeps its previous value.
             cms.DisplayDigits = "EEEE"; // Overflow.
             cms.NegativeValue = false;
         }
