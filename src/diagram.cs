@@ -208,8 +208,10 @@ public class diagram: MonoBehaviour, IFunction
         ws = 0;
         hs = 0;
         myasi.GetObjectSize(0, ref ws, ref hs);
-        // Object 0's size is used as-is, while the loop below divides the others by 10, so the
-        // first object's extent is counted in different units.
+        // Object 0's size is divided by 10 like the others in the loop below, so all extents are
+        // counted in the same units.
+        ws/=10;
+        hs/=10;
         maxx = (int)(minx + ws);
         maxy = (int)(miny + hs);
 
