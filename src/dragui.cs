@@ -42,7 +42,7 @@ public class dragui : EventTrigger
 				talsarodeviceeditor.pleasedragtarget = m.getidfrommaintreeitempart(o);
 				// Source and target are kept only when they differ; when they match the drag id
 				// stays set.
-				if (talsarodeviceeditor.pleasedragsrc != talsarodeviceeditor.draged)
+				if (talsarodeviceeditor.pleasedragsrc != talsarodeviceeditor.pleasedragtarget)
 				{
 					enddragtime = 0;
 					talsarodeviceeditor.draged = -1;
