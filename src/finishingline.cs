@@ -19,13 +19,15 @@ public class finishingline :  MonoBehaviour
 
 
 	/// <summary>
-	/// Fixed to four entries, so more than four cards in the array overflow the snapshot.
+	/// Start with four entries and grow at warmup to hold every card in the array.
 	/// </summary>
 	Vector3[] cardsposition=new Vector3[4];
 	Quaternion[] cardsrotation=new Quaternion[4];
 
 	void is_externwarmup()
 	{
+		if (cardsposition.Length<cards.Length) cardsposition=new Vector3[cards.Length];
+		if (cardsrotation.Length<cards.Length) cardsrotation=new Quaternion[cards.Length];
 		for(int i=0;i<cards.Length;i++)
 		{
 			if (cards[i]!=null)
@@ -38,7 +40,7 @@ public class finishingline :  MonoBehaviour
 
 	void is_externreset()
 	{
-		for(int i=0;i<cards.Length;i++)
+		for(int i=0;i<cards.Length&&i<cardsposition.Length;i++)
 		{
 			if (cards[i]!=null)
 			{

@@ -456,16 +456,16 @@ public class ChallengeTests
     {
         GameObject line = system("line");
         finishingline f = line.AddComponent<finishingline>();
-        f.cards = new[] { part<Transform>("card1", line).gameObject, null, part<Transform>("card2", line).gameObject };
+        f.cards = new[] { part<Transform>("card1", line).gameObject, null, null, null, part<Transform>("card2", line).gameObject };
         f.cards[0].transform.position = new Vector3(1, 0, 0);
         EngineLoop.step();
         msystem ms = line.GetComponent<msystem>();
         ms.warmup();
         f.cards[0].transform.position = new Vector3(1, 5, 0);
-        f.cards[2].transform.rotation = Quaternion.Euler(0, 0, 90);
+        f.cards[4].transform.rotation = Quaternion.Euler(0, 0, 90);
         ms.reset();
         Assert.Equal(new Vector3(1, 0, 0), f.cards[0].transform.position);
-        Assert.Equal(Quaternion.identity, f.cards[2].transform.rotation);
+        Assert.Equal(Quaternion.identity, f.cards[4].transform.rotation);
         // a received frame holds the line's pose and 28 bytes per card
         Assert.Equal(88, f.getnetworkpacketlen(false));
     }
