@@ -168,6 +168,7 @@ public class help : MonoBehaviour
     public void stoptuto()
     {
     	tutomode = 0;
+    	highlightandtooltip.simulate = false;
 		tutopanel[tutophase].SetActive(false);
 		helpbuttonobj.SetActive(true);
     }

@@ -244,6 +244,7 @@ public class TutorialTests
 
         h.stoptuto();
         Assert.Equal(0, help.tutomode);
+        Assert.False(highlightandtooltip.simulate);
         Assert.False(h.tutopanel[1].activeSelf);
         Assert.True(h.helpbuttonobj.activeSelf);
     }
