@@ -170,14 +170,14 @@ public partial class interpretor :MonoBehaviour
 					int iv;
 					iv = 0;
 					// The script asks for an encoder reset by writing a nonzero flag. The flag is
-					// cleared after use so the reset happens only once. This dereferences m, so it
-					// assumes a beetle child exists whenever the flag is set.
+					// cleared after use so the reset happens only once. Without a beetle child the
+					// flag is only cleared.
 					if (AdbFunction.gvarp.ContainsKey("ednexresetcoder1"))
 					{
 						int.TryParse(AdbFunction.gvarp["ednexresetcoder1"], out iv);
 						if (iv != 0)
 						{
-							m.coder[0] = 0.0d;
+							if (m) m.coder[0] = 0.0d;
 							AdbFunction.gvarp["ednexresetcoder1"] = "0";
 						}
 					}
@@ -187,7 +187,7 @@ public partial class interpretor :MonoBehaviour
 						int.TryParse(AdbFunction.gvarp["ednexresetcoder2"], out iv);
 						if (iv != 0)
 						{
-							m.coder[1] = 0.0d;
+							if (m) m.coder[1] = 0.0d;
 							AdbFunction.gvarp["ednexresetcoder2"] = "0";
 						}
 					}
@@ -197,7 +197,7 @@ public partial class interpretor :MonoBehaviour
 						int.TryParse(AdbFunction.gvarp["ednexresetcoder3"], out iv);
 						if (iv != 0)
 						{
-							m.coder[2] = 0.0d;
+							if (m) m.coder[2] = 0.0d;
 							AdbFunction.gvarp["ednexresetcoder3"] = "0";
 						}
 					}
@@ -207,7 +207,7 @@ public partial class interpretor :MonoBehaviour
 						int.TryParse(AdbFunction.gvarp["ednexresetcoder4"], out iv);
 						if (iv != 0)
 						{
-							m.coder[3] = 0.0d;
+							if (m) m.coder[3] = 0.0d;
 							AdbFunction.gvarp["ednexresetcoder4"] = "0";
 						}
 					}
