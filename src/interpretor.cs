@@ -78,8 +78,8 @@ public partial class interpretor : MonoBehaviour
             generalmsg = true;
         msystem me = GetComponent<msystem>();
         string result = "$no msg$";
-        // The loop keeps going after a match, so the last matching entry is returned. Every
-        // matching entry is removed along the way, not just the returned one.
+        // The loop stops at the first match, so the oldest matching entry is returned and only
+        // that entry is removed.
         for (int k = 0; k < me.msgdatas.Count; k++)
         {
             if (generalmsg || isnamematch(me.msgfrom[k], s))
@@ -89,11 +89,11 @@ public partial class interpretor : MonoBehaviour
                 // does not consume messages.
                 if (donterasemsg == false)
                 {
-                    // RemoveAt shifts the list down while k still increments, so the entry that
-                    // moves into slot k is skipped on this pass.
+                    // RemoveAt shifts the later entries down; the loop stops right after.
                     me.msgdatas.RemoveAt(k);
                     me.msgfrom.RemoveAt(k);
                 }
+                break;
             }
         }
         return result;
@@ -324,7 +324,7 @@ public partial class interpretor : MonoBehaviour
                             {
                                 // Surrounding double quotes are stripped only when the value both
                                 // starts and ends with one. For example, "\"hi\"" prints as hi.
-                                if (value[0] == '"' && value[value.Length - 1] == '"')
+                                if (value.Length > 1 && value[0] == '"' && value[value.Length - 1] == '"')
                                 {
                                     value = value.Substring(1, value.Length - 2);
                                 }
@@ -356,7 +356,7 @@ public partial class interpretor : MonoBehaviour
                         string value = computestrvalue(ref piS, (uint)k, 1);
                         if ((value != null) && (value.Length > 0))
                         {
-                            if (value[0] == '"' && value[value.Length - 1] == '"')
+                            if (value.Length > 1 && value[0] == '"' && value[value.Length - 1] == '"')
                             {
                                 value = value.Substring(1, value.Length - 2);
                             }

@@ -112,4 +112,36 @@ public class BlockProgramTests
         Assert.Empty(other.GetComponent<msystem>().msgdatas);
         Assert.Empty(sender.GetComponent<msystem>().msgdatas);
     }
+
+    [Fact]
+    public void messages_are_read_one_at_a_time_in_the_order_they_were_sent()
+    {
+        GameObject sender = system("alpha");
+        GameObject rover = system("rover");
+        EngineLoop.step();
+        talsaromain.initblockandcats(sender);
+        interpretor inter = sender.GetComponent<interpretor>();
+        int last = add(inter, 0x6000001);
+        foreach (string data in new[] { "un", "deux", "trois" })
+        {
+            int send = add(inter, 0xfff0020, null, data, null, "rover");
+            chain(inter, last, send);
+            last = send;
+        }
+        inter.run();
+        for (int i = 0; i < 20; i++) EngineLoop.step();
+
+        // when the program starts: print the data received from alpha
+        interpretor reader = rover.GetComponent<interpretor>();
+        int start = add(reader, 0x6000001);
+        int print = add(reader, 0xfff0003);
+        int received = add(reader, 0xfff0022, null, "alpha");
+        chain(reader, start, print);
+        slot(reader, print, 1, received);
+        reader.run();
+        for (int i = 0; i < 20; i++) EngineLoop.step();
+
+        Assert.Equal("un", rover.GetComponent<msystem>().miniconsoletext.Trim());
+        Assert.Equal(new[] { "deux", "trois" }, rover.GetComponent<msystem>().msgdatas);
+    }
 }
