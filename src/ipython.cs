@@ -508,13 +508,13 @@ void supfirstline(ref string s)
         // Otherwise no leading context is added.
         if (xerrpos > 10) x = 10; else x = 0;
         xerrpos -= x;
-        string adderr = Lexer.tobecompiled.Substring(xerrpos, x);
+        string adderr = (xerrpos >= 0) ? Lexer.tobecompiled.Substring(xerrpos, x) : "";
         adderr += "{ERR, line" + Lexer.gerrline.ToString() + "}";
-        if (Lexer.tobecompiled.Length > Lexer.gerrpos + 10)
+        if (Lexer.gerrpos >= 0 && Lexer.tobecompiled.Length > Lexer.gerrpos + 10)
         {
             adderr += Lexer.tobecompiled.Substring(Lexer.gerrpos, 10);
         }
-        else if (Lexer.tobecompiled.Length > Lexer.gerrpos)
+        else if (Lexer.gerrpos >= 0 && Lexer.tobecompiled.Length > Lexer.gerrpos)
         {
             adderr += Lexer.tobecompiled.Substring(Lexer.gerrpos);
         }
