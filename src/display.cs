@@ -91,14 +91,8 @@ public class display : MonoBehaviour
         if (iscratch.iS_render(0, 0, INTER.myiS, pw, 0, (uint)cw, (uint)h, scale, 1, ref iseditor.iPisP, iseditor.curselectedprogitem, INTER.myiS.runing,
             INTER.myiS._iVis, ref mx, ref my, (uint)iseditor.offsetscrollprogx, (uint)iseditor.offsetscrollprogy) != 0)
             pleaseinvalidate++;
-        int maxx = 0, maxy = 0;
-        foreach (iscratch._iPi p in iseditor.iPisP)
-        {
-            maxx = Mathf.Max(maxx, (int)((p.x + p.cx) * scale));
-            maxy = Mathf.Max(maxy, (int)((p.y + p.cy) * scale));
-        }
-        iseditor.maxprogx = maxx + iseditor.offsetscrollprogx;
-        iseditor.maxprogy = maxy + iseditor.offsetscrollprogy;
+        iseditor.maxprogx = (int)(mx * scale) + iseditor.offsetscrollprogx;
+        iseditor.maxprogy = (int)(my * scale) + iseditor.offsetscrollprogy;
         iseditor.canscrollprogx = iseditor.maxprogx > cw ? 1 : 0;
         iseditor.canscrollprogy = iseditor.maxprogy > h ? 1 : 0;
         e.Graphics.ResetClip();

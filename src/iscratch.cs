@@ -382,7 +382,8 @@ public class iscratch: MonoBehaviour {
 				// means none.
 				s.cat=ind+1;
 			}
-			s.pcolor=Convert.ToUInt32(pencolor,16);
+			if(pencolor.Length>0)
+				s.pcolor=Convert.ToUInt32(pencolor,16);
 			// A bad fill color is only logged. fcolor then keeps 0, and the line is still
 			// accepted.
 			try{
@@ -758,6 +759,10 @@ public class iscratch: MonoBehaviour {
 			ss.x-=x;
 			ss.y-=y;
 			iPis[i] = ss;
+			if(ss.x+ss.cx>(int)cx1)
+				cx1=(uint)(ss.x+ss.cx);
+			if(ss.y+ss.cy>(int)cy1)
+				cy1=(uint)(ss.y+ss.cy);
 		}
 		maxx=cx1;
 		maxy=cy1;
@@ -957,8 +962,8 @@ public class iscratch: MonoBehaviour {
 					display.drawbutton(x+max*9/10,y+10+offy,(uint)(max/10),80,"...");
 					piUis.Add(new _iUi{id=0x1000+(int)iSis[j].id-0x10000000,type=1,x=x+max*9/10,y=y+10+offy,cx=(uint)(max/10),cy=80});
 				}
+				y+=(int)cy2+10;
 			}
-			y+=(int)cy2+10;
 		}
 		maxcy=(uint)y;
 		// The variable category is the last one, with id 0x1000, because init appends it.
