@@ -2102,6 +2102,7 @@ public class iseditor : MonoBehaviour
                                  // innermost block.
                                  if(INTER.myiS._iSis[z].enclosedlevel>bti){
                                     bti=INTER.myiS._iSis[z].enclosedlevel;
+                                    bt=INTER.myiS._iSis[z].valueoflevel;
                                     curselectedprogitem=z;
                                     bk=i;
                                  }
