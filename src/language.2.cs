@@ -2963,15 +2963,15 @@ public partial class language : MonoBehaviour
 			jp="Ultrasonic sensor value"},
 			new langitem { _i=269,
 			fr="Valeur {V[Lumière;Rouge;Vert;Bleu]:Lumière} capteur de couleur",
-			en="Color sensor {V[Light,Red,Green,Blue]:Light} value",
+			en="Color sensor {V[Light;Red;Green;Blue]:Light} value",
 			cn="",
 			sp="",
 			cl="",
 			cr="",
 			pt="",
-			ru="Цветовой сенсор {V[Light,Red,Green,Blue]:Light} ({V[Свет,Красный,Зеленый,Синий]:Свет} значение",
-			it="Sensore di colore {V[Luce,Rosso,Verde,Blu]:Luce} valore",
-			jp="Color sensor {V[Light,Red,Green,Blue]:Light} value"},
+			ru="Цветовой сенсор {V[Light;Red;Green;Blue]:Light} ({V[Свет;Красный;Зеленый;Синий]:Свет} значение",
+			it="Sensore di colore {V[Luce;Rosso;Verde;Blu]:Luce} valore",
+			jp="Color sensor {V[Light;Red;Green;Blue]:Light} value"},
 			new langitem { _i=270,
 			fr="Abandonner le système en cours d'édition ?",
 			en="Abandon the device being edited?",
@@ -3264,7 +3264,8 @@ public partial class language : MonoBehaviour
 	   		cl=" Esdeveniments#6#00bfff\r\n"+
 	   			"controlar#7#19abff\r\n"+
 	   			"Operadors#8#59c059\r\n"+
-	   			"Depurar#200#808080",
+	   			"Depurar#200#808080\r\n"+
+	   			"Communication#201#8080a0",
 	   		pt="Eventos#6#00bfff\r\n"+
 	   			"Controlo#7#19abff\r\n"+
 	   			"Operadores#8#59c059\r\n"+
@@ -3478,7 +3479,10 @@ public partial class language : MonoBehaviour
 				"regular#200#fff0001#Abrir consola#404040#808080\r\n"+
 				"regular#200#fff0002#Fechar consola#404040#808080\r\n"+
 				"regular#200#fff0003#Mostrar {V}#404040#808080\r\n"+
-				"value#200#fff0004#Valor de {V[Position X;Position Y;Position Z;Rotation X;Rotation Y;Rotation Z]:Position X} #202020#c0c0c0",
+				"value#200#fff0004#Valor de {V[Position X;Position Y;Position Z;Rotation X;Rotation Y;Rotation Z]:Position X} #202020#c0c0c0\r\n"+
+				"regular#201#fff0020#Send {V} to {V[$syslist$]}#404080#8080a0\r\n"+
+				"value#201#fff0021#Number of received messages from {V[$syslist$]}#404080#8080a0\r\n"+
+				"value#201#fff0022#Data received from {V[$syslist$]}#404080#8080a0",
 			it="starter#6#6000001#Quando si avvia#006080#00bfff\r\n"+
 				"starter#6#6000002#Quando il tasto {V[spazio;sù;giù;destra;sinistra;a;b;c;d;e;f;g;h;i;j;k;l;m;n;o;p;q;r;s;t;u;v;w;x;y;z;0;1;2;3;4;5;6;7;8;9]:spazio} viene premuto#006080#00bfff\r\n"+
 				"starter#6#6000003#Quando il tasto {V[spazio;sù;giù;destra;sinistra;a;b;c;d;e;f;g;h;i;j;k;l;m;n;o;p;q;r;s;t;u;v;w;x;y;z;0;1;2;3;4;5;6;7;8;9]:spazio} viene premuto#006080#00bfff\r\n"+
@@ -3616,10 +3620,7 @@ public partial class language : MonoBehaviour
 				"regular#2#e00000a#Led esq. R{V:100}% G{V:0}% B{V:0}% #f06080#f0bfff\r\n"+
 				"bvalue#2#e000001#Sensor de linha direito #706025#e6bf4c\r\n"+
 				"bvalue#2#e000002#Sensor de linha esquerdo #706025#e6bf4c\r\n"+
-				"value#2#e000000#Sensor de distância Us em cm #706025#e6bf4c\r\n"+
-				"regular#201#fff0020#Send {V} to {V[$syslist$]}#404080#8080a0\r\n"+
-				"value#201#fff0021#Number of received messages from {V[$syslist$]}#404080#8080a0\r\n"+
-				"value#201#fff0022#Data received from {V[$syslist$]}#404080#8080a0",
+				"value#2#e000000#Sensor de distância Us em cm #706025#e6bf4c",
 			it="regular#2#e000008#Mot. destro {V:100}% e Mot. sinistro {V:100}%#f06080#f0bfff\r\n"+
 				"regular#2#e000009#Led destro R{V:100}% G{V:0}% B{V:0}%#f06080#f0bfff\r\n"+
 				"regular#2#e00000a#Led sinistro R{V:100}% G{V:0}% B{V:0}%#f06080#f0bfff\r\n"+
@@ -3881,13 +3882,13 @@ public partial class language : MonoBehaviour
 				"value#2#e000008#Vrijednost {V[crvene;zelene;plave]:crvene} prepoznate boje#706025#e6bf4c",
 			cl="regular#2#e000000#Mostra {V:hola} fins que acabi#803350#ff6699\r\n"+
 				"regular#2#e000001#Esborrar pantalla#803350#ff6699\r\n"+
-				"regular#2#e000002#Configureu l'indicador {V[vermell;verd,blau]:vermell} amb valor de color {V:255}#803350#ff6699\r\n"+
+				"regular#2#e000002#Configureu l'indicador {V[vermell;verd;blau]:vermell} amb valor de color {V:255}#803350#ff6699\r\n"+
 				"regular#2#e000003#{V[Avançar;Retrocedir;Girar a la dreta;Gira a l'esquerra]:Avançar} a la potència {V:50}%#805020#ff974c\r\n"+
 				"regular#2#e000004#Aturar el moviment#805020#ff974c\r\n"+
 				"regular#2#e000005#Potència roda esquerra {V:50}% i potència roda dreta {V:50}%#805020#ff974c\r\n"+
 				"value#2#e000006#Intensitat de llum reflectida#706025#e6bf4c\r\n"+
 				"value#2#e000007#Intensitat de llum infraroja reflectida#706025#e6bf4c\r\n"+
-				"value#2#e000008#Valor de color {V[vermell;verd,blau]:vermell} detectat#706025#e6bf4c",
+				"value#2#e000008#Valor de color {V[vermell;verd;blau]:vermell} detectat#706025#e6bf4c",
 			pt="regular#2#e000000#Mostrar {V:hello} até completar #803350#ff6699\r\n"+
 				"regular#2#e000001#Limpar ecrã #803350#ff6699\r\n"+
 				"regular#2#e000002#Definir o indicador {V[red;green;blue]:red} com valor da cor {V:255}#803350#ff6699\r\n"+
@@ -4077,11 +4078,11 @@ public partial class language : MonoBehaviour
 				"regular#2#e000004#Seleccioneu sistemes en {V[$syslist$]}#202020#c0c0c0\r\n"+
 				"regular#2#e000005#Amaga sistemes en {V[$syslist$]}#202020#c0c0c0\r\n"+
 				"regular#2#e000006#Mostra sistemes en {V[$syslist$]}#202020#c0c0c0\r\n"+
-				"value#2#e000003#Nombre de sistemes en {V[$syslist$]} que van tenir una col·lisió amb {V[$Syslist$]}#202020#c0c0c0\r\n"+
+				"value#2#e000003#Nombre de sistemes en {V[$syslist$]} que van tenir una col·lisió amb {V[$syslist$]}#202020#c0c0c0\r\n"+
 				"regular#2#e000007#Establir el número de passos en {V:1}#202020#c0c0c0\r\n"+
 				"regular#2#e000008#Establir el nivell {V:1} com acabat#202020#c0c0c0\r\n"+
 				"regular#2#e000009#Definir el desafiament com perdut i mostri {V}#202020#c0c0c0\r\n"+
-				"value#2#e00000a#Propietat {V[posició X;posició I;posició Z]:posició I} per al sistema {V[$Syslist$]}#202020#c0c0c0\r\n"+
+				"value#2#e00000a#Propietat {V[posició X;posició I;posició Z]:posició I} per al sistema {V[$syslist$]}#202020#c0c0c0\r\n"+
 				"regular#2#e00000b#Reset systems in {V[$syslist$]}#202020#c0c0c0\r\n"+
 				"value#2#e00000c#Number of systems in {V[$syslist$]} in collision with {V[$syslist$]}#202020#c0c0c0\r\n"+
 				"regular#2#e00000d#Reset number of systems in {V[$syslist$]} that had a collision with {V[$syslist$]}#202020#c0c0c0\r\n"+

@@ -47,4 +47,16 @@ public class LanguageTests
         EngineLoop.step();
         Assert.Equal("Click or touch the screen", shown.text);
     }
+
+    [Fact]
+    public void the_palette_holds_the_communication_blocks_in_every_language()
+    {
+        foreach (string lang in new[] { "fr", "en", "cn", "sp", "cl", "cr", "pt", "it", "ru", "jp" })
+        {
+            language.newlang = lang;
+            talsaromain.initblockandcats(new GameObject("robot", typeof(msystem)));
+            foreach (uint id in new uint[] { 0xfff0020, 0xfff0021, 0xfff0022 })
+                Assert.True(iscratch.iSis.Exists(b => b.id == id && b.cat > 0), lang + " " + id.ToString("x"));
+        }
+    }
 }
