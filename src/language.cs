@@ -403,9 +403,9 @@ public partial class language : MonoBehaviour
                         ccanat = langitems[s].en;
                     }
 
-                    // The first row whose old-language text equals the displayed text is applied,
+                    // The first row whose non-empty old-language text equals the displayed text is applied,
                     // and the break stops further rows from overwriting it.
-                    if (ccana == ccanb)
+                    if (!string.IsNullOrEmpty(ccanb) && ccana == ccanb)
                     {
                         alluitexts[z].text = byebyemb(ccanat);
                         break;
@@ -559,7 +559,7 @@ public partial class language : MonoBehaviour
                         ccanat = langitems[s].en;
                     }
 
-                    if (ccana == ccanb)
+                    if (!string.IsNullOrEmpty(ccanb) && ccana == ccanb)
                     {
                         allTMPtexts[z].text = byebyemb(ccanat);
                         break;
