@@ -112,8 +112,8 @@ public class meshutils : MonoBehaviour
 					 
 						
 			o.transform.localPosition = new Vector3(0,0,0);
-			// An all-zero quaternion, not Quaternion.identity (0,0,0,1).
-			o.transform.localRotation = new Quaternion(0,0,0,0);
+			// Quaternion.identity (0,0,0,1), not an all-zero quaternion.
+			o.transform.localRotation = Quaternion.identity;
 			o.transform.localScale = new Vector3(1,1,1);
 					
 		}
@@ -212,6 +212,8 @@ public class meshutils : MonoBehaviour
 				sub.transform.localScale = new Vector3(1,1,1);
 				
 				sub.transform.localPosition = new Vector3(0,0,0);
+				
+				sub.transform.localRotation = Quaternion.identity;
 				
 				
 				
