@@ -10,14 +10,21 @@ public class scratchhidepanel : MonoBehaviour
     
     void Update()
     {
+        CanvasGroup group = GetComponent<CanvasGroup>();
+        if(group == null)
+        {
+            group = gameObject.AddComponent<CanvasGroup>();
+        }
         // TickCount is milliseconds; unchecked subtraction keeps the gap right across wraparound.
         if(System.Environment.TickCount - talsaromain.openscratchtime > 1000)
         {
-            gameObject.SetActive(true);
+            group.alpha = 1f;
+            group.blocksRaycasts = true;
         }
         else 
         {
-            gameObject.SetActive(false);
+            group.alpha = 0f;
+            group.blocksRaycasts = false;
         }
     }
 }
