@@ -397,8 +397,10 @@ public class subcustom : MonoBehaviour
                 }
                 if (i < alreadyloadedab.Count)
                 {
-                    LoadedAssetBundle.Unload(true);
-                    LoadedAssetBundle = null;
+                    if (LoadedAssetBundle && LoadedAssetBundle != alreadyloadedab[i])
+                        LoadedAssetBundle.Unload(true);
+                    LoadedAssetBundle = alreadyloadedab[i];
+                    alreadyloadedabcount[i]++;
                 }
                 else
                 {
