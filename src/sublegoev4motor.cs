@@ -164,7 +164,7 @@ public class sublegoev4motor : MonoBehaviour
 		{
 			if (go.GetComponent<Rigidbody>() != null)
 				break;
-			go = go.transform.parent.gameObject;
+			go = go.transform.parent ? go.transform.parent.gameObject : null;
 		}
 		if (j && go != null)
 		{
