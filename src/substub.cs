@@ -35,6 +35,8 @@ public class substub : MonoBehaviour, IFunction
 
 		if (si.Length!=0)
 		{
+			int catbase=0;
+			int blkbase=0;
 			for (int i=0;i<si.Length;i++)
 			{
 				if (si[i].scratchblockname.Length>0)
@@ -75,7 +77,7 @@ public class substub : MonoBehaviour, IFunction
 						// Category ids start at 0x2000, so the third category (c=2) gets id
 						// "2002". Each line reads name#id#colour in hex, with lines joined by
 						// CRLF.
-						cats=cats+talsarodeviceeditor.catlist[c]+"#"+(0x2000+c).ToString("X")+"#"+talsarodeviceeditor.catcol[c].ToString("X");
+						cats=cats+talsarodeviceeditor.catlist[c]+"#"+(0x2000+catbase+c).ToString("X")+"#"+talsarodeviceeditor.catcol[c].ToString("X");
 					}
 
 					for (int b=0;b<talsarodeviceeditor.blklist.Count;b++)
@@ -84,8 +86,8 @@ public class substub : MonoBehaviour, IFunction
 
 						// The block's category index is shifted by the same 0x2000 as the category
 						// ids, and the block id is 0x20000000+b+1, so the first block is
-						// "20000001". Ids restart for each child script.
-						string ids=(talsarodeviceeditor.blklist[b]+0x2000).ToString("X")+"#"+(0x20000000+b+1).ToString("X")+"#";
+						// "20000001". Ids continue from the previous child script.
+						string ids=(talsarodeviceeditor.blklist[b]+0x2000+catbase).ToString("X")+"#"+(0x20000000+blkbase+b+1).ToString("X")+"#";
 						// A blktype other than 0, 1 or 2 writes no type and no ids, and the line
 						// starts straight with the item text.
 						if (talsarodeviceeditor.blktype[b]==0) blks=blks+"regular#"+ids;
@@ -103,6 +105,8 @@ public class substub : MonoBehaviour, IFunction
 						}
 						blks=blks+"#"+talsarodeviceeditor.blkbkcol[b].ToString("X")+"#"+talsarodeviceeditor.blktxcol[b].ToString("X");
 					}
+					catbase+=talsarodeviceeditor.catlist.Count;
+					blkbase+=talsarodeviceeditor.blklist.Count;
 				}
 			}
 			return;
@@ -635,9 +639,8 @@ public class substub : MonoBehaviour, IFunction
 									}
 								}
 							}
-							// Anytime widgets are reparented to targwhenrun as well, not to
-							// targgwanytime.
-							T.transform.GetChild(k).transform.SetParent(targwhenrun.transform);
+							// Anytime widgets are reparented to targgwanytime.
+							T.transform.GetChild(k).transform.SetParent(targgwanytime.transform);
 							rt.anchoredPosition=new Vector2(rt.anchoredPosition.x,rt.anchoredPosition.y+ypos);				
 						}			
 					}					

@@ -407,6 +407,7 @@ public class DeviceTests
     subbasicbody body;
     subbasicwheel wheel;
     ioport io;
+    Text anytimelabel;
 
     // A body with a motorised wheel and an I/O port; the system's I/O panel holds the manual and
     // auto switches, and the port's widgets are moved into it by the glue.
@@ -439,6 +440,7 @@ public class DeviceTests
         GameObject w = child(m.ios, "run", typeof(RectTransform));
         io._do_ = widget<Toggle>(w); io._di_ = widget<Toggle>(w); io._ao_ = widget<Scrollbar>(w);
         io._ai_ = widget<Slider>(w); io._aotxt_ = widget<Text>(w); io._aitxt_ = widget<Text>(w);
+        anytimelabel = widget<Text>(child(m.ios, "any", typeof(RectTransform)));
         return o;
     }
 
@@ -492,6 +494,7 @@ public class DeviceTests
         o.GetComponent<msystem>().monitoredios = true;
         run(3);
         substub stub = o.GetComponent<substub>();
+        Assert.Equal("anytime", anytimelabel.transform.parent.name);
         stub.autoimage.GetComponent<UnityEngine.EventSystems.EventTrigger>().OnPointerClick(null);
         Assert.True(stub.manual && stub.manualimage.activeSelf && !stub.autoimage.activeSelf);
         Assert.True(io._do_.enabled);
