@@ -1038,43 +1038,43 @@ public class talsarodeviceeditor : MonoBehaviour
 			if (moveGizmo != null)
 			{
 				// Drag start records an undo snapshot and drag updates refresh the inspector.
-				moveGizmo.PreDragUpdate += endchange;
+				moveGizmo.PreDragBegin += endchange;
 				moveGizmo.PostDragUpdate += change;
 			}
 			universalGizmo = MonoSingleton<RTObjectSelectionGizmos>.Get.GetGizmoById(ObjectSelectionGizmoId.UniversalGizmo);
 			if (universalGizmo != null)
 			{
-				universalGizmo.PreDragUpdate += endchange;
+				universalGizmo.PreDragBegin += endchange;
 				universalGizmo.PostDragUpdate += change;
 			}
 			rotationGizmo = MonoSingleton<RTObjectSelectionGizmos>.Get.GetGizmoById(ObjectSelectionGizmoId.RotationGizmo);
 			if (rotationGizmo != null)
 			{
-				rotationGizmo.PreDragUpdate += endchange;
+				rotationGizmo.PreDragBegin += endchange;
 				rotationGizmo.PostDragUpdate += change;
 			}
 			scaleGizmo = MonoSingleton<RTObjectSelectionGizmos>.Get.GetGizmoById(ObjectSelectionGizmoId.ScaleGizmo);
 			if (scaleGizmo != null)
 			{
-				scaleGizmo.PreDragUpdate += endchange;
+				scaleGizmo.PreDragBegin += endchange;
 				scaleGizmo.PostDragUpdate += change;
 			}
 			boxScaleGizmo = MonoSingleton<RTObjectSelectionGizmos>.Get.GetGizmoById(ObjectSelectionGizmoId.BoxScaleGizmo);
 			if (boxScaleGizmo != null)
 			{
-				boxScaleGizmo.PreDragUpdate += endchange;
+				boxScaleGizmo.PreDragBegin += endchange;
 				boxScaleGizmo.PostDragUpdate += change;
 			}
 			universalGizmo = MonoSingleton<RTObjectSelectionGizmos>.Get.GetGizmoById(ObjectSelectionGizmoId.UniversalGizmo);
 			if (universalGizmo != null)
 			{
-				universalGizmo.PreDragUpdate += endchange;
+				universalGizmo.PreDragBegin += endchange;
 				universalGizmo.PostDragUpdate += change;
 			}
 			extrudeGizmo = MonoSingleton<RTObjectSelectionGizmos>.Get.GetGizmoById(ObjectSelectionGizmoId.ExtrudeGizmo);
 			if (extrudeGizmo != null)
 			{
-				extrudeGizmo.PreDragUpdate += endchange;
+				extrudeGizmo.PreDragBegin += endchange;
 				extrudeGizmo.PostDragUpdate += change;
 			}
 		}

@@ -222,13 +222,13 @@ public partial class talsaromain : MonoBehaviour
     }
 
     /// <summary>
-    /// The selection's gizmo of that id, with the drag handlers: a drag step first saves the
-    /// change, then refreshes the toolbox.
+    /// The selection's gizmo of that id, with the drag handlers: the start of a drag saves the
+    /// change, each drag step refreshes the toolbox.
     /// </summary>
     RLD.Gizmo gizmo(ObjectSelectionGizmoId id)
     {
         RLD.Gizmo g = RTObjectSelectionGizmos.Get.GetGizmoById(id);
-        g.PreDragUpdate += endchange;
+        g.PreDragBegin += endchange;
         g.PostDragUpdate += change;
         return g;
     }

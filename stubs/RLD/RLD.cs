@@ -117,12 +117,20 @@ namespace RLD
 
         public bool IsEnabled { get; private set; }
 
+        public event GizmoDragHandler PreDragBegin;
         public event GizmoDragHandler PreDragUpdate;
         public event GizmoDragHandler PostDragUpdate;
 
         public Gizmo(ObjectSelectionGizmoId id) { Id = id; }
 
         public void SetEnabled(bool enabled) { IsEnabled = enabled; }
+
+        // Stand-in: the start of a drag on a handle, before its first step.
+        public void dragbegin(int handleId = 0)
+        {
+            if (PreDragBegin != null)
+                PreDragBegin(this, handleId);
+        }
 
         // Stand-in: one drag step on a handle, as the user's drag would raise it.
         public void dragupdate(int handleId = 0)

@@ -472,12 +472,14 @@ public class DeviceEditorTests : IDisposable
         GameObject arm = rover();
         Thread.Sleep(250);
         Gizmo move = MonoSingleton<RTObjectSelectionGizmos>.Get.GetGizmoById(ObjectSelectionGizmoId.MoveGizmo);
-        move.dragupdate();
+        move.dragbegin();
         for (int i = 1; i <= 3; i++)
         {
-            arm.transform.localPosition = new Vector3(i, 0, 0);
             move.dragupdate();
+            arm.transform.localPosition = new Vector3(i, 0, 0);
+            Thread.Sleep(250);
         }
+        move.dragupdate();
         Assert.Equal("0.3000", row("Position (m)").IFs[0].text);
         ed.popundo();
         Assert.Equal(Vector3.zero, talsarodeviceeditor.mdevices[1].o.transform.localPosition);

@@ -173,7 +173,7 @@ public class MainTests
         GameObject robot = system("robot", new Vector3(1, 0, 0));
         EngineLoop.step();
         select(robot);
-        RTObjectSelectionGizmos.Get.GetGizmoById(ObjectSelectionGizmoId.UniversalGizmo).dragupdate();
+        RTObjectSelectionGizmos.Get.GetGizmoById(ObjectSelectionGizmoId.UniversalGizmo).dragbegin();
         robot.transform.position = new Vector3(3, 0, 0);
         Assert.True(main.undobutton.activeSelf);
 
