@@ -301,8 +301,8 @@ public partial class talsaromain : MonoBehaviour
 		if (xyz.phase31 == 3)
 		{
 			xyz.phase31 = 0;
-			// This accepts a reply shorter than 5 characters as well as one starting with "*OKI*".
-			if (xyz.answer31.Length < 5 || !(xyz.answer31.Substring(0, 5) != "*OKI*"))
+			// This accepts only a reply starting with "*OKI*".
+			if (xyz.answer31.Length >= 5 && !(xyz.answer31.Substring(0, 5) != "*OKI*"))
 			{
 				if (remoteclientms != null)
 				{
@@ -496,7 +496,7 @@ public partial class talsaromain : MonoBehaviour
 				if (xyz.phase30 == 3)
 				{
 					xyz.phase30 = 0;
-					if (xyz.answer30.Length < 5 || !(xyz.answer30.Substring(0, 5) != "*OKI*"))
+					if (xyz.answer30.Length >= 5 && !(xyz.answer30.Substring(0, 5) != "*OKI*"))
 					{
 						// Host entries are "status*progversion*name". Entries with two or fewer
 						// fields are skipped completely.
