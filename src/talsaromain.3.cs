@@ -28,8 +28,8 @@ public partial class talsaromain : MonoBehaviour {
 			return false;
 		} else {
 			// With no visible-scenes list, a sub-user sees only names starting with ':'. An empty
-			// name throws here, since Substring(0,1) needs one character.
-			if(o.Substring(0,1)==":") {
+			// name is not shown.
+			if(o.Length>0 && o.Substring(0,1)==":") {
 				return true;
 			} else {
 				return false;
