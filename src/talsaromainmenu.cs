@@ -194,8 +194,8 @@ public class talsaromainmenu : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Applies a mode chosen elsewhere, only after sub-login, and clears it so it runs once.
-        if(login.pleaseselectmode != null && sublogged)
+        // Applies a mode chosen elsewhere, only after any needed sub-login, and clears it so it runs once.
+        if(login.pleaseselectmode != null && (sublogged || login.lastconnectioncode == null || login.lastconnectioncode == ""))
         {
             if (sublogged || login.lastconnectioncode == null || login.lastconnectioncode == "")
             {
@@ -245,6 +245,7 @@ public class talsaromainmenu : MonoBehaviour
                         subusername = x1;
                         xyz.checksubuser(login.talsarouserid, x1, x2);
                     }
+                    else insublogin = false;
                 });
                 else EasyMessageBox.Show("", null, null, null, false, null, "OK", null, null, null, () =>
                 {
@@ -257,6 +258,7 @@ public class talsaromainmenu : MonoBehaviour
                         subusername = x1;
                         xyz.checksubuser(login.talsarouserid, x1, x2);
                     }
+                    else insublogin = false;
                 });
             }
         }

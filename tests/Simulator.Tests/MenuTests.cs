@@ -1,3 +1,4 @@
+using System.Linq;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -132,5 +133,29 @@ public class MenuTests : System.IDisposable
         login.lastconnectioncode = "XYZ";
         Assert.Equal(SceneManager.GetActiveScene().buildIndex, opened(m.onplay));
         Assert.False(m.startingpanel.activeSelf);
+    }
+
+    [Fact]
+    public void a_mode_chosen_at_sign_in_opens_without_a_connection_code()
+    {
+        login.pleaseselectmode = "2";
+        menu();
+        EngineLoop.step();
+        Assert.Equal(3, SceneManager.GetActiveScene().buildIndex);
+        Assert.Null(login.pleaseselectmode);
+    }
+
+    [Fact]
+    public void a_connection_code_asks_for_the_sub_user_again_after_an_empty_answer()
+    {
+        login.lastconnectioncode = "XYZ";
+        menu();
+        for (int i = 0; i < 2; i++)
+        {
+            System.Threading.Thread.Sleep(1100); // one attempt a second
+            EngineLoop.step();
+            Assert.Equal("Nom d'utilisateur", EasyMessageBox.boxes.Single().input1placeholder);
+            EasyMessageBox.press("OK");
+        }
     }
 }
