@@ -157,7 +157,7 @@ public class DeviceTests
         return f;
     }
 
-    /* J25: the EV3 brick */
+    /* the EV3 brick */
 
     sublegoev3brick brick;
     sublegoev3motor motorA, motorB;
@@ -322,7 +322,7 @@ public class DeviceTests
         Assert.False(touch.value);
     }
 
-    /* J26: the EV4 brick */
+    /* the EV4 brick */
 
     sublegoev4brick brick4;
     sublegoev4motor motorF;
@@ -398,7 +398,7 @@ public class DeviceTests
         Assert.Equal("#..../#..../#..../#..../#####/", display());
     }
 
-    /* J27: generic parts */
+    /* generic parts */
 
     static uint block(string name) => iscratch.iSis.Find(b => b.name.StartsWith(name)).id;
 
