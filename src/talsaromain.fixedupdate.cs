@@ -22,44 +22,44 @@ public partial class talsaromain : MonoBehaviour
 	/// </summary>
 	private void FixedUpdate()
 	{
-		GameObject gameObject2;
+		GameObject fader;
 		if (pleasefadeoffanddestroytransitionma == true)
 		{
-			GameObject gameObject = GameObject.FindGameObjectWithTag("transitionma");
-			if (gameObject)
+			GameObject overlay = GameObject.FindGameObjectWithTag("transitionma");
+			if (overlay)
 			{
-				if (gameObject.transform.childCount > 0)
+				if (overlay.transform.childCount > 0)
 				{
-					gameObject2 = gameObject.transform.GetChild(0).gameObject;
-					if (gameObject2 == null)
+					fader = overlay.transform.GetChild(0).gameObject;
+					if (fader == null)
 					{
-						UnityEngine.Object.Destroy(gameObject);
+						UnityEngine.Object.Destroy(overlay);
 						pleasefadeoffanddestroytransitionma = false;
 					}
 					else
 					{
-						Image component = gameObject2.GetComponent<Image>();
-						if (component == null)
+						Image image = fader.GetComponent<Image>();
+						if (image == null)
 						{
-							UnityEngine.Object.Destroy(gameObject);
+							UnityEngine.Object.Destroy(overlay);
 							pleasefadeoffanddestroytransitionma = false;
 						}
-						else if (component.color.a <= 0f)
+						else if (image.color.a <= 0f)
 						{
-							UnityEngine.Object.Destroy(gameObject);
+							UnityEngine.Object.Destroy(overlay);
 							pleasefadeoffanddestroytransitionma = false;
 						}
 						else
 						{
 							// Fades alpha by 0.02 per physics tick, about 50 ticks from opaque. A
 							// missing child or Image removes the overlay at once.
-							component.color = new Color(component.color.r, component.color.g, component.color.b, component.color.a - 0.02f);
+							image.color = new Color(image.color.r, image.color.g, image.color.b, image.color.a - 0.02f);
 						}
 					}
 				}
 				else
 				{
-					UnityEngine.Object.Destroy(gameObject);
+					UnityEngine.Object.Destroy(overlay);
 					pleasefadeoffanddestroytransitionma = false;
 				}
 			}
@@ -70,10 +70,10 @@ public partial class talsaromain : MonoBehaviour
 		}
 		if (Debug.isDebugBuild && Input.GetKey(KeyCode.F3))
 		{
-			byte[] array = new byte[128];
-			Array.Copy(BitConverter.GetBytes(1431651396), 0, array, 0, 4);
-			Array.Copy(BitConverter.GetBytes(Environment.TickCount), 0, array, 4, 4);
-			Remote.sendtrame(array);
+			byte[] frame = new byte[128];
+			Array.Copy(BitConverter.GetBytes(1431651396), 0, frame, 0, 4);
+			Array.Copy(BitConverter.GetBytes(Environment.TickCount), 0, frame, 4, 4);
+			Remote.sendtrame(frame);
 		}
 		// The first tick records the base for offsettick.
 		if (notfirst == false)
@@ -83,8 +83,7 @@ public partial class talsaromain : MonoBehaviour
 		}
 		if (multiuserclientconnected > 0)
 		{
-			int num = multiuserclientconnected;
-			switch (num)
+			switch (multiuserclientconnected)
 			{
 			case 1:
 				Remote = new remote();
@@ -131,37 +130,37 @@ public partial class talsaromain : MonoBehaviour
 				remotemsclientsclient = new int[remoteclientms.Length];
 				remoteclientoffsettick = Environment.TickCount;
 				remoteclientnotfirst = false;
-				string value = "(REMOTE:";
-				msystem[] array5 = UnityEngine.Object.FindObjectsOfType<msystem>();
-				for (int i = 0; i < array5.Length; i++)
+				string marker = "(REMOTE:";
+				msystem[] systems = UnityEngine.Object.FindObjectsOfType<msystem>();
+				for (int i = 0; i < systems.Length; i++)
 				{
 					remotemsclientsclient[i] = -1;
 					// Display names containing "(REMOTE:n" tie that object to guest slot n-1. Only
 					// the leading digits after the marker are parsed, so "(REMOTE:3)" gives slot
 					// 2. Values outside 1..maxremoteclient leave -1.
-					int num2 = array5[i].displayname.IndexOf(value);
-					if (num2 >= 0)
+					int at = systems[i].displayname.IndexOf(marker);
+					if (at >= 0)
 					{
-						string text = array5[i].displayname.Substring(num2 + "(REMOTE:".Length);
+						string digits = systems[i].displayname.Substring(at + "(REMOTE:".Length);
 						int j;
-						for (j = 0; j < text.Length && text[j] >= '0' && text[j] <= '9'; j++)
+						for (j = 0; j < digits.Length && digits[j] >= '0' && digits[j] <= '9'; j++)
 						{
 						}
-						text = text.Substring(0, j);
-						int result = -1;
-						int.TryParse(text, out result);
-						if (result > 0 && result <= maxremoteclient)
+						digits = digits.Substring(0, j);
+						int slotnumber = -1;
+						int.TryParse(digits, out slotnumber);
+						if (slotnumber > 0 && slotnumber <= maxremoteclient)
 						{
-							remotemsclientsclient[i] = result - 1;
+							remotemsclientsclient[i] = slotnumber - 1;
 							// Objects that belong to other guests lose all camera, select, move
 							// and program rights on this machine.
-							if (result != remoteclientslotnum)
+							if (slotnumber != remoteclientslotnum)
 							{
-								array5[i].playercanattachcamera = false;
-								array5[i].playercanselect = false;
-								array5[i].playercanmove = false;
-								array5[i].playercanusepython = false;
-								array5[i].playercanusescratch = false;
+								systems[i].playercanattachcamera = false;
+								systems[i].playercanselect = false;
+								systems[i].playercanmove = false;
+								systems[i].playercanusepython = false;
+								systems[i].playercanusescratch = false;
 							}
 						}
 					}
@@ -187,22 +186,22 @@ public partial class talsaromain : MonoBehaviour
 				{
 					// Frame layout: 4-byte tag, 4-byte session number, 4-byte slot number, 4-byte
 					// key count of 41, then the 41 key bytes. That gives 16 + 41 = 57 bytes.
-					byte[] array2 = new byte[57];
-					Array.Copy(BitConverter.GetBytes(572671061u), 0, array2, 0, 4);
-					Array.Copy(BitConverter.GetBytes(remoteclientwssessionnum), 0, array2, 4, 4);
-					Array.Copy(BitConverter.GetBytes(remoteclientslotnum), 0, array2, 8, 4);
-					Array.Copy(BitConverter.GetBytes(41), 0, array2, 12, 4);
-					Array.Copy(keystats.keystat, 0, array2, 16, 41);
+					byte[] frame = new byte[57];
+					Array.Copy(BitConverter.GetBytes(572671061u), 0, frame, 0, 4);
+					Array.Copy(BitConverter.GetBytes(remoteclientwssessionnum), 0, frame, 4, 4);
+					Array.Copy(BitConverter.GetBytes(remoteclientslotnum), 0, frame, 8, 4);
+					Array.Copy(BitConverter.GetBytes(41), 0, frame, 12, 4);
+					Array.Copy(keystats.keystat, 0, frame, 16, 41);
 					try
 					{
-						Remote.sendtrame(array2);
+						Remote.sendtrame(frame);
 						Array.Copy(keystats.keystat, lastsentekeystats, 41);
 					}
 					catch (Exception)
 					{
 					}
 				}
-				int num3 = Environment.TickCount - remoteclientoffsettick;
+				int elapsed = Environment.TickCount - remoteclientoffsettick;
 				int l;
 				for (l = 0; l < remote.receivepackets.Count; l++)
 				{
@@ -215,7 +214,7 @@ public partial class talsaromain : MonoBehaviour
 					// elapsed here reaches its host timestamp minus the first timestamp seen, plus
 					// remoteclientdeltatime. The loop stops at the first frame that is not yet
 					// due.
-					if (num3 >= remote.receivepackettimestamps[l] - remoteclientfirsttimesttamp + remoteclientdeltatime)
+					if (elapsed >= remote.receivepackettimestamps[l] - remoteclientfirsttimesttamp + remoteclientdeltatime)
 					{
 						break;
 					}
@@ -225,45 +224,45 @@ public partial class talsaromain : MonoBehaviour
 				// step.
 				if (l < remote.receivepackets.Count)
 				{
-					int num4 = 16;
-					while (num4 < remote.receivepackets[l].Length)
+					int offset = 16;
+					while (offset < remote.receivepackets[l].Length)
 					{
-						int num5 = -1;
-						int num6 = 0;
+						int slot = -1;
+						int length = 0;
 						// Each record is a 4-byte slot followed by a 4-byte length and then the
 						// payload. Parsing stops when fewer than 8 bytes remain, or when the
 						// declared length is negative or runs past the end of the frame.
-						if (remote.receivepackets[l].Length - num4 < 8)
+						if (remote.receivepackets[l].Length - offset < 8)
 						{
 							break;
 						}
-						num5 = BitConverter.ToInt32(remote.receivepackets[l], num4);
-						num4 += 4;
+						slot = BitConverter.ToInt32(remote.receivepackets[l], offset);
+						offset += 4;
 						try
 						{
-							num6 = BitConverter.ToInt32(remote.receivepackets[l], num4);
+							length = BitConverter.ToInt32(remote.receivepackets[l], offset);
 						}
 						catch (Exception)
 						{
 							break;
 						}
-						num4 += 4;
-						if (num6 < 0 || num6 > remote.receivepackets[l].Length - num4)
+						offset += 4;
+						if (length < 0 || length > remote.receivepackets[l].Length - offset)
 						{
 							break;
 						}
-						if (num5 >= 0 && num5 < remoteclientms.Length)
+						if (slot >= 0 && slot < remoteclientms.Length)
 						{
 							// The host writes slots in its own FindObjectsOfType order, the same
 							// order as the guest's over the same loaded scene.
-							byte[] array3 = new byte[num6];
-							Array.Copy(remote.receivepackets[l], num4, array3, 0, num6);
+							byte[] payload = new byte[length];
+							Array.Copy(remote.receivepackets[l], offset, payload, 0, length);
 							// A zero-length record does not advance the offset. The next pass then
 							// reads its payload position as a new header.
-							if (num6 > 0)
+							if (length > 0)
 							{
-								remoteclientms[num5]._receivenetworkpacket(array3);
-								num4 += num6;
+								remoteclientms[slot]._receivenetworkpacket(payload);
+								offset += length;
 							}
 						}
 					}
@@ -272,7 +271,6 @@ public partial class talsaromain : MonoBehaviour
 					// cmsgcount 73 gives 23/50 = 0.46.
 					if (l >= 0)
 					{
-						displaywebphases.value = cmsgcount % 50 / 50f;
 						displaywebphases.value = cmsgcount % 50 / 50f;
 						ColorBlock colors = displaywebphases.colors;
 						colors.disabledColor = new Color(0f, 1f, 0f);
@@ -302,19 +300,19 @@ public partial class talsaromain : MonoBehaviour
 		{
 			xyz.phase31 = 0;
 			// This accepts only a reply starting with "*OKI*".
-			if (xyz.answer31.Length >= 5 && !(xyz.answer31.Substring(0, 5) != "*OKI*"))
+			if (xyz.answer31.Length >= 5 && xyz.answer31.Substring(0, 5) == "*OKI*")
 			{
 				if (remoteclientms != null)
 				{
 					// The reply is "*OKI*" followed by '$'-separated entries. The last piece after
 					// the final '$' is not counted, hence Length - 1. Each entry is "status*name",
 					// and entry m maps to guest slot m.
-					string[] array4 = xyz.answer31.Substring(5).Split('$');
-					int num8 = Math.Min(remoteclientms.Length, array4.Length - 1);
-					for (int m = 0; m < num8; m++)
+					string[] entries = xyz.answer31.Substring(5).Split('$');
+					int count = Math.Min(remoteclientms.Length, entries.Length - 1);
+					for (int m = 0; m < count; m++)
 					{
-						string[] array5 = array4[m].Split('*');
-						if (array5.Length <= 1)
+						string[] fields = entries[m].Split('*');
+						if (fields.Length <= 1)
 						{
 							continue;
 						}
@@ -322,8 +320,8 @@ public partial class talsaromain : MonoBehaviour
 						{
 							if (remotemsclientsclient[n] == m)
 							{
-								remoteclientmsdisplayname[n] = array5[1];
-								int.TryParse(array5[0], out remotemsclientstatus[n]);
+								remoteclientmsdisplayname[n] = fields[1];
+								int.TryParse(fields[0], out remotemsclientstatus[n]);
 							}
 						}
 					}
@@ -336,26 +334,24 @@ public partial class talsaromain : MonoBehaviour
 			xyz.phase29 = 0;
 			if (xyz.answer29.Length >= 5 && xyz.answer29.Substring(0, 5) == "*OKI*")
 			{
-				string text2 = xyz.answer29.Substring(5);
-				string[] array6 = text2.Split('*');
+				string reply = xyz.answer29.Substring(5);
+				string[] fields = reply.Split('*');
 				// Expects slot*server*session*hex project. The hex is decoded two characters per
 				// byte, so "0A1F" gives two bytes, 10 and 31.
-				if (array6.Length >= 4)
+				if (fields.Length >= 4)
 				{
-					remoteclientslot = array6[0];
+					remoteclientslot = fields[0];
 					remoteclientslotnum = 0;
 					int.TryParse(remoteclientslot, out remoteclientslotnum);
-					remoteclientserver = array6[1];
-					remoteclientwssession = array6[2];
+					remoteclientserver = fields[1];
+					remoteclientwssession = fields[2];
 					remoteclientwssessionnum = 0;
 					int.TryParse(remoteclientwssession, out remoteclientwssessionnum);
-					loadbuffer = new byte[array6[3].Length / 2];
-					int length = array6[3].Length;
-					for (int num9 = 0; num9 < length; num9 += 2)
+					loadbuffer = new byte[fields[3].Length / 2];
+					int length = fields[3].Length;
+					for (int pos = 0; pos < length; pos += 2)
 					{
-						byte b = 0;
-						b = Convert.ToByte(array6[3].Substring(num9, 2), 16);
-						loadbuffer[num9 / 2] = b;
+						loadbuffer[pos / 2] = Convert.ToByte(fields[3].Substring(pos, 2), 16);
 					}
 					// The connection proceeds even when the project fails to parse. Only a
 					// successful parse defers loading, and guest state 2 waits until
@@ -377,7 +373,7 @@ public partial class talsaromain : MonoBehaviour
 				else
 				{
 					webiconclient.SetActive(value: false);
-					EasyMessageBox.Show(language.gettranslation("Impossible de rejoindre la session multi utilisateurs:") + " " + text2, null, null, null, false, null, "Ok", delegate
+					EasyMessageBox.Show(language.gettranslation("Impossible de rejoindre la session multi utilisateurs:") + " " + reply, null, null, null, false, null, "Ok", delegate
 					{
 						quit();
 					}, null, null, null, null, null, null, null, null, false, null, null, null, Buttons.Button1, InAnimationTypes.Popup, null, null, OutAnimationTypes.None, null, MessageLayout.Horizontal, MultipleCallBehaviours.ShowNewInstance, DragTypes.TitleOnly, MessageMenuFontSizeTypes.NotScalable);
@@ -387,7 +383,7 @@ public partial class talsaromain : MonoBehaviour
 			else
 			{
 				webiconclient.SetActive(value: false);
-				string arg = ((xyz.answer29.Length < 5 || !(xyz.answer29.Substring(0, 5) == "*NO4*")) ? xyz.answer29 : language.gettranslation("le nombre maximum d'utilisateurs est déjà atteint"));
+				string arg = ((xyz.answer29.Length < 5 || xyz.answer29.Substring(0, 5) != "*NO4*") ? xyz.answer29 : language.gettranslation("le nombre maximum d'utilisateurs est déjà atteint"));
 				EasyMessageBox.Show(language.gettranslation("Impossible de rejoindre la session multi utilisateurs:") + " " + arg, null, null, null, false, null, "Ok", delegate
 				{
 					quit();
@@ -397,8 +393,7 @@ public partial class talsaromain : MonoBehaviour
 		}
 		if (isremotesession > 0)
 		{
-			int num = isremotesession;
-			switch (num)
+			switch (isremotesession)
 			{
 			case 1:
 				if (Physics.autoSimulation && xyz.phase28 == 3)
@@ -496,16 +491,16 @@ public partial class talsaromain : MonoBehaviour
 				if (xyz.phase30 == 3)
 				{
 					xyz.phase30 = 0;
-					if (xyz.answer30.Length >= 5 && !(xyz.answer30.Substring(0, 5) != "*OKI*"))
+					if (xyz.answer30.Length >= 5 && xyz.answer30.Substring(0, 5) == "*OKI*")
 					{
 						// Host entries are "status*progversion*name". Entries with two or fewer
 						// fields are skipped completely.
-						string[] array5 = xyz.answer30.Substring(5).Split('$');
-						int num10 = Math.Min(remotems.Length, array5.Length - 1);
-						for (int m = 0; m < num10; m++)
+						string[] entries = xyz.answer30.Substring(5).Split('$');
+						int count = Math.Min(remotems.Length, entries.Length - 1);
+						for (int m = 0; m < count; m++)
 						{
-							string[] array2 = array5[m].Split('*');
-							if (array2.Length <= 2)
+							string[] fields = entries[m].Split('*');
+							if (fields.Length <= 2)
 							{
 								continue;
 							}
@@ -515,26 +510,26 @@ public partial class talsaromain : MonoBehaviour
 								{
 									continue;
 								}
-								remotemsdisplayname[i] = array2[2];
-								int result2 = 0;
-								int.TryParse(array2[0], out result2);
-								if (result2 != remotemsstatus[i])
+								remotemsdisplayname[i] = fields[2];
+								int status = 0;
+								int.TryParse(fields[0], out status);
+								if (status != remotemsstatus[i])
 								{
 									// Status 0 means the guest left. Its object gets its initial
 									// program back, and the server is told that slot is free.
-									if (result2 == 0)
+									if (status == 0)
 									{
 										List<GameObject> list = new List<GameObject>();
 										list.Add(remotems[i].gameObject);
 										bytestoprogram(remotemsinitialprog[i], list);
-										interpretor component = remotems[i].gameObject.GetComponent<interpretor>();
-										if ((bool)component)
+										interpretor inter = remotems[i].gameObject.GetComponent<interpretor>();
+										if (inter)
 										{
-											iseditor.iS_fixoptions(ref component.myiS, remotems[i].gameObject);
+											iseditor.iS_fixoptions(ref inter.myiS, remotems[i].gameObject);
 										}
 										Remote.clientisdeconnected(m);
 									}
-									switch (result2)
+									switch (status)
 									{
 									case 4:
 										stopanyprogram(remotems[i].gameObject);
@@ -545,24 +540,21 @@ public partial class talsaromain : MonoBehaviour
 										restoreoneobject(remotems[i].gameObject);
 										break;
 									}
-									remotemsstatus[i] = result2;
+									remotemsstatus[i] = status;
 								}
 							}
-							int result3 = -1;
-							int.TryParse(array2[1], out result3);
+							int progversion = -1;
+							int.TryParse(fields[1], out progversion);
 							// Only one client program is fetched at a time. A newer version is
 							// requested only while phase32 is idle, and curslot32 records which
 							// slot the result at phase32 == 4 belongs to.
-							if (result3 <= remotemsprogchanged[m] || xyz.phase32 != 0)
+							if (progversion <= remotemsprogchanged[m] || xyz.phase32 != 0)
 							{
 								continue;
 							}
 							curslot32 = m;
-							remotemsprogchanged[m] = result3;
-							xyz xyz2 = xyz;
-							string mastersessionid = remotesessionid.ToString();
-							int num11 = m + 1;
-							xyz2.talsaromastergetclientprog(mastersessionid, num11.ToString());
+							remotemsprogchanged[m] = progversion;
+							xyz.talsaromastergetclientprog(remotesessionid.ToString(), (m + 1).ToString());
 						}
 					}
 				}
@@ -591,78 +583,78 @@ public partial class talsaromain : MonoBehaviour
 					break;
 				}
 				remotelasttick = Environment.TickCount;
-				int num12 = 0;
-				int[] array4 = new int[remotems.Length];
+				int size = 0;
+				int[] lengths = new int[remotems.Length];
 				int slot;
 				// The size counts each non-empty slot's payload plus an 8-byte header. Once the
 				// running total is above 0, every later slot also adds 8 even if it is empty, so
 				// the buffer can be larger than what is written.
 				for (slot = 0; slot < remotems.Length; slot++)
 				{
-					array4[slot] = remotems[slot]._getnetworkpacketlen(true);
-					num12 += array4[slot];
-					if (num12 > 0)
+					lengths[slot] = remotems[slot]._getnetworkpacketlen(true);
+					size += lengths[slot];
+					if (size > 0)
 					{
-						num12 += 8;
+						size += 8;
 					}
 				}
-				byte[] array7 = new byte[num12 + 8];
-				int num13 = Environment.TickCount - remoteoffsettick;
+				byte[] frame = new byte[size + 8];
+				int elapsed = Environment.TickCount - remoteoffsettick;
 				// The frame is a 4-byte tag plus 4 bytes of milliseconds since hosting began. That
 				// time value is what the guests pace their replay against.
-				Array.Copy(BitConverter.GetBytes(287458389u), 0, array7, 0, 4);
-				Array.Copy(BitConverter.GetBytes(num13), 0, array7, 4, 4);
-				int num14 = 8;
+				Array.Copy(BitConverter.GetBytes(287458389u), 0, frame, 0, 4);
+				Array.Copy(BitConverter.GetBytes(elapsed), 0, frame, 4, 4);
+				int offset = 8;
 				bool lenchanged = false;
 				for (slot = 0; slot < remotems.Length; slot++)
 				{
-					if (array4[slot] <= 0)
+					if (lengths[slot] <= 0)
 					{
 						continue;
 					}
-					byte[] array8 = remotems[slot]._getnetworkpacket();
+					byte[] packet = remotems[slot]._getnetworkpacket();
 					// If a packet's size differs from the size measured a moment earlier, the
 					// whole frame is dropped so a short buffer is never written.
-					if (array8.Length != array4[slot])
+					if (packet.Length != lengths[slot])
 					{
 						Debug.LogError("packet len has changed: retrying, skiping frame");
 						lenchanged = true;
 						break;
 					}
-					if (array8 != null && array8.Length != 0)
+					if (packet != null && packet.Length != 0)
 					{
-						Array.Copy(BitConverter.GetBytes(slot), 0, array7, num14, 4);
-						num14 += 4;
-						Array.Copy(BitConverter.GetBytes(array8.Length), 0, array7, num14, 4);
-						num14 += 4;
+						Array.Copy(BitConverter.GetBytes(slot), 0, frame, offset, 4);
+						offset += 4;
+						Array.Copy(BitConverter.GetBytes(packet.Length), 0, frame, offset, 4);
+						offset += 4;
 						try
 						{
-							Array.Copy(array8, 0, array7, num14, array8.Length);
+							Array.Copy(packet, 0, frame, offset, packet.Length);
 						}
-						catch (Exception message)
+						catch (Exception e)
 						{
-							Debug.LogError(message.Message);
+							Debug.LogError(e.Message);
 							Debug.LogError(remotems[slot].gameObject.name);
-							if ((bool)remotems[slot].gameObject.GetComponent<msystem>())
+							if (remotems[slot].gameObject.GetComponent<msystem>())
 							{
 								Debug.LogError("msystem:" + remotems[slot].gameObject.GetComponent<msystem>().internalname + ";" + remotems[slot].gameObject.GetComponent<msystem>().displayname);
 							}
-							if ((bool)remotems[slot].gameObject.GetComponent<midevice>())
+							if (remotems[slot].gameObject.GetComponent<midevice>())
 							{
 								Debug.LogError("midevice:" + remotems[slot].gameObject.GetComponent<midevice>().devicename + ";" + remotems[slot].gameObject.GetComponent<midevice>().catname + ";" + remotems[slot].gameObject.GetComponent<midevice>().deviceid);
 							}
 						}
-						num14 += array8.Length;
+						offset += packet.Length;
 					}
 				}
 				// Nothing is sent when the frame has only its 8-byte header.
-				if (lenchanged || num14 <= 8)
+				if (lenchanged || offset <= 8)
 				{
 					break;
 				}
 				try
 				{
-					Remote.sendtrame(array7);
+					Remote.sendtrame(frame);
 				}
 				catch (Exception)
 				{
@@ -692,7 +684,7 @@ public partial class talsaromain : MonoBehaviour
 				// Moving split.value may set splithasbeenchangedmanually through the slider's
 				// handler. Restoring the saved value keeps this automatic slide from counting as a
 				// user change.
-				bool num15 = splithasbeenchangedmanually;
+				bool changedmanually = splithasbeenchangedmanually;
 				split.value += 0.05f;
 				// Steps 0.05 per tick and snaps to the goal on arrival, which also ends the slide.
 				if (split.value >= setsplitgoal)
@@ -700,18 +692,18 @@ public partial class talsaromain : MonoBehaviour
 					split.value = setsplitgoal;
 					autosplit = false;
 				}
-				splithasbeenchangedmanually = num15;
+				splithasbeenchangedmanually = changedmanually;
 			}
 			if (split.value > setsplitgoal)
 			{
-				bool num16 = splithasbeenchangedmanually;
+				bool changedmanually = splithasbeenchangedmanually;
 				split.value -= 0.05f;
 				if (split.value <= setsplitgoal)
 				{
 					split.value = setsplitgoal;
 					autosplit = false;
 				}
-				splithasbeenchangedmanually = num16;
+				splithasbeenchangedmanually = changedmanually;
 			}
 		}
 		// While the simulation runs, the display is invalidated at most once every 200 ms.
@@ -723,14 +715,13 @@ public partial class talsaromain : MonoBehaviour
 		processmsgdisplay();
 		if (showlib)
 		{
-			RectTransform component2 = library.GetComponent<RectTransform>();
-			_ = Environment.TickCount;
+			RectTransform rt = library.GetComponent<RectTransform>();
 			// Slides the library up 10 units per tick until it has moved its own height plus 80.
 			// After that, endoverlib starts the hide countdown.
-			if (poslib < component2.rect.height + 80f)
+			if (poslib < rt.rect.height + 80f)
 			{
 				poslib += 10f;
-				component2.position = new Vector3(component2.position.x, component2.position.y + 10f);
+				rt.position = new Vector3(rt.position.x, rt.position.y + 10f);
 			}
 			else if (endoverlib)
 			{
@@ -746,8 +737,8 @@ public partial class talsaromain : MonoBehaviour
 			{
 				poslib = 0f;
 			}
-			RectTransform component3 = library.GetComponent<RectTransform>();
-			component3.position = new Vector3(component3.position.x, component3.position.y - 10f);
+			RectTransform rt = library.GetComponent<RectTransform>();
+			rt.position = new Vector3(rt.position.x, rt.position.y - 10f);
 		}
 	}
 }
