@@ -130,7 +130,7 @@ public class sublegoev3touchsensor : MonoBehaviour
 
 	private void coldstart()
 	{
-		if ((bool)GetComponent<MeshFilter>() && (bool)GetComponent<MeshCollider>())
+		if (GetComponent<MeshFilter>() && GetComponent<MeshCollider>())
 		{
 			GetComponent<MeshCollider>().sharedMesh = GetComponent<MeshFilter>().mesh;
 		}
@@ -142,28 +142,28 @@ public class sublegoev3touchsensor : MonoBehaviour
 	/// </summary>
 	private int spawned(out string error)
 	{
-		if (base.transform.parent == null)
+		if (transform.parent == null)
 		{
 			error = language.gettranslation("Cet objet doit avoir un objet parent");
 			return -1;
 		}
 		// Walks up the hierarchy and stops at the first brick. It reaches null when no ancestor
 		// has one.
-		Transform transform = base.transform.parent;
-		while ((bool)transform)
+		Transform ancestor = transform.parent;
+		while (ancestor)
 		{
-			if ((bool)transform.GetComponent<sublegoev3brick>())
+			if (ancestor.GetComponent<sublegoev3brick>())
 			{
 				break;
 			}
-			transform = transform.parent;
+			ancestor = ancestor.parent;
 		}
-		if (transform == null)
+		if (ancestor == null)
 		{
 			error = language.gettranslation("Cet objet doit avoir un ascendant brique Lego ev3");
 			return -1;
 		}
-		base.transform.localPosition = new Vector3(0f, 0.6f, 0f);
+		transform.localPosition = new Vector3(0f, 0.6f, 0f);
 		coldstart();
 		error = "";
 		return 0;
@@ -175,10 +175,10 @@ public class sublegoev3touchsensor : MonoBehaviour
 	/// </summary>
 	private void stop()
 	{
-		FixedJoint component = GetComponent<FixedJoint>();
-		if ((bool)component)
+		FixedJoint joint = GetComponent<FixedJoint>();
+		if (joint)
 		{
-			component.connectedBody = null;
+			joint.connectedBody = null;
 		}
 		value = false;
 		mobilepart.transform.localPosition = new Vector3(0f, 0f, 0f);
@@ -190,10 +190,10 @@ public class sublegoev3touchsensor : MonoBehaviour
 	/// </summary>
 	private void play()
 	{
-		FixedJoint component = GetComponent<FixedJoint>();
-		if ((bool)component && base.transform.parent != null)
+		FixedJoint joint = GetComponent<FixedJoint>();
+		if (joint && transform.parent != null)
 		{
-			component.connectedBody = base.transform.parent.GetComponent<Rigidbody>();
+			joint.connectedBody = transform.parent.GetComponent<Rigidbody>();
 		}
 		mobilepart.transform.localPosition = new Vector3(0f, 0f, 0f);
 		value = false;
@@ -201,15 +201,15 @@ public class sublegoev3touchsensor : MonoBehaviour
 
 	private void Start()
 	{
-		if ((bool)GetComponent<landsdef>())
+		if (GetComponent<landsdef>())
 		{
 			GetComponent<landsdef>().componentstobesaved = componentstobesaved;
 		}
 		for (int i = 0; i < props.Length; i++)
 		{
-			props[i].go = base.gameObject;
+			props[i].go = gameObject;
 		}
-		if ((bool)mbs)
+		if (mbs)
 		{
 			// The callbacks are only hooked when mbs is assigned. Without it, spawn checks, play
 			// and stop never reach this component.
@@ -250,7 +250,7 @@ public class sublegoev3touchsensor : MonoBehaviour
 			sbs = transform.root.GetComponent<substub>();
 			// The counter only drops once sbs exists, so the lookup is retried every frame until
 			// substub appears. The handlers are then added exactly once.
-			if ((bool)sbs && --pleaselinktostub == 0)
+			if (sbs && --pleaselinktostub == 0)
 			{
 				sbs._externgetnetworkpacketlen += new substub.externgetnetworkpacketlen(getnetworkpacketlen);
 				sbs._externgetnetworkpacket += new substub.externgetnetworkpacket(getnetworkpacket);
@@ -270,8 +270,8 @@ public class sublegoev3touchsensor : MonoBehaviour
 	{
 		// Sends world pose, not local pose. The order position then rotation must match
 		// receivenetworkpacket.
-		talsaromain.push(ref b, base.transform.position);
-		talsaromain.push(ref b, base.transform.rotation);
+		talsaromain.push(ref b, transform.position);
+		talsaromain.push(ref b, transform.rotation);
 	}
 
 	public void receivenetworkpacket(byte[] b, ref int pos, int len)
@@ -281,19 +281,19 @@ public class sublegoev3touchsensor : MonoBehaviour
 		{
 			Vector3 vector = new Vector3(0f, 0f, 0f);
 			talsaromain.pop(ref b, ref pos, ref vector);
-			base.transform.position = new Vector3(vector.x, vector.y, vector.z);
+			transform.position = new Vector3(vector.x, vector.y, vector.z);
 			Quaternion quaternion = default(Quaternion);
 			talsaromain.pop(ref b, ref pos, ref quaternion);
-			base.transform.rotation = new Quaternion(quaternion.x, quaternion.y, quaternion.z, quaternion.w);
+			transform.rotation = new Quaternion(quaternion.x, quaternion.y, quaternion.z, quaternion.w);
 		}
 	}
 
 	private void initialize()
 	{
-		FixedJoint component = GetComponent<FixedJoint>();
-		if ((bool)component && (bool)base.transform.parent)
+		FixedJoint joint = GetComponent<FixedJoint>();
+		if (joint && transform.parent)
 		{
-			component.connectedBody = base.transform.parent.gameObject.GetComponent<Rigidbody>();
+			joint.connectedBody = transform.parent.gameObject.GetComponent<Rigidbody>();
 		}
 	}
 

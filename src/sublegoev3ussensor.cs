@@ -129,7 +129,7 @@ public class sublegoev3ussensor : MonoBehaviour
 
 	private void coldstart()
 	{
-		if ((bool)GetComponent<MeshFilter>() && (bool)GetComponent<MeshCollider>())
+		if (GetComponent<MeshFilter>() && GetComponent<MeshCollider>())
 		{
 			GetComponent<MeshCollider>().sharedMesh = GetComponent<MeshFilter>().mesh;
 		}
@@ -141,26 +141,26 @@ public class sublegoev3ussensor : MonoBehaviour
 	/// </summary>
 	private int spawned(out string error)
 	{
-		if (base.transform.parent == null)
+		if (transform.parent == null)
 		{
 			error = language.gettranslation("Cet objet doit avoir un objet parent");
 			return -1;
 		}
-		Transform transform = base.transform.parent;
-		while ((bool)transform)
+		Transform ancestor = transform.parent;
+		while (ancestor)
 		{
-			if ((bool)transform.GetComponent<sublegoev3brick>())
+			if (ancestor.GetComponent<sublegoev3brick>())
 			{
 				break;
 			}
-			transform = transform.parent;
+			ancestor = ancestor.parent;
 		}
-		if (transform == null)
+		if (ancestor == null)
 		{
 			error = language.gettranslation("Cet objet doit avoir un ascendant brique Lego ev3");
 			return -1;
 		}
-		base.transform.localPosition = new Vector3(0f, 0.6f, 0f);
+		transform.localPosition = new Vector3(0f, 0.6f, 0f);
 		coldstart();
 		error = "";
 		return 0;
@@ -172,10 +172,10 @@ public class sublegoev3ussensor : MonoBehaviour
 	private void stop()
 	{
 		sensor.GetComponent<Renderer>().enabled = true;
-		FixedJoint component = GetComponent<FixedJoint>();
-		if ((bool)component)
+		FixedJoint joint = GetComponent<FixedJoint>();
+		if (joint)
 		{
-			component.connectedBody = null;
+			joint.connectedBody = null;
 		}
 		value = 0f;
 	}
@@ -186,10 +186,10 @@ public class sublegoev3ussensor : MonoBehaviour
 	private void play()
 	{
 		sensor.GetComponent<Renderer>().enabled = false;
-		FixedJoint component = GetComponent<FixedJoint>();
-		if ((bool)component && base.transform.parent != null)
+		FixedJoint joint = GetComponent<FixedJoint>();
+		if (joint && transform.parent != null)
 		{
-			component.connectedBody = base.transform.parent.GetComponent<Rigidbody>();
+			joint.connectedBody = transform.parent.GetComponent<Rigidbody>();
 		}
 		value = 0f;
 	}
@@ -199,15 +199,15 @@ public class sublegoev3ussensor : MonoBehaviour
 		// IR is read from the sensor child once. FixedUpdate uses it without a null check, so the
 		// child must carry irsensor.
 		IR = sensor.GetComponent<irsensor>();
-		if ((bool)GetComponent<landsdef>())
+		if (GetComponent<landsdef>())
 		{
 			GetComponent<landsdef>().componentstobesaved = componentstobesaved;
 		}
 		for (int i = 0; i < props.Length; i++)
 		{
-			props[i].go = base.gameObject;
+			props[i].go = gameObject;
 		}
-		if ((bool)mbs)
+		if (mbs)
 		{
 			mbs._externspawned += new msubsystem.externspawned(spawned);
 			mbs._externcoldstart += new msubsystem.externcoldstart(coldstart);
@@ -244,7 +244,7 @@ public class sublegoev3ussensor : MonoBehaviour
 		{
 			sbs = transform.root.GetComponent<substub>();
 			// Handlers are added once, on the first frame substub is found.
-			if ((bool)sbs && --pleaselinktostub == 0)
+			if (sbs && --pleaselinktostub == 0)
 			{
 				sbs._externgetnetworkpacketlen += new substub.externgetnetworkpacketlen(getnetworkpacketlen);
 				sbs._externgetnetworkpacket += new substub.externgetnetworkpacket(getnetworkpacket);
@@ -262,8 +262,8 @@ public class sublegoev3ussensor : MonoBehaviour
 
 	public void getnetworkpacket(ref byte[] b)
 	{
-		talsaromain.push(ref b, base.transform.position);
-		talsaromain.push(ref b, base.transform.rotation);
+		talsaromain.push(ref b, transform.position);
+		talsaromain.push(ref b, transform.rotation);
 	}
 
 	public void receivenetworkpacket(byte[] b, ref int pos, int len)
@@ -273,19 +273,19 @@ public class sublegoev3ussensor : MonoBehaviour
 		{
 			Vector3 vector = new Vector3(0f, 0f, 0f);
 			talsaromain.pop(ref b, ref pos, ref vector);
-			base.transform.position = new Vector3(vector.x, vector.y, vector.z);
+			transform.position = new Vector3(vector.x, vector.y, vector.z);
 			Quaternion quaternion = default(Quaternion);
 			talsaromain.pop(ref b, ref pos, ref quaternion);
-			base.transform.rotation = new Quaternion(quaternion.x, quaternion.y, quaternion.z, quaternion.w);
+			transform.rotation = new Quaternion(quaternion.x, quaternion.y, quaternion.z, quaternion.w);
 		}
 	}
 
 	private void initialize()
 	{
-		FixedJoint component = GetComponent<FixedJoint>();
-		if ((bool)component && (bool)base.transform.parent)
+		FixedJoint joint = GetComponent<FixedJoint>();
+		if (joint && transform.parent)
 		{
-			component.connectedBody = base.transform.parent.gameObject.GetComponent<Rigidbody>();
+			joint.connectedBody = transform.parent.gameObject.GetComponent<Rigidbody>();
 		}
 	}
 
