@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using RLD;
 
 /// <summary>
-/// The part of the scene editor that the other five files use and do not declare: its state
+/// The part of the scene editor that the other six files use and do not declare: its state
 /// (selection, file dialogs, cables, loading, multi-user session), its start, the mode switches,
 /// the object commands, the byte packing of network frames and the scene and program serializers.
 /// </summary>
