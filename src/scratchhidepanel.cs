@@ -2,19 +2,20 @@ using UnityEngine;
 
 public class scratchhidepanel : MonoBehaviour
 {
+    CanvasGroup group;
+
     void Start()
     {
-        
+        group = GetComponent<CanvasGroup>();
+        if(group == null)
+        {
+            group = gameObject.AddComponent<CanvasGroup>();
+        }
     }
 
     
     void Update()
     {
-        CanvasGroup group = GetComponent<CanvasGroup>();
-        if(group == null)
-        {
-            group = gameObject.AddComponent<CanvasGroup>();
-        }
         // TickCount is milliseconds; unchecked subtraction keeps the gap right across wraparound.
         if(System.Environment.TickCount - talsaromain.openscratchtime > 1000)
         {
