@@ -528,7 +528,7 @@ public partial class interpretor : MonoBehaviour
 			case 0x8000007: /*operatorequals */
 			{
 					generatevalue(bv, 0, ref result);
-					result=result+"=";
+					result=result+"==";
 					generatevalue(bv, 2, ref result);
 					break;
 			}
@@ -941,7 +941,7 @@ public partial class interpretor : MonoBehaviour
                         if (id == 0x20000002)
                         {
                             addcond(c, branch, ref result, ref indent);
-                            result = result + indent + "robo.move_forward(";
+                            result = result + indent + "robo.move_backward(";
                             generatevalue(c, 1, ref result);
                             result = result + ")\n";
                             gotoafter(after, branch, ref result, indent);
@@ -999,7 +999,7 @@ public partial class interpretor : MonoBehaviour
                         if (id == 0x20000008)
                         {
                             addcond(c, branch, ref result, ref indent);
-                            result = result + indent + "robo.rgb_ledshow((";
+                            result = result + indent + "robo.rgb_ledshow(";
                             generatevalue(c, 1, ref result);
                             result = result + ",";
                             generatevalue(c, 2, ref result);
@@ -1748,9 +1748,7 @@ public partial class interpretor : MonoBehaviour
 					indent = indent + "\t";
 					if (after2block == -1)
 					{
-						// This calls the Python-style gotoafter, so the C output gets no semicolon
-						// here.
-						gotoafter(after, branch, ref result, indent);
+						gotoafterc(after, branch, ref result, indent);
 					}
 					else
 					{

@@ -153,6 +153,40 @@ public class RobotTests : IDisposable
         Assert.Contains("millis()>=_t" + wait, code);
     }
 
+    [Fact]
+    public void a_block_program_sent_to_an_ednex_robot_is_its_micropython_and_a_repeat_in_c_ends_its_step()
+    {
+        interpretor inter = device("ednex", midevice("Robocar", "Ednex"));
+        // when the program starts: if 1 = 1, back 10, LEDs 1 2 3 4
+        int start = add(inter, 0x6000001, null);
+        int test = add(inter, 0x7000003, null);
+        int equals = add(inter, 0x8000007, null, "1", null, "1");
+        int back = add(inter, 0x20000002, "Reculer {V:10}", null, "10");
+        int leds = add(inter, 0x20000008, "LED {V:0}{V:0}{V:0}{V:0}", null, "1", "2", "3", "4");
+        chain(inter, start, test, back, leds);
+        slot(inter, test, 1, equals);
+
+        main.sendtoreal();
+        steps(6);
+
+        string py = GUIUtility.systemCopyBuffer;
+        Assert.StartsWith("from ThirdParty.robocar import Robocar\nrobo = Robocar()\n", py);
+        Assert.Contains("\t\tif 1==1:\n", py);
+        Assert.Contains("\t\trobo.move_backward(10)\n", py);
+        Assert.Contains("\t\trobo.rgb_ledshow(1,2,3,4)\n", py);
+
+        // on an Arduino Uno, a repeat with nothing inside
+        inter = device("uno", midevice("Uno", "Arduino"));
+        start = add(inter, 0x6000001, null);
+        int repeat = add(inter, 0x7000007, null, null, "3");
+        chain(inter, start, repeat);
+
+        main.sendtoreal();
+        steps(6);
+
+        Assert.Contains("if(_c" + repeat + ">=0)_0=10000;else", nospace(GUIUtility.systemCopyBuffer));
+    }
+
     static uint block(string name) => iscratch.iSis.Find(b => b.name.StartsWith(name)).id;
 
     [Fact]
