@@ -723,14 +723,11 @@ public partial class props : MonoBehaviour
 										childstomove.Add(currentprops[propindex].go.transform.GetChild(ii).gameObject);
 									}
 								}
-								// This loop detaches by child index ii rather than by the
-								// collected list. Each detach shifts the indices of the remaining
-								// children.
 								for (int ii = childstomove.Count-1; ii >= 0; ii--)
 								{
-									if (!currentprops[propindex].go.transform.GetChild(ii).gameObject.GetComponent<wouldbescaled>())
+									if (!childstomove[ii].GetComponent<wouldbescaled>())
 									{
-										currentprops[propindex].go.transform.GetChild(ii).SetParent(null);
+										childstomove[ii].transform.SetParent(null);
 									}
 								}
 							}
@@ -767,6 +764,8 @@ public partial class props : MonoBehaviour
 									properties[j].SetValue(c, s2);
 									break;
 								case "Vector3":
+									// a size row without a Renderer is not shown by refresh(), nor written
+									if (size && !rd) break;
 									Vector3 v3;
 									if (size)
 									{
@@ -944,9 +943,9 @@ public partial class props : MonoBehaviour
 										if (!currentprops[propindex].go.transform.GetChild(ii).gameObject.GetComponent<wouldbescaled>())
 										{
 											childstomove.Add(currentprops[propindex].go.transform.GetChild(ii).gameObject);
-											// Detaching inside a forward loop that reads by index
-											// skips the child that slides into the freed slot.
 											currentprops[propindex].go.transform.GetChild(ii).SetParent(null);
+											// the next child slides into the freed slot
+											ii--;
 										}
 									}
 								}
@@ -991,6 +990,7 @@ public partial class props : MonoBehaviour
 										}
 										break;
 									case "Vector3":
+										if (size && !rd) break;
 										Vector3 v3;
 										if (size)
 										{

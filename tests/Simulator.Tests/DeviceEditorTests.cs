@@ -449,6 +449,29 @@ public class DeviceEditorTests : IDisposable
     }
 
     [Fact]
+    public void a_scale_edit_leaves_the_unmarked_children_and_a_size_without_a_renderer_blocks_no_later_edit()
+    {
+        GameObject b = spawn(body());
+        select(b);
+        // a geometry whose prefab holds a child that scales with it, then one that does not
+        GameObject g = geometry("arm"), skin = new GameObject("skin", typeof(wouldbescaled)), pin = new GameObject("pin");
+        skin.transform.SetParent(g.transform);
+        pin.transform.SetParent(g.transform);
+        select(spawn(g));
+        type(row("Echelle").IFs[0], "2");
+        Assert.Equal(new[] { 2f, 1f }, new[] { skin.transform.lossyScale.x, pin.transform.lossyScale.x });
+        Assert.Same(g.transform, pin.transform.parent);
+
+        // a custom part draws through its children, so it has no Renderer of its own
+        select(b);
+        GameObject custom = spawn(part<subcustom>("custom").gameObject);
+        select(custom);
+        type(row("Dimension (m)").IFs[0], "2");
+        type(row("Position (m)").IFs[0], "1.5");
+        Assert.Equal(15f, custom.transform.localPosition.x);
+    }
+
+    [Fact]
     public void a_colour_picked_for_the_body_is_applied_and_a_cancel_puts_the_first_one_back()
     {
         GameObject b = spawn(body());
