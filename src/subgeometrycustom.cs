@@ -184,7 +184,7 @@ public class subgeometrycustom : MonoBehaviour
             // part.
             Rigidbody oldrb=gameObject.GetComponent<Rigidbody>();
             if (oldrb)
-                Destroy(oldrb);
+                DestroyImmediate(oldrb);
             MeshFilter mf=gameObject.GetComponent<MeshFilter>();
             if (mf && mf.mesh)
             {

@@ -86,6 +86,8 @@ namespace UnityEngine
                 replacetransform(rt);
                 return rt;
             }
+            // as the engine refuses a second component of a kind that allows one only
+            if (componentType.IsDefined(typeof(DisallowMultipleComponent), true) && GetComponent(componentType) != null) return null;
             foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (Type t in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
                     if (t != null && GetComponent(t) == null) AddComponent(t);

@@ -139,6 +139,7 @@ namespace UnityEngine
         public PhysicMaterialCombine bounceCombine { get; set; }
     }
 
+    [DisallowMultipleComponent]
     public class Rigidbody : Component
     {
         Vector3? com;

@@ -222,6 +222,15 @@ public class DeviceEditorTests : IDisposable
         Assert.False(Physics.autoSimulation || ed.playing.activeSelf);
         Assert.Equal(Vector3.zero, b.transform.localPosition);
         Assert.False(arm.GetComponent<Rigidbody>() || arm.GetComponent<FixedJoint>());
+
+        // a geometry whose prefab holds a body, static on the line-following layer
+        select(b);
+        GameObject track = geometry("track");
+        track.AddComponent<Rigidbody>();
+        track.GetComponent<subgeometrycustom>().usephysic = 3;
+        spawn(track);
+        ed.play();
+        Assert.True(track.GetComponent<Rigidbody>().isKinematic && track.layer == 8 && track.GetComponent<MeshCollider>());
     }
 
     [Fact]
