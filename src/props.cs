@@ -725,10 +725,7 @@ public partial class props : MonoBehaviour
 								}
 								for (int ii = childstomove.Count-1; ii >= 0; ii--)
 								{
-									if (!childstomove[ii].GetComponent<wouldbescaled>())
-									{
-										childstomove[ii].transform.SetParent(null);
-									}
+									childstomove[ii].transform.SetParent(null);
 								}
 							}
 							switch (properties[j].PropertyType.Name)
